@@ -69,7 +69,7 @@ public class CallWebview : MonoBehaviour
 		string sceneName = LoadingBar.m_sLoadingSceneName;
 
         //取得遊戲ID
-		int gameId = LobbyGameDef.Instance.GetGameIdBySceneName(sceneName);
+		int gameId = LobbyGameDef.Instance.GetGameIDBySceneName(sceneName);
 		string gameID = "&gameID=" + gameId;
 		string account = "&account=" + sUserName;
 
