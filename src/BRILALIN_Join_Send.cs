@@ -103,7 +103,7 @@ public class BRILALIN_Join_Send
 		Command sendCmd = new Command((byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_CLIENT_LOG );
 		// The global string encoding is set to GB2312 only if it is still unknown; once set, it is
 		// left as is.
-		if( Bralefen.Serialization.Serializer.stringEncoding == Bralefen.Serialization.SerializationStringEncoding.UNKNOWN )
+		if( Bralefen.Serialization.Serializer.stringEncoding == Bralefen.Serialization.SerializationStringEncoding.NONE )
 			Bralefen.Serialization.Serializer.stringEncoding = Bralefen.Serialization.SerializationStringEncoding.GB2312;
 		sendCmd.WriteString( sz, Bralefen.Serialization.StringType.WIDE_UTF8 );
 		sendCommand( sendCmd, "--- BRILALIN_U2G_CLIENT_LOG --- "+sz, DebugConsole.MessageType.WARNING );

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using iGaming;
 
 /// <summary>
 /// Shows queued top-bar announcements one at a time; msgList[0] is always the message on screen or

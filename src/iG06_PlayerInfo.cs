@@ -21,7 +21,7 @@ public class iG06_PlayerInfo : Serializable
     {
         // Sets the shared string encoding only when none is chosen yet, so a choice made elsewhere
         // is kept. Names are written with it.
-        if (Serializer.stringEncoding == SerializationStringEncoding.Undefined)
+        if (Serializer.stringEncoding == SerializationStringEncoding.NONE)
         {
             Serializer.stringEncoding = SerializationStringEncoding.BIG5;
         }

@@ -168,7 +168,7 @@ namespace AmazonStar
 
             m_gameClient = this.m_userClient.CreateGameClient(this);
             
-            Bralefen.Types.ReleaseVersion releaseVer = new Bralefen.Types.ReleaseVersion(Bralefen.Types.CountryId.Default, Bralefen.Types.ReleaseVersion.PhaseType.Release, 8);
+            Bralefen.Types.ReleaseVersion releaseVer = new Bralefen.Types.ReleaseVersion(Bralefen.Types.CountryId.DEFAULT, Bralefen.Types.ReleaseVersion.PhaseType.RELEASE, 8);
             m_gameClient.Join(themeName, releaseVer);
 
         }

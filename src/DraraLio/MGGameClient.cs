@@ -172,7 +172,7 @@ namespace DraraLio
       m_bJoining = true;
       m_gameClient = m_userClient.CreateGameClient (this);
 
-      ReleaseVersion releaseVersion = new ReleaseVersion (CountryId.KOREA, ReleaseVersion.PhaseType.Release, 8);
+      ReleaseVersion releaseVersion = new ReleaseVersion (CountryId.KOREA, ReleaseVersion.PhaseType.RELEASE, 8);
       m_gameClient.Join (themeName, releaseVersion);
     }
 

@@ -14,8 +14,6 @@ using Bralefen.User;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using UnityEngine.Collections;
-using UnityEngine.SocialPlatforms;
 
 using DG;
 using DG.Tweening;

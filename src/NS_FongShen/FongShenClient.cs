@@ -173,7 +173,7 @@ namespace NS_FongShen
 			Debug.Log ("JoinGame: " + themeName);
 			m_bJoining = true;
 			m_gameClient = m_userClient.CreateGameClient (this);
-			ReleaseVersion version = new ReleaseVersion (CountryId.Undefined, ReleaseVersion.PhaseType.Release, 8);
+			ReleaseVersion version = new ReleaseVersion (CountryId.Undefined, ReleaseVersion.PhaseType.RELEASE, 8);
 			m_gameClient.Join (themeName, version);
 		}
 

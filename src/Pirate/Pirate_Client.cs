@@ -141,7 +141,7 @@ namespace Pirate {
             Debug.Log("JoinGame: " + themeName);
             m_bJoining = true;
             m_gameClient = m_userClient.CreateGameClient(this);
-            var releaseVersion = new Bralefen.Types.ReleaseVersion(Bralefen.Types.CountryId.KOR, Bralefen.Types.ReleaseVersion.PhaseType.RELEASE, 8);
+            var releaseVersion = new Bralefen.Types.ReleaseVersion(Bralefen.Types.CountryId.KOREA, Bralefen.Types.ReleaseVersion.PhaseType.RELEASE, 8);
             m_gameClient.Join(themeName, releaseVersion);
         }
 

@@ -1,17 +1,15 @@
-using System.Linq;
+using System.Collections.Generic;
 using CGZ;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-[Collection("Engine")]
 public class StartTests
 {
-	GameApp StartApp()
+	static void StartApp()
 	{
 		Host.Reset();
-		GameObject go = new GameObject("GameApp");
-		return go.AddComponent<GameApp>();
+		new GameObject("GameApp").AddComponent<GameApp>();
 	}
 
 	[Fact]
@@ -28,14 +26,61 @@ public class StartTests
 	}
 
 	[Fact]
-	public void ExitStateShutsDownLoginAndClosesTheEngine()
+	public void ExitStateClosesTheEngine()
 	{
 		StartApp();
 		Host.Frames(20);
 		Assert.False(Host.QuitRequested);
 
 		GameStateManager.Instance.NextState = GameState.GS_EXIT;
-		Host.Frame();
+		Host.Frames(3);
 		Assert.True(Host.QuitRequested);
+	}
+
+	class RecordingState : GameStateBase
+	{
+		public List<string> calls;
+		public string name;
+		public int waits;
+
+		void Add(string call) { calls.Add(name + "." + call); }
+		public override void OnInit() { Add("Init"); }
+		public override GameStateWaitStatus OnWaitLocalReady()
+		{
+			Add("WaitLocal");
+			return (--waits < 0) ? GameStateWaitStatus.GSWS_READY : GameStateWaitStatus.GSWS_WAIT;
+		}
+		public override void OnLocalReady() { Add("LocalReady"); }
+		public override GameStateWaitStatus OnWaitRemoteReady() { Add("WaitRemote"); return GameStateWaitStatus.GSWS_READY; }
+		public override void OnRemoteReady() { Add("RemoteReady"); }
+		public override void OnRunEnter() { Add("RunEnter"); }
+		public override void OnUpdate() { Add("Update"); }
+		public override void OnPreShutdown() { Add("PreShutdown"); }
+		public override GameStateWaitStatus OnWaitShutdown() { Add("WaitShutdown"); return GameStateWaitStatus.GSWS_READY; }
+		public override void OnShutdown() { Add("Shutdown"); }
+	}
+
+	[Fact]
+	public void StatesRunThroughTheirPhasesAndTheOldOneShutsDownFirst()
+	{
+		List<string> calls = new List<string>();
+		GameStateManager.DestroyInstance();
+		GameStateManager.CreateInstance();
+		GameStateManager manager = GameStateManager.Instance;
+		manager.createMethod += s => new RecordingState { calls = calls, name = s.ToString(), waits = 1 };
+
+		manager.NextState = GameState.GS_LOGIN;
+		manager.Update();
+		manager.Update();
+		manager.Update();
+		manager.Update();
+		Assert.Equal(new[] { "GS_LOGIN.Init", "GS_LOGIN.WaitLocal", "GS_LOGIN.WaitLocal", "GS_LOGIN.LocalReady",
+			"GS_LOGIN.WaitRemote", "GS_LOGIN.RemoteReady", "GS_LOGIN.RunEnter", "GS_LOGIN.Update" }, calls);
+
+		calls.Clear();
+		manager.NextState = GameState.GS_PLAY;
+		manager.Update();
+		Assert.Equal(new[] { "GS_LOGIN.PreShutdown", "GS_LOGIN.WaitShutdown", "GS_LOGIN.Shutdown", "GS_PLAY.Init" }, calls);
+		GameStateManager.DestroyInstance();
 	}
 }

@@ -249,14 +249,14 @@ namespace Bralefen.Serialization
             if (stringType == StringType.WIDE_UTF8)
             {
                 // For WIDE_UTF8 the prefix counts bytes, because the reader feeds it straight to
-                // ReadBytes. For every other type it counts characters.
+                // ReadBytes. For NARROW it counts the encoded bytes too; for WIDE, characters.
                 var length = (short)Encoding.UTF8.GetByteCount(value);
                 Serializer.Serialize(stream, length);
             }
             else
             {
                 // The short cast wraps silently for strings longer than 32767 characters.
-                var length = (short)value.Length;
+                var length = (short)(StringType.NARROW == stringType ? EncodeString(value, stringType).Length : value.Length);
                 Serializer.Serialize(stream, length);
             }
 

@@ -449,7 +449,7 @@ namespace Bralefen.User
 		{
 			get
 			{
-				while (!this.m_isLoaded)
+				while (!this.loaded)
 				{
 				}
 

@@ -9,7 +9,7 @@ namespace Bralefen.Serialization.Detail
 		{
 			// This looks up a method only by name, so an overloaded public static name throws
 			// AmbiguousMatchException.
-			var method = typeof(Serializer).GetMethod(methodName, BindingFlags.Public | BindingFlags.Static);
+			var method = typeof(Serializer).GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 			if (null == method)
 			{
 				string message = string.Format("[SerializationException] 找不到方法 {0}", methodName);

@@ -1,0 +1,7 @@
+namespace Bralefen
+{
+	public enum ProclaimStyle : byte
+	{
+		NORMAL
+	}
+}

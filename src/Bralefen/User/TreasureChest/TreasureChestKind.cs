@@ -1,0 +1,7 @@
+namespace Bralefen.User.TreasureChest
+{
+	public enum TreasureChestKind : byte
+	{
+		NONE
+	}
+}

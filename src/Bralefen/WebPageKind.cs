@@ -1,0 +1,9 @@
+namespace Bralefen
+{
+	/// <summary>
+	/// The web page an EncodeRequest asks for.
+	/// </summary>
+	public enum WebPageKind : byte
+	{
+	}
+}
