@@ -90,7 +90,7 @@ namespace DG.Tweening
 			void Update() { if (s_driver == this) Step(Time.deltaTime); }
 			void OnDestroy()
 			{
-				if (s_driver != (object)this) return;
+				if (!ReferenceEquals(s_driver, this)) return;
 				foreach (Tween t in s_tweens) t.m_killed = true;
 				s_tweens.Clear();
 			}
