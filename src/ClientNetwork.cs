@@ -494,6 +494,7 @@ public class ClientNetwork : IUserClientCallbacks
 			DebugConsole.LogWarning("WARNING: ClientNetwork has no instance!" + " METHOD: " + System.Reflection.MethodBase.GetCurrentMethod());
 			return;
 		}
+		_Instance = null;
 	}
 
 	public bool DoLogin(ConnectParameters paras, bool isDirectlyConnectToBase)

@@ -111,7 +111,8 @@ public class IG_ChangePW : MonoBehaviour
 
         MainMsg.text = "[b]Processing";
         // Both coroutines run together. ieProcessing animates until onRecvChangePWResult sets
-        // isRecvResponse, and every failure path in the request calls it.
+        // isRecvResponse, and every failure path in the request calls it, an immediate one too.
+        isRecvResponse = false;
         StartCoroutine(ieSendChpwRequest(ClientNetwork.Instance.m_userClient.userName, PWInput_Current.value, PWInput_New.value, PWInput_NewConfirm.value));
         StartCoroutine(ieProcessing());
     }
@@ -136,9 +137,6 @@ public class IG_ChangePW : MonoBehaviour
         CloseBtn.isEnabled = false;
         SubmitBtn.isEnabled = false;
 
-        // Cleared here, not in onSubmitBtnClicked. An immediate failure from the request coroutine
-        // sets it before this runs and is overwritten, so the loop keeps waiting.
-        isRecvResponse = false;
         int num = 0;
 
         while (!isRecvResponse)

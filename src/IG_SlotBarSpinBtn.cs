@@ -35,13 +35,13 @@ public class IG_SlotBarSpinBtn : MonoBehaviour
 
     void OnClick()
     {
-        // A release within one second reports a tap. The NGUI click after a hold finds state 2 was
-        // already reset to 0 and reports the hold again.
+        // A release within one second reports a tap. The NGUI click after a hold finds state 2
+        // already reset to 0 and reports nothing.
         if (m_iPressState == 1)
         {
             IG_SlotBar.m_bSpinBtnClicked = true;
         }
-        else
+        else if (m_iPressState == 2)
         {
             IG_SlotBar.m_bSpinBtnHoldPressed = true;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using iggames;
 using lannelio;
 
 /// <summary>

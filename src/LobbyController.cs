@@ -15,8 +15,8 @@ public class LobbyController : MonoBehaviour
 	public GameObject m_agreementMsg;
     
     /// <summary>
-    /// Static so the chosen lobby page survives reloading the lobby scene; kept within 1 to 5 by
-    /// SetLobbyPageNumber.
+    /// Static so the chosen lobby page survives reloading the lobby scene; kept within 1 to 6 (the
+    /// pages LobbyRightBtn flips through) by SetLobbyPageNumber.
     /// </summary>
     static int m_iCurrentLobbyPageNumber = 1;
     IUserClient m_userClient = null;
@@ -271,8 +271,8 @@ public class LobbyController : MonoBehaviour
 
     static public void SetLobbyPageNumber(int iTargetLobbyPageNumber)
     {
-		// Values outside 1 to 5 are ignored and the current page is kept.
-		if (iTargetLobbyPageNumber > 0 && iTargetLobbyPageNumber <= 5)
+		// Values outside 1 to 6 are ignored and the current page is kept.
+		if (iTargetLobbyPageNumber > 0 && iTargetLobbyPageNumber <= 6)
 		{
 			m_iCurrentLobbyPageNumber = iTargetLobbyPageNumber;
 		}

@@ -22,9 +22,11 @@ public class LoginGameState : CGZ.GameStateBase
 	{
 		m_SplashTimeStamp += Time.deltaTime;
 
-		// The delta time accumulates each frame, so the state becomes ready after just over 0.5 s.
-		if (m_SplashTimeStamp > m_SplashScreenTime)
+		// The delta time accumulates each frame, so the state becomes ready after just over 0.5 s,
+		// once config.xml has been read; it is parsed then, before the Login scene reads it.
+		if (m_SplashTimeStamp > m_SplashScreenTime && lannelio.GameConfig_IG.instance.xml_file.isDone)
 		{
+			lannelio.GameConfig_IG.instance.OnConfigLoaded();
             return CGZ.GameStateWaitStatus.GSWS_READY;
 		}
 

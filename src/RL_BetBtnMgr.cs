@@ -517,16 +517,16 @@ public class RL_BetBtnMgr : MonoBehaviour {
         int len = vecCleanBtnController.Count;
         if (len > 0) {
             for (int i = 0; i < len; i++) {
-                // cleanNum is compared with maxIndex, a list position. When it is lower, the
-                // biggest spot's animation carries the callback. Otherwise the win-chip cleanup
-                // carries it. Exactly one of the two receives it.
-                RL_BetBtnHnd.cbFuncChip recoverCallback = ((cleanNum < maxIndex) ?
+                // Whichever takes longer carries the callback: the biggest spot's chips when they
+                // outnumber the win chips, otherwise the win-chip cleanup. Exactly one of the two
+                // receives it.
+                RL_BetBtnHnd.cbFuncChip recoverCallback = ((cleanNum < chipNumMax) ?
                     ((i == maxIndex) ? callback : null) :
                     null);
                 vecCleanBtnController[i].onRecoverChipAnim(DEF_TF_TAKE_SIT, true, recoverCallback);
             }
             RL_UIMgr.Instance.ChipPool.cleanWinChip(
-                DEF_TF_TAKE_SIT, cleanNum < maxIndex ? null : callback);
+                DEF_TF_TAKE_SIT, cleanNum < chipNumMax ? null : callback);
             //play sound
             SndMgr.Play(SndMgr.SE_CHIP_OUT, false, -1, 1);
         } else if (callback != null) {

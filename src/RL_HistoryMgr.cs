@@ -45,29 +45,29 @@ public class RL_HistoryMgr : MonoBehaviour {
 		}
         for (int i = 0; i < MAX_BALL_NUM; i++) {
             if (m_aryTxtHotNum[i] == null) {
-                Debug.LogError("HOT 第 " + i + 1 + "個數字物件 = null");
+                Debug.LogError("HOT 第 " + (i + 1) + "個數字物件 = null");
             }
             if (m_aryTxtHotRate[i] == null) {
-                Debug.LogError("HOT 第 " + i + 1 + "個數字百分比物件 = null");
+                Debug.LogError("HOT 第 " + (i + 1) + "個數字百分比物件 = null");
             }
             if (m_aryTxtColdNum[i] == null) {
-                Debug.LogError("COLD 第 " + i + 1 + "個數字物件 = null");
+                Debug.LogError("COLD 第 " + (i + 1) + "個數字物件 = null");
             }
             if (m_aryTxtColdRate[i] == null) {
-                Debug.LogError("COLD 第 " + i + 1 + "個數字百分比物件 = null");
+                Debug.LogError("COLD 第 " + (i + 1) + "個數字百分比物件 = null");
             }
         }
         // Awake only logs missing references, so a null slot still fails later when init writes
         // its text.
         for (int i = 0; i < MAX_HISTORY_NUM; i++) {
             if (m_aryHistory[i].m_txtRad == null) {
-                Debug.LogError("HISTORY 第 " + i + 1 + "紅色文字 = null");
+                Debug.LogError("HISTORY 第 " + (i + 1) + "紅色文字 = null");
             }
             if (m_aryHistory[i].m_txtYellow == null) {
-                Debug.LogError("HISTORY 第 " + i + 1 + "黃色文字 = null");
+                Debug.LogError("HISTORY 第 " + (i + 1) + "黃色文字 = null");
             }
             if (m_aryHistory[i].m_txtGreen == null) {
-                Debug.LogError("HISTORY 第 " + i + 1 + "綠色文字 = null");
+                Debug.LogError("HISTORY 第 " + (i + 1) + "綠色文字 = null");
             }
         }
         if (m_goHisory == null)

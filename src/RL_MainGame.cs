@@ -36,6 +36,18 @@ public class RL_MainGame : MonoBehaviour
         get { return m_iStu; }
     }
 
+    /// <summary>
+    /// The values stu takes, as iG07_Join_Recv compares them; DRAWING is the state the ball is
+    /// drawn in.
+    /// </summary>
+    public static class State
+    {
+        public const int WAIT = (int)iG07_Protocol.EM_GAME_STATE.WAIT;
+        public const int BETTING = (int)iG07_Protocol.EM_GAME_STATE.BETTING;
+        public const int DRAWING = (int)iG07_Protocol.EM_GAME_STATE.DRAWING;
+        public const int RESULTING = (int)iG07_Protocol.EM_GAME_STATE.RESULTING;
+    }
+
     private bool m_bStateErr = false;   // 遊戲狀態發生錯誤
     private bool m_bJoinRoom = false;
     
@@ -140,11 +152,11 @@ public class RL_MainGame : MonoBehaviour
                     {
                         m_stateBetting.enabled = false;
                         m_statePlay.enabled = true;
-                        m_iStu = (int)iG07_Protocol.EM_GAME_STATE.SPINING;
+                        m_iStu = (int)iG07_Protocol.EM_GAME_STATE.DRAWING;
                     }
                     break;
                 // 開獎中
-                case (int)iG07_Protocol.EM_GAME_STATE.SPINING:
+                case (int)iG07_Protocol.EM_GAME_STATE.DRAWING:
                     if (m_statePlay.m_sStu == RL_StatePlay.State.NEXT_STATE)
                     {
                         m_statePlay.enabled = false;
@@ -249,9 +261,9 @@ public class RL_MainGame : MonoBehaviour
                 break;
             // (11) 開始押注
             case (uint)iG07_Protocol.iGCmd.GAME_BETTING:
-                // Betting can start right after joining (NONE) or after a result. A duplicate
-                // BETTING command is ignored.
-                if (m_rcBefRecvStu == RecvCmd.NONE || m_rcBefRecvStu == RecvCmd.RESULT)
+                // Betting can start right after joining (JOIN_LOBBY_COMPLETE) or after a result. A
+                // duplicate BETTING command is ignored.
+                if (m_rcBefRecvStu == RecvCmd.JOIN_LOBBY_COMPLETE || m_rcBefRecvStu == RecvCmd.RESULT)
                 {
                     m_rcBefRecvStu = RecvCmd.BETTING;
                     iG07_Join_Recv.Instance.Recv_GameBetting(command);
@@ -390,7 +402,7 @@ public class RL_MainGame : MonoBehaviour
     /// </summary>
     public void onReconnectNotify()
     {   RL_GameData.m_bJoinLobbyComplete = false;
-        ClientNetwork.Instance.RegistGameClient(Roulette_Client.Instance, 3807, "IG_Roulette");
+        ClientNetwork.Instance.RegistGameClient(Roulette_Client.Instance, 3802, "IG_Roulette");
         m_bJoinRoom = false;
         m_rcBefRecvStu = RecvCmd.NONE;
         m_iStu = -1;
@@ -420,7 +432,7 @@ public class RL_MainGame : MonoBehaviour
             int ballPathDef = Random.Range(0, 6);
             int waitTimeDef = Random.Range(1000, 3001);
             Debug.LogWarning("ballNum = " + ballNumDef + ", ballPath = " + ballPathDef + ", wasteTime = " + waitTimeDef);
-            UIMgr.RouletteCtrl.Stop(ballNumDef, ballPathDef, waitTimeDef);
+            UIMgr.RouletteCtrl.Stop(ballNumDef, ballPathDef, waitTimeDef, null);
         }
         if (Input.GetKeyDown(KeyCode.W))
         {
@@ -467,7 +479,7 @@ public class RL_MainGame : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Alpha6))
         {
-            UIMgr.Result.showResult(Random.Range(0, 37));
+            UIMgr.Result.showResult(Random.Range(0, 37), null);
         }
         if (Input.GetKeyDown(KeyCode.Alpha7))
         {

@@ -422,6 +422,7 @@ public class RL_StateBetting : MonoBehaviour
         if (totalBet == 0 && UIMgr.m_cdHnd.m_bCDing && !m_bRecvDrawing)
         {
             m_bConfirm = false;
+            m_bBetLock = false;
             return;
         }
 

@@ -21,6 +21,20 @@ public class iG07_Protocol
     public const int ROU_G2U_GAME_DRAWING = 0x0D;
     public const int ROU_G2U_GAME_RESULTING = 0x0E;
 
+    /// <summary>
+    /// The server commands as RL_MainGame.OnCommand switches on them; each value is the matching
+    /// ROU_G2U_ constant.
+    /// </summary>
+    public enum iGCmd
+    {
+        JOIN_LOBBY_COMPLETE = ROU_G2U_JOIN_LOBBY_COMPLETE,
+        ROLL_ACK = ROU_G2U_ROLL_ACK,
+        GAME_BETTING = ROU_G2U_GAME_BETTING,
+        GAME_STOP_BETTING = ROU_G2U_GAME_PREPARE_DRAWING,
+        GAME_DRAWING = ROU_G2U_GAME_DRAWING,
+        GAME_RESULTING = ROU_G2U_GAME_RESULTING,
+    }
+
     #endregion //====================================================
 
     #region //====================================================

@@ -48,12 +48,10 @@ public class iG_AfterCall : MonoBehaviour {
 	}
 
 	public void clear() {
-		if (m_vecCallback.Count < 0) {
+		if (m_vecCallback.Count > 0) {
 			for (int i=0, max=m_vecCallback.Count; i<max; i++) {
 				if (m_vecCallback[i] != null) {
 					m_vecCallback[i].Invoke(m_vecArgs[i]);
-					m_vecCallback.RemoveAt(i);
-					m_vecArgs.RemoveAt(i);
 				}
 			}
 		}

@@ -34,6 +34,8 @@ namespace Ark
 					webview = new WebViewAndroid();
 #elif UNITY_IPHONE
 					webview = new WebViewIOS();
+#else
+					webview = new WebViewNull();
 #endif
 					webview.Init("ArkObject");
 				}
@@ -46,6 +48,8 @@ namespace Ark
 					webview = new WebViewAndroid();
 #elif UNITY_IPHONE
 					webview = new WebViewIOS();
+#else
+					webview = new WebViewNull();
 #endif
 					webview.Init("ArkObject");
 				}
@@ -193,7 +197,6 @@ namespace Ark
 			if(webviewCallback != null)
 				GameJsCallback = webviewCallback;
 
-			GameJsCallback = webviewCallback;
 			webview.LoadURL(frontendUrl);
 		}
 

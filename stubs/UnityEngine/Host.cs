@@ -44,6 +44,9 @@ namespace UnityStandIn
 			set { s_persistent = value; if (value != null) Directory.CreateDirectory(value); PlayerPrefs.Unload(); }
 		}
 
+		// The device's HTTP proxy: WWW's http:// requests go through it (null: straight out, as the system says).
+		public static Uri HttpProxy { get; set; }
+
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 		public static void ReleaseKey(KeyCode key) { Input.Release(key); }
 		public static void TapKey(KeyCode key) { Input.Tap(key); }
@@ -106,6 +109,7 @@ namespace UnityStandIn
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;
 			s_fixedAccumulator = 0;
+			HttpProxy = null;
 			ClearLog();
 		}
 	}

@@ -35,6 +35,8 @@ namespace UnityEngine
 	{
 		public Object mainAsset { get { return null; } }
 		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
+		// A bundle file on disk, or null when there is none.
+		public static AssetBundle CreateFromFile(string path) { return System.IO.File.Exists(path) ? new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(path) } : null; }
 	}
 
 	// No Java here: calls do nothing and return default values.

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+		static readonly HttpClient s_http = new HttpClient(new HttpClientHandler { Proxy = new HostProxy(), UseProxy = true }) { Timeout = TimeSpan.FromSeconds(15) };
 		static readonly List<Task> s_inFlight = new List<Task>();
 		readonly string m_url;
 		volatile bool m_done;
@@ -97,9 +97,18 @@ namespace UnityEngine
 		public string error { get { return m_done ? m_error : null; } }
 		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
-		public string text { get { return m_done ? Resources.Decode(m_bytes) : ""; } }
+		// As Unity 4 reads it: UTF-8, a byte-order mark kept as the character U+FEFF (WebConfig skips it).
+		public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public AssetBundle assetBundle { get { return m_bundle ?? (m_bundle = m_done && m_error == null ? new AssetBundle { name = Path.GetFileNameWithoutExtension(m_url ?? "") } : null); } }
 		public void Dispose() { }
+	}
+
+	// The device's proxy setting (UnityStandIn.Host.HttpProxy), read at each request; without one, the system's.
+	sealed class HostProxy : System.Net.IWebProxy
+	{
+		public System.Net.ICredentials Credentials { get; set; }
+		public Uri GetProxy(Uri destination) { return UnityStandIn.Host.HttpProxy ?? HttpClient.DefaultProxy.GetProxy(destination); }
+		public bool IsBypassed(Uri host) { return UnityStandIn.Host.HttpProxy == null && HttpClient.DefaultProxy.IsBypassed(host); }
 	}
 
 	public sealed class WWWForm

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called by IG_SlotBar when its Start button is clicked.
+/// </summary>
+public delegate void StartBtnClickedCB();

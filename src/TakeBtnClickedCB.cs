@@ -1,0 +1,4 @@
+/// <summary>
+/// Called by IG_SlotBar when its Take button is clicked.
+/// </summary>
+public delegate void TakeBtnClickedCB();
