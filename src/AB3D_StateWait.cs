@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MarketSimulator;
 
 /// <summary>
 /// Waits on the wait screen until the server's betting or stop-betting message arrives, then moves

@@ -18,7 +18,7 @@ public class Aladdin_Join_Send : MonoBehaviour {
 	private int m_iPre = -1;
     public void init()
     {
-		iG_cmdSender.Instance.setSendFunc(Aladdin.Aladdin_Client.Instance.SendCommand, Dolphin_LocalSever.Instance.OnRecvClientCommand);
+		iG_cmdSender.Instance.setSendFunc(Aladdin.Aladdin_Client.Instance.SendCommand, Aladdin_LocalSever.Instance.OnRecvClientCommand);
 		m_iPre = -1;
 	}
 	

@@ -332,11 +332,8 @@ public class Aladdin_WheelSrcollMgr : MonoBehaviour {
 				
 					if(ScatterVoice(i)){
 							
-						switch(m_iScatterCount){
+						switch(m_iScatterCount - 1){
 
-							// Cases 0..4 here are one lower than the cases in EachWheelStop,
-							// because ScatterVoice has already incremented m_iScatterCount before
-							// the switch.
 							case 0:
 								SoundMgr.Play(SoundMgr.VOICE_FREESYMBOL1, false, 1.0f, -1, 0.0f, false);
 								isPlay = true;

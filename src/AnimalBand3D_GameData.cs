@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using We5CsvReader;
-using iGaming;
 
 /// <summary>
 /// Shared static game state for room, round, bets, prizes and history. The instance constructor
@@ -41,6 +40,17 @@ public class AnimalBand3D_GameData : MonoBehaviour
     public static bool m_bFinalBetErr;
     public static float YouWinOdds = 99;
     public static float BigWinOdds = 499;
+
+    /// <summary>
+    /// The colour codes of the light ring and the prize (iG08_SYMBOL_COLOR): 1 red, 2 green, 3
+    /// yellow.
+    /// </summary>
+    public enum eM_COLOR
+    {
+        RED = 1,
+        GREEN,
+        YELLOW,
+    }
 
     //debug
     public static string m_szRecvBetSt = string.Empty;

@@ -157,7 +157,7 @@ public class AnimalBand3D_Join_Recv
         }
         else
         {
-            string szErrLog = System.Enum.GetName(typeof(Monkey3D_Protocol.EM_PLAYER_JOINROOM_ERROR), iErr);
+            string szErrLog = System.Enum.GetName(typeof(AnimalBandProtocol.EM_PLAYER_JOINROOM_ERROR), iErr);
             TopViewModel.Instance().ShowMessageUI(TopViewModel.MessageUI_Priority.Critical, TopViewModel.MessageUI_BtnType.OnlyConfirm, szErrLog,
                 AnimalBand.AnimalBandClient.Instance.OnReturnSelectGame);
         }
@@ -484,7 +484,7 @@ public class AnimalBand3D_Join_Recv
             // 避免連續發送
             if (AnimalBand3D_GameData.m_iRoundNoErr != uiNowRoundNo)
             {
-                _sendLogMsg("RoundNo Err! nowNo = " + uiNowRoundNo + ", recvNo = " + uiRecvRoundNo + ", state = " + System.Enum.GetName(typeof(Monkey3D_Protocol.EM_GAME_STATE), Monkey3D_MainGame.Instance.stu));
+                _sendLogMsg("RoundNo Err! nowNo = " + uiNowRoundNo + ", recvNo = " + uiRecvRoundNo + ", state = " + System.Enum.GetName(typeof(AnimalBandProtocol.EM_GAME_STATE), AnimalBand3D_MainGame.Instance.stu));
             }
             return false;
         }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using iGaming;
 using Bralefen.Common;
 using lannelio;
-using AnimalBand.AnimalBandSpace;
 using AnimalBand;
 
 /// <summary>
@@ -337,6 +335,7 @@ public class AnimalBand3D_MainGame : MonoBehaviour {
     }
     IEnumerator _delayToJoinLocal() {
         yield return new WaitForSeconds(1);
+        AnimalBand3D_LocalSever.Instance.JoinLocalServer();
     }
 
     public void onBtnHomeClick() {

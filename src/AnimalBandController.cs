@@ -4,7 +4,6 @@ using UnityEngine;
 using Bralefen.Common;
 using lannelio;
 using Bralefen.Serialization;
-using We5;
 using AnimalBand;
 
 public class AnimalBandProtocol

@@ -149,7 +149,7 @@ public class  AnimalStageControl : MonoBehaviour
 		fFixedDeltaTime = 0.05f;
 		//動物
 		AnimalRotateTool = new RatateObjControl();
-		AnimalRotateTool.SetInitial(AbutmentRoot, animCurve, RotateShowModal.Forward, fFixedDeltaTime, (int)AnimalTurnSpeed, (uint)CurveAnimalSlowTime);//動物轉盤
+		AnimalRotateTool.SetInitial(AbutmentRoot, animCurve, RotateShowModal.Normal, fFixedDeltaTime, (int)AnimalTurnSpeed, (uint)CurveAnimalSlowTime);//動物轉盤
 		PointRotateTool = new RatateObjControl();
 		// The pointer turns the opposite way to the animal ring, at a fixed speed of 9 instead of
 		// AnimalTurnSpeed.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using lannelio;
-using iGaming_Title5;
 using NS_FongShen;
 using UnityEngine;
 
@@ -112,19 +111,20 @@ public class FongShen_MainGame : MonoBehaviour
 	{
 		this.GlobalResource = FongShen_GlobalResource.Instance;
 		this.JoinSend = FongShen_Join_Send.Instance;
-		// Registration only happens once per lobby join; OnExitThemeCB clears the static flag so a
-		// later entry registers again.
-		if (!FongShen_GameData.m_bJoinLobbyComplete)
+		// Registration only happens once per lobby join, and never in local mode; OnExitThemeCB
+		// clears the static flag so a later entry registers again.
+		if (!FongShen_GameData.m_bJoinLobbyComplete && !iG_cmdSender.Instance.isLocalMode)
 		{
 			this.trace("ClientNetwork.Instance.RegistGameClient", true);
 			ClientNetwork.Instance.RegistGameClient(FongShenClient.Instance, 3209, "IG_FongShen");
 		}
-		// Local mode skips the server: it marks the join as done and fills 15 random faces, each
-		// in 1 to 8 since Random.Range with ints excludes the upper bound.
+		// Local mode joins the local server, whose join reply sets the static flag; until then the
+		// reels hold 15 random faces, each in 1 to 8 since Random.Range with ints excludes the
+		// upper bound.
 		if (iG_cmdSender.Instance.isLocalMode)
 		{
 			this.trace("iG_cmdSender.Instance.isLocalMode", true);
-			FongShen_GameData.m_bJoinLobbyComplete = true;
+			FongShen_LocalSever.Instance.JoinLocalServer();
 			this.m_bJoinLobbyComplete = true;
 			List<int> list = new List<int>();
 			for (int i = 0; i < 15; i++)

@@ -1,4 +1,3 @@
-using Bralefen.Log;
 using Bralefen.Common;
 using Bralefen.Serialization;
 using System.Linq.Expressions;

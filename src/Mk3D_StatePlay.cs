@@ -1,6 +1,5 @@
 using UnityEngine;
 using We5CsvReader;
-using iG04_data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,10 +134,10 @@ public class Mk3D_StatePlay : MonoBehaviour {
         this.m_sBefStu = m_sStu;
         this.m_sStu = State.SPIN_INIT;
         this.GlobalResource.BetPanelMgr.m_betBtnMgr.showStopBetting();
-        this.GlobalResource.BetPanelMgr.fadeOut();
+        this.GlobalResource.BetPanelMgr.fadeOut(null);
         this.m_bMonkeySpdUpOK = false;
         this.GlobalResource.MonkeyFlyHnd.setShow(Mk3D_MonkeyFlyHnd.FlyStu.SPEED_UP, this._onSpeedUpOK);
-        this.SndMgr.Play(this.SndMgr.NOR_SE_LIGHT_START, sec: -1);
+        this.SndMgr.Play(this.SndMgr.NOR_SE_LIGHT_START, volume: -1);
 		Monkey3D_TimeOutChk chk = this.GlobalResource.TimeOutChk;
 		float timeOutTime = 0;
 
@@ -201,7 +200,7 @@ public class Mk3D_StatePlay : MonoBehaviour {
             //這個Delay是設定轉輪要轉幾秒
             m_delay = this._waitWheelSpin();
             this.StartCoroutine(m_delay);
-            this.SndMgr.Play(this.SndMgr.NOR_SE_LIGHT_RUN, sec: -1);
+            this.SndMgr.Play(this.SndMgr.NOR_SE_LIGHT_RUN, volume: -1);
         }
     }
 
@@ -226,7 +225,7 @@ public class Mk3D_StatePlay : MonoBehaviour {
             if (vecEnemySlot[0] == vecEnemySlot[1]) { //如果Server傳來的是一樣的表示觸發中獎
                 //進入戰鬥的情況
                 this.GlobalResource.WheelHnd.PlayFrameEffect(this._onLineEffectOK); // 亮框 0 號特效
-                this.SndMgr.Play(this.SndMgr.NOR_SE_REEL, sec: -1);
+                this.SndMgr.Play(this.SndMgr.NOR_SE_REEL, volume: -1);
                 this.m_bFightFinish = false;
                 this.m_sStu = State.FIGHT;
             } else {
@@ -252,10 +251,10 @@ public class Mk3D_StatePlay : MonoBehaviour {
                     case 2:
                         AudioClip ac = SndMgr.FT_SE_BIG_WIN;
                         SndMgr.StopMusic();
-                        SndMgr.Play(ac, false, sec: -1);
+                        SndMgr.Play(ac, false, volume: -1);
                         // The fight music is delayed by the big-win clip's length, so it starts
                         // right after that clip ends.
-                        SndMgr.DelayPlay(GameData.getFightBGM(), ac.length, true, sec: 0.5f);
+                        SndMgr.DelayPlay(GameData.getFightBGM(), ac.length, true, volume: 0.5f);
                         m_delay = _delayToStop(ac.length);
                         this.StartCoroutine(m_delay);
                         break;
@@ -330,14 +329,14 @@ public class Mk3D_StatePlay : MonoBehaviour {
     private void _onLineEffectOK() {
         this.trace("_onLineEffectOK 連線特效播畢 -> 悟空播放進入戰鬥的狀態動畫");
         this.GlobalResource.MonkeyFlyHnd.setShow(Mk3D_MonkeyFlyHnd.FlyStu.INTO_BATTLE, this._onIntoAniOK);
-        this.SndMgr.Play(this.SndMgr.NOR_SE_INTO_BATTLE, sec: -1);
+        this.SndMgr.Play(this.SndMgr.NOR_SE_INTO_BATTLE, volume: -1);
     }
 
     private void _onIntoAniOK() {
         this.trace("_onIntoAniOK 進入戰鬥的狀態動畫播畢 -> 顯示戰鬥畫面");
         this.GlobalResource.BackgroundHnd.Stop();
         this.GlobalResource.WheelHnd.fadeOut();
-        this.SndMgr.Play(this.GameData.getFightBGM(), true, sec: 0.5f);
+        this.SndMgr.Play(this.GameData.getFightBGM(), true, volume: 0.5f);
         int enemy = this.GameData.m_prizeInfo.m_vecEnemySlot[0];
         bool isWin = !(this.GameData.m_prizeInfo.m_cPrizeType == 0); //是否贏了
         this.GlobalResource.FightMgr.showFight(enemy, this.GameData.m_iRandomSeed, isWin, this._onFightOK);
@@ -387,8 +386,8 @@ public class Mk3D_StatePlay : MonoBehaviour {
         AudioClip lc = _getLightClip();
         // The baccarat voice plays first and the light voice follows it. The flag wait uses the
         // sum of both lengths; for example, clips of 1.2 s and 0.8 s set the flags after 2 s.
-        float delaySec = SndMgr.WaitPlay(bc, sec: -1);
-        SndMgr.DelayPlay(lc, delaySec + bc.length, sec: -1);
+        float delaySec = SndMgr.WaitPlay(bc, volume: -1);
+        SndMgr.DelayPlay(lc, delaySec + bc.length, volume: -1);
         m_delay = this._waitResultVoiceOK(lc.length + bc.length);
         this.StartCoroutine(m_delay);
     }

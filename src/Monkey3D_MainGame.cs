@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Bralefen.Base;
 using Bralefen.Common;
-using Bralefen.Core;
-using Bralefen.Utils;
-using iGaming;
 using lannelio;
 using Monkey3D;
 
@@ -324,8 +320,8 @@ public class Monkey3D_MainGame : MonoBehaviour
 			GlobalResource.TimeOutChk.Stop();
 			
 			TopViewModel.Instance().
-			ShowMessageUI( lannelio.TopViewModel.MessageUI_Priority.Critical, 
-				          lannelio.TopViewModel.MessageUI_BtnType.OnlyConfirm,
+			ShowMessageUI( TopViewModel.MessageUI_Priority.Critical, 
+				          TopViewModel.MessageUI_BtnType.OnlyConfirm,
 				          lannelio.GameErrorCode.instance.GetMsg( 200 ) + "(200)",
 				          Monkey3D_Client.Instance.OnReturnSelectGame );
 		}

@@ -244,14 +244,14 @@ public class Pirate_BonusScene2Crl : Pirate_BounsSceneBase {
 			Pirate_UIMgr.Instance.SndMgr.Play(Pirate_UIMgr.Instance.SndMgr.SE_SCEN_WIN[1]);
 			isWin = true;
 			m_ship.spriteName = NAME_SHIP_BROKEN;
-			_setAnim(m_shipSmoke, true);
+			_setAnim(m_shipSmoke, true, true);
 			yield return new WaitForSeconds(0.5f);
 			m_shipFire.SetActive(true);
 		}
 		else
 		{
 			Pirate_UIMgr.Instance.SndMgr.Play(Pirate_UIMgr.Instance.SndMgr.SE_SCEN_LOSE[1]);
-			_setAnim(m_vecWater[selIndex], true);
+			_setAnim(m_vecWater[selIndex], true, true);
 			yield return new WaitForSeconds(0.5f);
 		}
 

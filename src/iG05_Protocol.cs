@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bralefen.Log;
 using Bralefen.Common;
 using Bralefen.Serialization;
 using System.Linq.Expressions;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Bralefen.Common;
-using Bralefen.Common.Log;
 using Bralefen.Serialization;
 
 /// <summary>

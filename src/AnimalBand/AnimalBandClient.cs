@@ -5,7 +5,6 @@ using Bralefen.User;
 using Bralefen.Types;
 
 using lannelio;
-using We5;
 using UnityEngine;
 using AnimalBand;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Bralefen.User;
 using Bralefen.Common;
-using Bralefen.Common.SocketIo;
 using Bralefen.Types;
 
 namespace NS_FongShen
