@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using We5.Net.Csv;
 
 using lannelio;
 

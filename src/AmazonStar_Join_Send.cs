@@ -46,7 +46,7 @@ public class AmazonStar_Join_Send
     {
         // Must run before any Send_ method, because every request goes out through iG_cmdSender,
         // which needs the client's send function registered here.
-        iG_cmdSender.Instance.setSendFunc(AmazonStar.AmazonStarClient.Instance.SendCommand, null);
+        iG_cmdSender.Instance.setSendFunc(AmazonStar.AmazonStarClient.Instance.SendCommand, AmazonStar_LocalSever.Instance.OnRecvClientCommand);
     }
 
     // Main Game Spin Request

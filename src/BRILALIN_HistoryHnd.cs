@@ -99,7 +99,7 @@ public class BRILALIN_HistoryHnd : MonoBehaviour {
             if(m_go.activeInHierarchy == false)
                 m_go.SetActive(true);
 
-            byte prizeType = info.m_cPrizeType;
+            sbyte prizeType = info.m_cPrizeType;
             if(prizeType == 0) { //顯示一般獎項
                 // Color must be 0 to 3 and people 0 to 4; any other value goes out of range, and 0
                 // gives an empty sprite name.

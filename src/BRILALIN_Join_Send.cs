@@ -50,7 +50,7 @@ public class BRILALIN_Join_Send
 
 	public void Send_Join_Room( )
 	{
-		Command sendCmd = new Command( (byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_JOIN_ROOM_REQ );
+		Command sendCmd = new Command( (byte)BRILALIN_Protocol.BRILALIN_U2G_JOIN_ROOM_REQ );
 		// The client build counter is sent as an int, so Version.COUNTER must parse as an integer
 		// or this throws.
 		sendCmd.WriteInt32( int.Parse(lannelio.Version.COUNTER) );
@@ -59,7 +59,7 @@ public class BRILALIN_Join_Send
 
 	public void Send_Bet( iG23_BetInfo betInfo, int iTotalBet, sbyte cBetState )
 	{
-		Command sendCmd		= new Command( (byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_BET_REQ );
+		Command sendCmd		= new Command( (byte)BRILALIN_Protocol.BRILALIN_U2G_BET_REQ );
 		// Each round packet carries the current round number, so the server can reject replies
 		// from an older round.
 		sendCmd.WriteUint32( BRILALIN_GameData.Instance.m_uiRoundNo );
@@ -74,14 +74,14 @@ public class BRILALIN_Join_Send
 
 	public void Send_Drawing_Ack( )
 	{
-		Command sendCmd = new Command((byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_GAME_DRAWING_ACK );
+		Command sendCmd = new Command((byte)BRILALIN_Protocol.BRILALIN_U2G_GAME_DRAWING_ACK );
 		sendCmd.WriteUint32( BRILALIN_GameData.Instance.m_uiRoundNo );
 		sendCommand( sendCmd, "--- BRILALIN_U2G_GAME_DRAWING_ACK 傳送跑燈(&戰鬥)流程顯示完畢 ---" );
 	}
 
 	public void Send_Resulting_Ack( )
 	{
-		Command sendCmd	= new Command((byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_GAME_RESULTING_ACK );
+		Command sendCmd	= new Command((byte)BRILALIN_Protocol.BRILALIN_U2G_GAME_RESULTING_ACK );
 		sendCmd.WriteUint32( BRILALIN_GameData.Instance.m_uiRoundNo );
 		sendCommand( sendCmd, "--- BRILALIN_U2G_GAME_RESULTING_ACK 傳送結算流程顯示完畢 ---" );
 	}
@@ -89,7 +89,7 @@ public class BRILALIN_Join_Send
 	//若是離開遊戲或是不使用作弊封包則送-1
 	public void Send_Cheat( sbyte cheatKey )
 	{
-		Command sendCmd = new Command((byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_CHEAT_REQ );
+		Command sendCmd = new Command((byte)BRILALIN_Protocol.BRILALIN_U2G_CHEAT_REQ );
 		sendCmd.WriteInt8( cheatKey );
 		// The key indexes ARR_SZ_CHEAT_KEY for the log; values from 0 to 21 are valid, and -1
 		// means no key.
@@ -100,7 +100,7 @@ public class BRILALIN_Join_Send
 	//傳送LOG訊息
 	public void Send_Client_Log( string sz )
 	{
-		Command sendCmd = new Command((byte)BRILALIN_Protocol.EM_PROTOCOL.BRILALIN_U2G_CLIENT_LOG );
+		Command sendCmd = new Command((byte)BRILALIN_Protocol.BRILALIN_U2G_CLIENT_LOG );
 		// The global string encoding is set to GB2312 only if it is still unknown; once set, it is
 		// left as is.
 		if( Bralefen.Serialization.Serializer.stringEncoding == Bralefen.Serialization.SerializationStringEncoding.NONE )

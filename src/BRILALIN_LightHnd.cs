@@ -13,6 +13,14 @@ public class BRILALIN_LightHnd : MonoBehaviour
 		Green ,
 		Yellow ,
 	}
+
+	/// <summary>
+	/// The flash turns of a hit light by its result: a normal stop flashes 4 turns.
+	/// </summary>
+	public enum Result
+	{
+		NOMAL = 4 ,
+	}
 	#endregion
 
 	#region Delegate functions

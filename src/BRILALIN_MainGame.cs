@@ -2,10 +2,6 @@ using System.Collections;
 using UnityEngine;
 using lannelio;
 using Bralefen.Common;
-using We5.Framework;
-using We5.Framework.Unity;
-using We5.Framework.Unity.Core;
-using lannelio.ClientNetwork;
 using BRILALIN;
 
 /// <summary>

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using iGaming;
-using iGD_23rd;
 
 /// <summary>
 /// Drives the play phase as a state machine polled from Update. Callbacks and coroutines only set

@@ -117,7 +117,7 @@ public class BRILALIN_StateResult : MonoBehaviour
 		GlobalResource.TimeOutChk.StartCD(DEF_SHOW_RESULT_TIME + DEF_END_DELAY, -1f, "ResultState");
 
         //---顯示得分---
-        GlobalResource.SlotBar.SetWinMoneyNow(lannelio.iG_RatioCtrl.Instance.CreditToCent(GameData.m_iTotalWin, -1));
+        GlobalResource.SlotBar.SetWinMoneyNow(iG_RatioCtrl.Instance.CreditToCent(GameData.m_iTotalWin, -1));
 
         //---BetInfo Panel---
         GlobalResource.BetPanelMgr.m_goResultTitle.SetActive(true);

@@ -8,6 +8,15 @@ using System;
 /// </summary>
 public class BRILALIN_TimeOutChk : MonoBehaviour
 {
+    /// <summary>The enemy of a battle, as BRILALIN_Protocol.ENEMY_* numbers them.</summary>
+    public enum Fight
+    {
+        GOD = BRILALIN_Protocol.ENEMY_GOD,
+        DRAGON = BRILALIN_Protocol.ENEMY_DRAGON,
+        QUEEN = BRILALIN_Protocol.ENEMY_PRINCESS,
+        SPIDER = BRILALIN_Protocol.ENEMY_SPIDER,
+    }
+
     public cbFunc _timeoutcb;
     // private
     private float m_fDelayTime;

@@ -3,9 +3,6 @@ using Dolphin;
 using System.Collections;
 using System.Collections.Generic;
 using igaming;
-using iGamingSktIo;
-// csv reader
-using csv.exl;
 
 public class Dolphin_MainGame : MonoBehaviour {
     enum State
@@ -117,7 +114,7 @@ public class Dolphin_MainGame : MonoBehaviour {
         else
         {//電腦測試
             Dolphin_Join_Send.Instance.init();
-            Dolphin_GameData.m_bJoinLobbyComplete = true;
+            Dolphin_LocalSever.Instance.JoinLocalServer();
             m_bJoinLobbyComplete = true;
             //假盤
             List<int> fakeMainReel = new List<int>();

@@ -432,7 +432,9 @@ public class Africa_Join_Send
 
 /// <summary>
 /// A fake server that answers requests locally. Each reply is passed back through
-/// iG_cmdSender.SendToClientCommand.
+/// iG_cmdSender.SendToClientCommand. It keeps the local balance (reported through Africa_Client),
+/// draws the reels from the strips it sends at join, pays the fifty lines from the odds it sends,
+/// and runs the bonus game; every reply is written in the order Africa_Join_Recv reads it.
 /// </summary>
 public class Africa_LocalSever
 {
@@ -456,12 +458,105 @@ public class Africa_LocalSever
 		}
 	}
 
+	// Symbols: 0..9 pay on the fifty lines, WILD (11) stands for them and lands stacked on the
+	// middle reels, BONUS (13) anywhere starts the bonus game from three on.
+	public const int NUM_REEL = 5;
+	public const int NUM_LINE = 50;
+	public const int DEF_LOCAL_MONEY = 10000;
+	const int BONUS_MIN_COUNT = 3;
+	const int BONUS_MAX_LEVEL = 10;
+
+	static readonly int[,] ODDS = {     // 5, 4, 3, 2 of a kind, for symbols 0..9 (1..5 the animals)
+		{50,10,5,0}, {1000,200,50,5}, {500,150,40,3}, {300,100,30,2}, {200,75,20,0},
+		{150,50,15,0}, {100,30,10,0}, {100,30,10,0}, {75,20,5,0}, {75,20,5,0},
+	};
+	static readonly int[][] REELS = {
+		new int[] {6,1,9,7,13,2,8,0,6,3,9,5,7,4,8,13,0,6,2,9,7,1,8,0,5,6,3,9,4,7},
+		new int[] {7,0,11,8,2,6,13,9,1,7,4,0,8,11,6,3,9,5,7,13,0,8,2,6,9,1,4,7,3,8},
+		new int[] {8,6,0,11,9,3,7,13,1,6,8,4,9,0,11,7,2,6,5,13,8,9,1,7,0,3,6,8,11,4},
+		new int[] {9,1,7,11,6,0,8,4,13,9,2,7,6,11,0,5,8,3,9,13,6,7,1,8,0,11,2,9,4,6},
+		new int[] {0,8,6,2,9,13,7,1,8,4,6,0,9,3,7,13,5,8,6,1,9,7,0,2,8,4,6,9,3,7},
+	};
+	// The row (0 top, 1 middle, 2 bottom) of each reel on each of the fifty lines.
+	static readonly string[] LINES = {
+		"11111","00000","22222","01210","21012","00100","22122","12221","10001","11011",
+		"11211","10101","12121","01110","21112","01010","21212","10201","00022","22200",
+		"01221","21001","00011","22211","10012","12210","02020","20202","01012","21210",
+		"10121","12101","00210","22010","02110","20112","10100","12122","00120","22102",
+		"01100","21122","11000","11222","01000","21222","00010","22212","10000","12222",
+	};
+	// Bonus item odds, times the line bet: lion, elephant, rhinoceros, zebra, ostrich.
+	static readonly int[] BONUS_SYMBOL_ODDS = { 50, 30, 20, 10, 5 };
+	// Level multipliers of the bonus, level 1..10.
+	static readonly int[] BONUS_LEVEL_ODDS = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
+
+	int m_iMoney;
+	int m_iNextStatus = Africa_Protocol.GAME_STU_MAINGAME;
+	int m_iLineBet;
+	int m_iPendingWin;
+	List<int> m_vecFace = new List<int>();
+	int m_iRemainingBonusTimes;
+	int m_iBonusLevel;
+	int m_iBonusWin;
+
+	/// <summary>
+	/// Starts the local game: keeps a DEF_LOCAL_MONEY balance (reported through Africa_Client) and
+	/// answers the join with the theme, the odds, the reels and a first face, in the order
+	/// Recv_JoinLobbyComplete reads them.
+	/// </summary>
+	public void JoinLocalServer()
+	{
+		m_iMoney = DEF_LOCAL_MONEY;
+		m_iNextStatus = Africa_Protocol.GAME_STU_MAINGAME;
+		m_iPendingWin = 0;
+		AfricanWildlife.Africa_Client.Instance.OnMoneyChanged(m_iMoney);
+
+		iG17_ThemeSetting theme = new iG17_ThemeSetting();
+		theme.m_iRatio = 1;
+		theme.m_iMinLineBet = 1;
+		theme.m_iMaxLineBet = 20;
+		theme.m_iMaxBet = theme.m_iMaxLineBet * NUM_LINE;
+		theme.m_iMaxGate = 10000000;
+		theme.m_iMinGate = 0;
+		theme.m_vecLineBetRange = new List<short> { 1, 2, 5, 10, 20 };
+
+		iG17_GameSetting setting = new iG17_GameSetting();
+		for (int s = 0; s < ODDS.GetLength(0); s++)
+		{
+			setting.m_vecMainSymbolOdds.Add(new iG17_GameOdds { m_iOdds5Symbol = ODDS[s, 0], m_iOdds4Symbol = ODDS[s, 1], m_iOdds3Symbol = ODDS[s, 2], m_iOdds2Symbol = ODDS[s, 3] });
+		}
+		setting.m_vecBonusSymbolOdds.AddRange(BONUS_SYMBOL_ODDS);
+		setting.m_vecBonusLevelOdds.AddRange(BONUS_LEVEL_ODDS);
+
+		iG17_ReelInfo reelInfo = new iG17_ReelInfo();
+		foreach (int[] strip in REELS)
+		{
+			iG17_ReelData data = new iG17_ReelData();
+			foreach (int s in strip) data.Reel.Add((sbyte)s);
+			reelInfo.m_vecMainGameReel.Add(data);
+		}
+
+		m_vecFace = _drawFace();
+		iG17_RecoverData recover = new iG17_RecoverData();
+		recover.m_iStatus = Africa_Protocol.GAME_STU_MAINGAME;
+		recover.m_vecMainReelFace = new List<int>(m_vecFace);
+
+		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_JOIN_LOBBY_COMPLETE);
+		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
+		cmd.WriteObject(theme);
+		cmd.WriteObject(setting);
+		cmd.WriteObject(recover);
+		cmd.WriteVector<int>(new List<int>());
+		cmd.WriteObject(reelInfo);
+		m_cmdSender.SendToClientCommand(cmd);
+	}
+
 	public void OnRecvClientCommand(Bralefen.Common.Command cmd)
 	{
 		switch (cmd.type)
 		{
 			case Africa_Protocol.AFRICA_U2G_SPIN_REQ:
-				m_cmdSender.SendToClientCommand(OnRecvSpinReq());
+				m_cmdSender.SendToClientCommand(OnRecvSpinReq(cmd));
 				break;
 			case Africa_Protocol.AFRICA_U2G_SPIN_SETTLE_REQ:
 				m_cmdSender.SendToClientCommand(OnRecvSpinSettleReq());
@@ -473,7 +568,7 @@ public class Africa_LocalSever
 				m_cmdSender.SendToClientCommand(OnRecvBonusStartSettleReq());
 				break;
 			case Africa_Protocol.AFRICA_U2G_BONUSGAME_SPIN_REQ:
-				m_cmdSender.SendToClientCommand(OnRecvBonusSpinReq());
+				m_cmdSender.SendToClientCommand(OnRecvBonusSpinReq(cmd));
 				break;
 			case Africa_Protocol.AFRICA_U2G_BONUSGAME_SETTLE_REQ:
 				m_cmdSender.SendToClientCommand(OnRecvBonusSettleReq());
@@ -493,87 +588,222 @@ public class Africa_LocalSever
 		}
 	}
 
-	/// <summary>
-	/// Returns a fixed main-game spin: success, main-game status, a total win of 0, a fixed
-	/// 15-value reel face and one winning line.
-	/// </summary>
-	private Bralefen.Common.Command OnRecvSpinReq()
+	/// <summary>One random stop per reel; the face is row-major, five per row.</summary>
+	List<int> _drawFace()
 	{
-		#region simulate_data
-		iG17_WinLine lineWin = new iG17_WinLine
+		int[] face = new int[NUM_REEL * 3];
+		for (int r = 0; r < NUM_REEL; r++)
+		{
+			int stop = UnityEngine.Random.Range(0, REELS[r].Length);
+			for (int row = 0; row < 3; row++)
 			{
-				m_iLineIndex = 0,
-				m_iLineWinValue = 10,
-				m_vecSymbolWin = new List<byte>{1, 1, 1, 0, 0}
-			};
+				face[row * NUM_REEL + r] = REELS[r][(stop + row) % REELS[r].Length];
+			}
+		}
+		return new List<int>(face);
+	}
+
+	/// <summary>
+	/// Takes the bet (line bet times lines), draws the first face, grows a wild on a middle reel
+	/// over its whole column for the main face, and pays each line its longest run from the left
+	/// (wilds stand in) times the line bet. Three bonus symbols or more lead to the bonus game.
+	/// </summary>
+	private Bralefen.Common.Command OnRecvSpinReq(Bralefen.Common.Command req)
+	{
+		int iLineBet = req.ReadInt32();
+		int iLines = req.ReadInt32();
+		int iResult = Africa_Protocol.RESULT_SUCCESSFUL;
+		if (iLines != NUM_LINE) iResult = Africa_Protocol.SPIN_FAILED_INVALID_BET_LINE_COUNTS;
+		else if (iLineBet <= 0) iResult = Africa_Protocol.SPIN_FAILED_MINUS_BET;
+		else if (iLineBet > 20) iResult = Africa_Protocol.SPIN_FAILED_OVER_MAXBET;
+		else if (iLineBet * iLines > m_iMoney) iResult = Africa_Protocol.CHARGE_FAILED_INSUFFICIENT_CREDIT;
 
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_SPIN_ACK);
-		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
-		cmd.WriteInt32(Africa_Protocol.GAME_STU_MAINGAME);
-		cmd.WriteInt32(0);
-		cmd.WriteVector<int>(new List<int>{1, 9, 3, 
-										   2, 9, 4,
-										   3, 9, 6,
-										   5, 4, 7,
-										   8, 6, 0}); 
-		cmd.WriteVector<iG17_WinLine>(new List<iG17_WinLine>{lineWin}); 
+		cmd.WriteInt32(iResult);
+		if (iResult != Africa_Protocol.RESULT_SUCCESSFUL)
+		{
+			m_iPendingWin = 0;
+			cmd.WriteInt32(m_iNextStatus);
+			cmd.WriteInt32(0);
+			cmd.WriteVector<int>(m_vecFace);
+			cmd.WriteVector<int>(m_vecFace);
+			cmd.WriteVector<iG17_WinLine>(new List<iG17_WinLine>());
+			return cmd;
+		}
+		m_iLineBet = iLineBet;
+		m_iMoney -= iLineBet * iLines;
+		AfricanWildlife.Africa_Client.Instance.OnMoneyChanged(m_iMoney);
 
+		List<int> first = _drawFace();
+		List<int> main = new List<int>(first);
+		for (int r = 1; r < NUM_REEL - 1; r++)
+		{
+			if (first[r] == Africa_Protocol.MAIN_SYMBOL_WILD || first[r + 5] == Africa_Protocol.MAIN_SYMBOL_WILD || first[r + 10] == Africa_Protocol.MAIN_SYMBOL_WILD)
+			{
+				main[r] = main[r + 5] = main[r + 10] = Africa_Protocol.MAIN_SYMBOL_WILD;
+			}
+		}
+		m_vecFace = main;
+
+		List<iG17_WinLine> lines = new List<iG17_WinLine>();
+		int iTotalWin = 0;
+		for (int l = 0; l < NUM_LINE; l++)
+		{
+			int iSymbol = -1;
+			int iCount = 0;
+			for (int r = 0; r < NUM_REEL; r++)
+			{
+				int s = main[(LINES[l][r] - '0') * NUM_REEL + r];
+				if (s == Africa_Protocol.MAIN_SYMBOL_WILD) { iCount++; continue; }
+				if (s == Africa_Protocol.MAIN_SYMBOL_BONUS || (iSymbol >= 0 && s != iSymbol)) break;
+				iSymbol = s;
+				iCount++;
+			}
+			if (iSymbol < 0) iSymbol = Africa_Protocol.MAIN_SYMBOL_LION;     // a line of wilds pays as lions
+			int iOdds = iCount >= 2 ? ODDS[iSymbol, NUM_REEL - iCount] : 0;
+			if (iOdds <= 0) continue;
+			iG17_WinLine win = new iG17_WinLine { m_iLineIndex = l, m_iLineWinValue = iOdds * iLineBet };
+			for (int r = 0; r < NUM_REEL; r++) win.m_vecSymbolWin.Add((byte)(r < iCount ? 1 : 0));
+			lines.Add(win);
+			iTotalWin += win.m_iLineWinValue;
+		}
+		int iBonus = main.FindAll(s => s == Africa_Protocol.MAIN_SYMBOL_BONUS).Count;
+		m_iNextStatus = Africa_Protocol.GAME_STU_MAINGAME;
+		if (iBonus >= BONUS_MIN_COUNT)
+		{
+			m_iNextStatus = Africa_Protocol.GAME_STU_BONUSGAME;
+			m_iRemainingBonusTimes = iBonus;
+			m_iBonusLevel = 1;
+			m_iBonusWin = 0;
+		}
+		m_iPendingWin = iTotalWin;
+
+		cmd.WriteInt32(m_iNextStatus);
+		cmd.WriteInt32(iTotalWin);
+		cmd.WriteVector<int>(first);
+		cmd.WriteVector<int>(main);
+		cmd.WriteVector<iG17_WinLine>(lines);
 		return cmd;
-		#endregion
 	}
 
+	/// <summary>Pays the spin's win.</summary>
 	private Bralefen.Common.Command OnRecvSpinSettleReq()
 	{
+		m_iMoney += m_iPendingWin;
+		m_iPendingWin = 0;
+		AfricanWildlife.Africa_Client.Instance.OnMoneyChanged(m_iMoney);
+
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_SPIN_SETTLE_ACK);
 		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
-		cmd.WriteInt32(Africa_Protocol.GAME_STU_MAINGAME);
+		cmd.WriteInt32(m_iNextStatus);
 
 		return cmd;
 	}
 
-	/// <summary>
-	/// The bonus and jackpot replies carry only a type and no body. A receiver that reads fields
-	/// from them reads past the end of the data.
-	/// </summary>
+	/// <summary>Result, next status, remaining picks, level (Recv_BonusStartAck).</summary>
 	private Bralefen.Common.Command OnRecvBonusStartReq()
 	{
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_BONUSGAME_START_ACK);
+		cmd.WriteInt32(m_iNextStatus == Africa_Protocol.GAME_STU_BONUSGAME ? Africa_Protocol.RESULT_SUCCESSFUL : Africa_Protocol.SPIN_FAILED_UNKNOWN);
+		cmd.WriteInt32(m_iNextStatus);
+		cmd.WriteInt32(m_iRemainingBonusTimes);
+		cmd.WriteInt32(m_iBonusLevel);
 		return cmd;
 	}
 
 	private Bralefen.Common.Command OnRecvBonusStartSettleReq()
 	{
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_BONUSGAME_START_SETTLE_ACK);
+		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
+		cmd.WriteInt32(m_iNextStatus);
 		return cmd;
 	}
 
-	private Bralefen.Common.Command OnRecvBonusSpinReq()
+	/// <summary>
+	/// One pick: an animal pays its odds times the level times the line bet, the next-stage item
+	/// raises the level (up to BONUS_MAX_LEVEL), the space pays nothing. Each pick uses one of the
+	/// remaining times; after the last the game goes back to the main game. The reply is result,
+	/// next status, remaining times, this win, accumulated win, item, level (Recv_BonusSpinAck).
+	/// </summary>
+	private Bralefen.Common.Command OnRecvBonusSpinReq(Bralefen.Common.Command req)
 	{
+		req.ReadInt32();     // the picked place decides nothing: the item is drawn
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_BONUSGAME_SPIN_ACK);
+		if (m_iNextStatus != Africa_Protocol.GAME_STU_BONUSGAME || m_iRemainingBonusTimes <= 0)
+		{
+			cmd.WriteInt32(Africa_Protocol.SPIN_FAILED_UNKNOWN);
+			cmd.WriteInt32(m_iNextStatus);
+			cmd.WriteInt32(0);
+			cmd.WriteInt32(0);
+			cmd.WriteInt32(m_iBonusWin);
+			cmd.WriteInt32(Africa_Protocol.BONUS_SYMBOL_SPACE);
+			cmd.WriteInt32(m_iBonusLevel);
+			return cmd;
+		}
+		int iItem = UnityEngine.Random.Range(Africa_Protocol.BONUS_SYMBOL_LION, Africa_Protocol.BONUS_SYMBOL_SPACE + 1);
+		int iThisWin = 0;
+		if (iItem <= Africa_Protocol.BONUS_SYMBOL_OSTRICH)
+		{
+			iThisWin = BONUS_SYMBOL_ODDS[iItem] * BONUS_LEVEL_ODDS[m_iBonusLevel - 1] * m_iLineBet;
+		}
+		else if (iItem == Africa_Protocol.BONUS_SYMBOL_NEXTSTAGE && m_iBonusLevel < BONUS_MAX_LEVEL)
+		{
+			m_iBonusLevel++;
+		}
+		m_iBonusWin += iThisWin;
+		m_iRemainingBonusTimes--;
+		if (m_iRemainingBonusTimes == 0)
+		{
+			m_iNextStatus = Africa_Protocol.GAME_STU_MAINGAME;
+		}
+		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
+		cmd.WriteInt32(m_iNextStatus);
+		cmd.WriteInt32(m_iRemainingBonusTimes);
+		cmd.WriteInt32(iThisWin);
+		cmd.WriteInt32(m_iBonusWin);
+		cmd.WriteInt32(iItem);
+		cmd.WriteInt32(m_iBonusLevel);
 		return cmd;
 	}
 
+	/// <summary>Pays the bonus game's whole win once its picks are used up.</summary>
 	private Bralefen.Common.Command OnRecvBonusSettleReq()
 	{
+		if (m_iNextStatus == Africa_Protocol.GAME_STU_MAINGAME)
+		{
+			m_iMoney += m_iBonusWin;
+			m_iBonusWin = 0;
+			AfricanWildlife.Africa_Client.Instance.OnMoneyChanged(m_iMoney);
+		}
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_BONUSGAME_SETTLE_ACK);
+		cmd.WriteInt32(Africa_Protocol.RESULT_SUCCESSFUL);
+		cmd.WriteInt32(m_iNextStatus);
 		return cmd;
 	}
 
+	/// <summary>
+	/// This game has no jackpot round of its own (the local game never enters GAME_STU_JPGAME):
+	/// the jackpot requests are refused, and Recv_JPStartAck and Recv_JPSpinAck skip a refusal.
+	/// </summary>
 	private Bralefen.Common.Command OnRecvJPStartReq()
 	{
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_JPGAME_START_ACK);
+		cmd.WriteInt32(Africa_Protocol.SPIN_FAILED_UNKNOWN);
 		return cmd;
 	}
 
 	private Bralefen.Common.Command OnRecvJPSpinReq()
 	{
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_JPGAME_SPIN_ACK);
+		cmd.WriteInt32(Africa_Protocol.SPIN_FAILED_UNKNOWN);
 		return cmd;
 	}
 
 	private Bralefen.Common.Command OnRecvJPSettleReq()
 	{
 		Bralefen.Common.Command cmd = new Bralefen.Common.Command((byte)Africa_Protocol.AFRICA_G2U_JPGAME_SETTLE_ACK);
+		cmd.WriteInt32(Africa_Protocol.SPIN_FAILED_UNKNOWN);
+		cmd.WriteInt32(m_iNextStatus);
 		return cmd;
 	}
 

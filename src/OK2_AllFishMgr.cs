@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using iGaming.We5.FH5;
-using Audio;
 
 public class OK2_AllFishMgr : MonoBehaviour
 {

@@ -83,7 +83,7 @@ public class OK2_Barrel_Nor : MonoBehaviour{
     /// <summary>
     /// callback runs at once, not when the shoot animation ends.
     /// </summary>
-    public virtual void showShoot(cbFunc callback, cbFunc1 cbFinish = null, int value = 0) {
+    public virtual void showShoot(cbFunc callback = null, cbFunc1 cbFinish = null, int value = 0) {
         if (m_ani == null)
         {
             if (callback != null)

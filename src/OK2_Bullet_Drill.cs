@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using iG_NGUI_Global;
 using OceanKing2;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using iG_NGUI_Global;
 
 /// <summary>
 /// Beam drawn from the cannon to its target point. It is shown for DEF_TAGT_BULLET_SHOW_TIME

@@ -105,8 +105,8 @@ public class OK2_Join_Recv
 			GameData.m_iRoomID = data.ReadInt32();
 			GameData.m_iPlayerMax = data.ReadInt32();
 			GameData.m_cPlayerID = data.ReadInt8();
-			GameData.m_vecMainScript = data.ReadVector< lannelio.iG06_MainScriptInfo >();  
-			GameData.m_vecPlayerInfo = data.ReadVector< lannelio.iG06_PlayerInfo >();
+			GameData.m_vecMainScript = data.ReadVector< iG06_MainScriptInfo >();  
+			GameData.m_vecPlayerInfo = data.ReadVector< iG06_PlayerInfo >();
 			GameData.m_vecDieFishSerialID = data.ReadVector< int > ();
 
 			// 通知 G2C 資料已經確認給
@@ -196,7 +196,7 @@ public class OK2_Join_Recv
 		if( iStatus == 0 )
 		{
 			// first
-			GameData.m_vecMainScript = data.ReadVector< lannelio.iG06_MainScriptInfo >();
+			GameData.m_vecMainScript = data.ReadVector< iG06_MainScriptInfo >();
 			
 			string msgMS = string.Empty;
 			GameData.m_vecMainScript.ForEach( (item) => { msgMS = msgMS + item.toString() + ", ";  } );
@@ -219,7 +219,7 @@ public class OK2_Join_Recv
 		if( iStatus == 0 )
 		{
 			// first
-			GameData.m_vecBulletInfo = data.ReadVector< lannelio.iG06_BulletInfo >();
+			GameData.m_vecBulletInfo = data.ReadVector< iG06_BulletInfo >();
 			
 			// 通知 G2C 彈幕已經更新
 			if( dgBulletUpd != null ) { dgBulletUpd(); }
@@ -271,7 +271,7 @@ public class OK2_Join_Recv
 
 	#endregion
 	
-	public void Recv_ChargeFailed( lannelio.Command data )
+	public void Recv_ChargeFailed( Command data )
 	{
 		// A charge failure answers a shoot request, so it stops the same shoot timeout.
 		OK2_GlobalResource.Instance.ServerShootTimeOut.StopCD();
@@ -322,7 +322,7 @@ public class OK2_Join_Recv
 	}
 	
 	
-	public void Recv_BlastAck( lannelio.Command data )
+	public void Recv_BlastAck( Command data )
 	{
 		int iStatus = data.ReadInt32();
 		if( iStatus == 0 )

@@ -15,7 +15,7 @@ public class Obvodex_Join_Send
 	
 	public void init()
 	{
-		iG_cmdSender.Instance.setSendFunc(new iG_cmdSender.cbFunc(Obvodex.ObvodexClient.Instance.SendCommand), null);
+		iG_cmdSender.Instance.setSendFunc(new iG_cmdSender.cbFunc(Obvodex.ObvodexClient.Instance.SendCommand), Obvodex_LocalSever.Instance.OnRecvClientCommand);
 	}
 	
 	/// <summary>

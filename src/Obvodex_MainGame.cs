@@ -120,6 +120,11 @@ public class Obvodex_MainGame : MonoBehaviour
 				ClientNetwork.Instance.RegistGameClient( ObvodexClient.Instance, 3201, "IG_Obvodex" );
 			}// if
 		}// if
+		else
+		{
+			// Local mode joins the local server, whose join reply sets the shared join flag.
+			Obvodex_LocalSever.Instance.JoinLocalServer();
+		}// if
 
 		SoundMgr.Play( SoundMgr.BGM_MAINGAMEB_BG, true );
 

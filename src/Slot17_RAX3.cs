@@ -1,19 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Bralefen.Core;
-using Bralefen.Core.TypeAdapters;
 using Bralefen.Serialization;
 
-using Bralefen.RemoteObject.Game;
-using Bralefen.Resource.Profile;
-using Bralefen.Resource.Common;
-using Bralefen.Common.Arithmetic;
-using ArmsServices.Repository;
-using Bralefen.Resource.Game;
-using ArmsServices;
-using Bralefen.Core.Constants.Common;
-using Bralefen.Core.Environment;
 
 /// <summary>
 /// Reel strips for the main game and the free game, kept as two separate lists so each mode can use

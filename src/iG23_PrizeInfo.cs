@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Bralefen.Core;
 using Bralefen.Serialization;
 
 /// <summary>
@@ -11,6 +10,27 @@ using Bralefen.Serialization;
 /// </summary>
 public class iG23_PrizeInfo : Serializable
 {
+	/// <summary>The main-game prize type (m_cPrizeType), BRILALIN_Protocol.MAIN_PRIZE_*: 0 is no win.</summary>
+	public enum PrizeType
+	{
+		NO_WIN = BRILALIN_Protocol.MAIN_PRIZE_NORMAL,
+	}
+
+	/// <summary>The enemies of m_vecEnemySlot and m_cFight, BRILALIN_Protocol.ENEMY_*.</summary>
+	public enum Enemy
+	{
+		GOD = BRILALIN_Protocol.ENEMY_GOD,
+		DRAGON = BRILALIN_Protocol.ENEMY_DRAGON,
+	}
+
+	/// <summary>The baccarat result (m_cBaccaratPrize), BRILALIN_Protocol.SYMBOL_BACCARAT_*.</summary>
+	public enum Baccarat
+	{
+		BAKER = BRILALIN_Protocol.SYMBOL_BACCARAT_BANKER,
+		TIE = BRILALIN_Protocol.SYMBOL_BACCARAT_DRAW,
+		PLAYER = BRILALIN_Protocol.SYMBOL_BACCARAT_PLAYER,
+	}
+
 	public int m_iBonusValue;
 	public List<sbyte> m_vecEnemySlot;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq.Expressions;
-using Bralefen.Core;
 using Bralefen.Serialization;
 
 /// <summary>
@@ -9,6 +8,23 @@ using Bralefen.Serialization;
 /// </summary>
 public class iG23_PrizeItem : Serializable
 {
+	/// <summary>The people of a light (m_cSymbolPeople), BRILALIN_Protocol.PEOPLE_*.</summary>
+	public enum SymbolType
+	{
+		MONKEY = BRILALIN_Protocol.PEOPLE_MONKEY,
+		BOY = BRILALIN_Protocol.PEOPLE_PIG,
+		MONK = BRILALIN_Protocol.PEOPLE_MONK,
+		BULL = BRILALIN_Protocol.PEOPLE_BULL,
+	}
+
+	/// <summary>The colour of a light (m_cSymbolColor), BRILALIN_Protocol.COLOR_*.</summary>
+	public enum LightColor
+	{
+		RED = BRILALIN_Protocol.COLOR_RED,
+		GREEN = BRILALIN_Protocol.COLOR_GREEN,
+		YELLOW = BRILALIN_Protocol.COLOR_YELLOW,
+	}
+
 	public sbyte m_cPrizePosition;
 	public sbyte m_cSymbolPeople;
 	public sbyte m_cSymbolColor;

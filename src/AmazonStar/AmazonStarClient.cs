@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bralefen.Core;
 using Bralefen.User;
 using Bralefen.Common;
 

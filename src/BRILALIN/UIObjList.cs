@@ -1,8 +1,10 @@
 namespace BRILALIN
 {
     /// <summary>
-    /// Indexes on-screen objects; Total must stay last because it equals the count of real entries,
-    /// 33.
+    /// Indexes on-screen objects; Total must stay last because it equals the count of real entries.
+    /// FightResourceManager locates the first 33 (Monkey to MonkeyScratch2); the hit effects after
+    /// them (Normal1 to Normal7, EffectNormal1 to EffectNormal6) must stay consecutive, as
+    /// FightGameFlow counts on from Normal1 and EffectNormal1.
     /// </summary>
     public enum UIObjList
     {
@@ -39,6 +41,19 @@ namespace BRILALIN
         MonkeyMad,
         MonkeyScratch1,
         MonkeyScratch2,
+        Normal1,
+        Normal2,
+        Normal3,
+        Normal4,
+        Normal5,
+        Normal6,
+        Normal7,
+        EffectNormal1,
+        EffectNormal2,
+        EffectNormal3,
+        EffectNormal4,
+        EffectNormal5,
+        EffectNormal6,
         Total
     }
 }
