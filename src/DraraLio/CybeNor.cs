@@ -1,4 +1,3 @@
-using Bralefen.Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -272,9 +272,9 @@ namespace DraraLio
             right.Clear();
             for (int q = 0; q < victoryLine.Count; ++q)
             {
-                // Indices 0 to 9 go to left and higher ones to right, with right indices folded
-                // mod 9. Because of this, index 9 stays in left while 18 becomes 0 in right.
-                if (victoryLine[q].m_index <= 9)
+                // Indices 0 to 8 (left-to-right lines) go to left; the reversed lines 9 to 17 go
+                // to right, folded mod 9 onto the line they mirror.
+                if (victoryLine[q].m_index < 9)
                 {
                     left.Add(victoryLine[q]);
                 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Fr;
-using Fr.Math;
 
 
 namespace DraraLio
@@ -83,7 +81,7 @@ namespace DraraLio
 
 			var target = new GoAdaptor( m_spinPanel );
 
-			var slotTw = new Fr.TweenLine( false );
+			var slotTw = new TweenLine( false );
 			// A one-unit y tween on the spin panel, handed to FakeSpinCtl as its stop motion.
 			slotTw.PushTween( 0, target, "y", target.y - 1.0f, target.y, 0, 1 );
 			slotTw.PushEnd();

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Fr;
-using massive;
 
-using ServerData;
 namespace DraraLio
 {
 	/// <summary>

@@ -1,6 +1,4 @@
 using System;
-using Fr;
-using massive.easing;
 
 using UnityEngine;
 

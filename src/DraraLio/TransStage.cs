@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Fr;
 using System.Collections.Generic;
 
 namespace DraraLio

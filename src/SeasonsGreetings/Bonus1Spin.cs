@@ -38,7 +38,7 @@ internal class Bonus1Spin{
  GoAdaptor m_winNumber;
  public Bonus1Spin(){
 	m_spinPanel=new GoAdaptor(GameObject.Find("SpinContainer"));
-	m_spinPanelTexture=m_spinPanel.gameObject.FindChildsStartWithName("Bonus1Spin_");
+	m_spinPanelTexture=Utility.FindChildsStartWithName(m_spinPanel.gameObject, "Bonus1Spin_");
  	m_arrow =new SGUISpriteAnimation(GameObject.Find("Bonus1Arrow"),8,"Bonus1_Arrow_");
  	m_winNumber=new GoAdaptor(GameObject.Find("Bonus1ItemWin"));
  	m_items=new GoAdaptor[7];
@@ -83,7 +83,7 @@ internal class Bonus1Spin{
 	}
 	items=bufItems.ToArray();
 	for(int i=0;i<m_items.Length;++i){
-		m_items[i].gameObject.InactiveAllChilds();
+		Utility.InactiveAllChilds(m_items[i].gameObject);
 		m_items[i].gameObject.transform.FindChild(strArray[items[i]]).gameObject.SetActive(true);
 		m_items[i].gameObject.SetActive(true);
 	}

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
-using Utils.iTween;
 using Bralefen.Common;
-using Bralefen.Core;
 
 
 namespace SeasonsGreetings

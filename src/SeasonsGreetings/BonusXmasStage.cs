@@ -113,7 +113,7 @@ namespace SeasonsGreetings
             if (this.beRecover)
             {
                 SG_GameApp.instance.ShowMainLayer(false);
-                SG_GameApp.instance.mainGameStage.m_slotMgt.SetReelFace(SG_GameApp.instance.m_cmdMainSpinAck.m_mainReelFace.ToArray().ConvertArrayType<int>());
+                SG_GameApp.instance.mainGameStage.m_slotMgt.SetReelFace(Utility.ConvertArrayType<int>(SG_GameApp.instance.m_cmdMainSpinAck.m_mainReelFace.ToArray()));
                 SG_GameApp.instance.btnBarCtl.SetBetForce(SG_GameApp.instance.m_cmdJoinLobbyComplete.m_recoverData.m_curLineBet);
                 SG_GameApp.instance.btnBarCtl.SetSlotBarWinMoney(System.Convert.ToInt32(SG_GameApp.instance.m_cmdJoinLobbyComplete.m_recoverData.m_curTotalWin),true);
                 // Total bet is the line bet times 9. For example, a line bet of 10 gives 90.

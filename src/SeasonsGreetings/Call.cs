@@ -98,7 +98,7 @@ namespace SeasonsGreetings
 		//----------------------------------------
 		// 注册回调,游戏循环中，每帧调用注册回调函数
 		//----------------------------------------
-		public void AddUpdate(Action<ICallItem> cb, int exeCounts ,System.Object arg = null)
+		public void AddUpdate(Action<ICallItem> cb, int exeCounts = 0, System.Object arg = null)
 		{
 			if(_IsAdded(cb))
 			{

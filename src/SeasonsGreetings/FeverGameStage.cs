@@ -355,7 +355,7 @@ namespace SeasonsGreetings
 
             // The spin is started before the request goes out; the result reaches the reels later,
             // through _OnFeverSpinAck and SetSpinResult.
-            slotMgt.Spin(_OnSpinStopable, _OnSingleReelFinish, _OnAllReelFinish, holdList: m_holdVec.ToArray());
+            slotMgt.Spin(_OnSpinStopable, _OnSingleReelFinish, _OnAllReelFinish, holdReelIndex: m_holdVec.ToArray());
             SGCmdSender.instance.SendCommand(8, (AutoFieldStrSeriable)null);
             foreach (FeverNumber num in m_feverNum)
             {
@@ -509,7 +509,7 @@ namespace SeasonsGreetings
                 Call.instance.AddTimeUpdate(it => { _OnLinePatternPlayEnd(); }, 1, 300);
             }
             else
-                SG_GameApp.instance.mainGameStage.linePatternCtl.Play(SG_GameApp.instance.m_cmdFeverSpinAck.m_lineInfo, _OnLinePatternPlayEnd, delay: 500);
+                SG_GameApp.instance.mainGameStage.linePatternCtl.Play(SG_GameApp.instance.m_cmdFeverSpinAck.m_lineInfo, _OnLinePatternPlayEnd, scapeTime: 500);
         }
 
         void _OnLinePatternPlayEnd()
@@ -559,15 +559,15 @@ namespace SeasonsGreetings
                 // and then loops a second clip.
                 switch (SG_GameApp.instance.m_cmdMainSpinAck.m_feverSymbol)
                 {
-                    case 1: SoundPlayer.Play(Sound.instance.SD_13Line2, bloop: true); break;
-                    case 2: SoundPlayer.Play(Sound.instance.SD_12Line1, bloop: true); break;
-                    case 3: SoundPlayer.Play(Sound.instance.SD_14Line3, bloop: true); break;
-                    case 4: SoundPlayer.Play(Sound.instance.SD_15Line4, bloop: true); break;
-                    case 5: SoundPlayer.Play(Sound.instance.SD_16Line5, bloop: true); break;
-                    case 6: SoundPlayer.Play(Sound.instance.SD_18Line7, bloop: true); break;
+                    case 1: SoundPlayer.Play(Sound.instance.SD_13Line2, isBGM: true); break;
+                    case 2: SoundPlayer.Play(Sound.instance.SD_12Line1, isBGM: true); break;
+                    case 3: SoundPlayer.Play(Sound.instance.SD_14Line3, isBGM: true); break;
+                    case 4: SoundPlayer.Play(Sound.instance.SD_15Line4, isBGM: true); break;
+                    case 5: SoundPlayer.Play(Sound.instance.SD_16Line5, isBGM: true); break;
+                    case 6: SoundPlayer.Play(Sound.instance.SD_18Line7, isBGM: true); break;
                     case 7:
-                        SoundPlayer.Play(Sound.instance.SD_17Line61, bloop: false);
-                        SoundPlayer.Play(Sound.instance.SD_17Line62, bloop: true); break;
+                        SoundPlayer.Play(Sound.instance.SD_17Line61, isBGM: false);
+                        SoundPlayer.Play(Sound.instance.SD_17Line62, isBGM: true); break;
                 }
 
             }

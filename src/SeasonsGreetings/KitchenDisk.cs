@@ -1,6 +1,5 @@
 namespace SeasonsGreetings
 {
-    using iGaming;
     using System;
     using System.Runtime.CompilerServices;
     using UnityEngine;

@@ -79,7 +79,7 @@ internal class LionMapItem{
 	m_animaQuestion=new SGUISpriteAnimation(m_src.transform.FindChild("Event_Question").gameObject,7,"Bonus2_Question_");
 	GameObject targetArrow=m_src.transform.FindChild("TargetArrow").gameObject;
 	m_targetArrows=new GoAdaptor[2];
-	var targetArrowItems=targetArrow.FindChildsStartWithName("arrow_");
+	var targetArrowItems=Utility.FindChildsStartWithName(targetArrow, "arrow_");
 	// Expects at most two arrow_ children; index 0 is the large arrow and index 1 the small.
 	for(int i=0;i<targetArrowItems.Length;++i){
 		m_targetArrows[i]=new GoAdaptor(targetArrowItems[i]);

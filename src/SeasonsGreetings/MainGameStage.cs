@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using lannelio;
-using Bralefen.MoneyHour;
 using Bralefen.Common;
 
 

@@ -29,7 +29,7 @@ namespace SeasonsGreetings
 		//******************************
 		// 初始化，设置执行流程
 		//******************************
-		public void Initialize(System.Action[] chain)
+		public void Initialize(params System.Action[] chain)
 		{
 			// 已经初始化
 			if(m_state != STATE_NONE)

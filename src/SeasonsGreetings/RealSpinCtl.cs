@@ -229,7 +229,7 @@ namespace SeasonsGreetings
             m_state = STATE_SPIN_LOOP;
         }
 
-        public void CallStop(int[] resultIds, System.Action finishCb)
+        public void CallStop(int[] resultIds, System.Action finishCb = null)
         {
             if (m_state != STATE_SPIN_LOOP && m_state != STATE_SPIN_KEEP_REWIND)
                 return;

@@ -1,6 +1,4 @@
 using System;
-using Bralefen.Core;
-using Bralefen.Common.Random;
 
 namespace SeasonsGreetings
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MarketSimulator;
 using System;
 using Bralefen.Common;
 
@@ -13,9 +12,6 @@ namespace SeasonsGreetings
 	{
 		static private SGCmdSender m_instance;
 		private int m_feverTurns;
-		/// <summary>
-		/// Not read in the code shown.
-		/// </summary>
 		private int m_delayTime = 100;
 		private int m_bonus1ExtraOdds;
 		private int m_bonus3AckTurns;
@@ -57,6 +53,11 @@ namespace SeasonsGreetings
 
 		public void SendCommand(Command cmd)
 		{
+			// no network: the local replies stand in for the server
+			if (!ClientNetwork.IsInstanceExist()) {
+				OnRecvClientCmdByLocal(cmd);
+				return;
+			}
 			SGGameClient.Instance.SendCommand(cmd);
 		}
 
@@ -96,8 +97,8 @@ namespace SeasonsGreetings
 		// fake net : client enter data to send back
 		public void SendToClientCommand(Command cmd)
 		{
-			// Only logs; the built reply is never passed to the callback here.
 			SGGameLog.Log(string.Format("send local cmd: {0}", cmd.type));
+			Call.instance.AddTimeUpdate((ICallItem item) => { _delaySendToClientCommand(cmd); }, 1, m_delayTime);
 		}
 
 		// fake net : client enter data to send back

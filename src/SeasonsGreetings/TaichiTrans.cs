@@ -96,7 +96,7 @@ namespace SeasonsGreetings {
         /// Ignored unless READY, so overlapping calls cannot start two coroutines on the same
         /// sprites.
         /// </summary>
-        public void PlayTransOut(System.Action finishCb) {
+        public void PlayTransOut(System.Action finishCb = null) {
             if (m_state != STATE_READY)
                 return;
             m_state = STATE_TRANS_OUT;
@@ -158,7 +158,7 @@ namespace SeasonsGreetings {
         /// <summary>
         /// Reset runs before the state changes, because Reset itself sets READY.
         /// </summary>
-        public void PlayTransIn(System.Action finishCb) {
+        public void PlayTransIn(System.Action finishCb = null) {
             if (m_state != STATE_READY)
                 return;
             Reset();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Bralefen.Common;
-using Bralefen.Common.Sys;
 using System;
 using System.Reflection;
 using System.Collections;

@@ -146,7 +146,7 @@ namespace SeasonsGreetings
 		}
 		
 		// 开始执行这条时间线，repeatCounts 为0代表无视次数，无限运行
-		public void Start (Action finishCb, int repeatCounts = 1)
+		public void Start (Action finishCb = null, int repeatCounts = 1)
 		{
 			if (m_state != STATE_READY) {
 				return;

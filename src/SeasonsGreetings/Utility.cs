@@ -256,7 +256,7 @@ namespace SeasonsGreetings
 			return (T[])method.Invoke(obj, null);
 		}
 
-		public static int GetRandomSymbolId(int[] notAllowIds = null) {
+		public static int GetRandomSymbolId(params int[] notAllowIds) {
 			int count = 100;
 			int symbol;
 			do {

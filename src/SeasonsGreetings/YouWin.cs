@@ -283,7 +283,7 @@ namespace SeasonsGreetings
 			}
 
 			//滾數字動畫開始
-			SoundPlayer.PlaySound(0, Sound.instance.SD_04GetF);
+			lannelio.SoundPlayer.PlaySound(0, Sound.instance.SD_04GetF);
 			m_tw.Reset();
 			// Counts from 0 up to the spin's totalWin over 2400 ms. The winCountdown setter writes
 			// the value into the label on every step.
@@ -297,7 +297,7 @@ namespace SeasonsGreetings
 			{
 				yield return 0;
 			}
-			SoundPlayer.Stop(Sound.instance.SD_04GetF);
+			lannelio.SoundPlayer.Stop(Sound.instance.SD_04GetF);
 			//滾數字動畫結束
 
 			m_state = STATE_END;
@@ -432,7 +432,7 @@ namespace SeasonsGreetings
 			}
 
 			//滾數字動畫開始
-			SoundPlayer.PlaySound(0, Sound.instance.SD_04GetF);
+			lannelio.SoundPlayer.PlaySound(0, Sound.instance.SD_04GetF);
 			m_tw.Reset();
 			// After a bonus round the count runs up to the main stage's totalWin, not the spin
 			// ack's total.
@@ -446,7 +446,7 @@ namespace SeasonsGreetings
 			{
 				yield return 0;
 			}
-			SoundPlayer.Stop(Sound.instance.SD_04GetF);
+			lannelio.SoundPlayer.Stop(Sound.instance.SD_04GetF);
 			//滾數字動畫結束
 
 			m_state = STATE_END;
