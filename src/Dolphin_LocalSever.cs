@@ -63,7 +63,7 @@ public class Dolphin_LocalSever
 	public static readonly List<int> BONUS_SYMBOL_ODDS = new List<int>() { 1, 2, 5, 10, 20 };
 	public static readonly List<int> BONUS_LEVEL_ODDS = new List<int>() { 50, 100, 150, 200, 300, 400, 500, 600, 700, 1000 };
 
-	private Dolphin_LocalUserClient m_userClient;
+	private LocalUserClient m_userClient;
 	private int m_iLineBet;
 	private int m_iPendingWin;
 	private int m_iNextStatus;
@@ -80,7 +80,7 @@ public class Dolphin_LocalSever
 	public void JoinLocalServer()
 	{
 		m_cmdSender.setRecvFunc(Dolphin_Join_Recv.Instance.OnCommand);
-		m_userClient = new Dolphin_LocalUserClient(DEF_LOCAL_MONEY);
+		m_userClient = new LocalUserClient(DEF_LOCAL_MONEY);
 		DolphinClient.Instance.OnInit(m_userClient, "IG_Dolphin");
 		m_iPendingWin = 0;
 		m_iNextStatus = STATUS_NORMAL;

@@ -43,7 +43,7 @@ public class FongShen_LocalSever
         {0,3,7,9,12}, {2,5,7,11,14}, {1,3,6,9,13}, {1,5,8,11,13}
     };
 
-    private FongShen_LocalUserClient m_userClient;
+    private LocalUserClient m_userClient;
     private iG05_ThemeSetting m_themeSetting;
     private iG05_GameSetting m_gameSetting;
     private int m_iPendingWin;             // 本局已算出、待結算時派彩的金額
@@ -70,7 +70,7 @@ public class FongShen_LocalSever
     {
         // Replies go to FongShen_Join_Recv, whichever game last took the sender's receiver.
         m_cmdSender.setRecvFunc(FongShen_Join_Recv.Instance.OnCommand);
-        m_userClient = new FongShen_LocalUserClient(DEF_LOCAL_MONEY);
+        m_userClient = new LocalUserClient(DEF_LOCAL_MONEY);
         m_iPendingWin = 0;
         m_listenLeft = new int[5];
         m_gods = new List<int>();

@@ -68,7 +68,7 @@ public class Obvodex_LocalSever
 		new sbyte[] {11,6,9,3,7,2,10,13,12,4,8,5,11,1,9,7,6,10,12,2,8,3,13,11,4,9,5,7,10,12},
 	};
 
-	private Obvodex_LocalUserClient m_userClient;
+	private LocalUserClient m_userClient;
 	private int m_iJPBoard = JP_SEED;
 	private int m_iTotalBet;
 	private int m_iPendingWin;
@@ -87,7 +87,7 @@ public class Obvodex_LocalSever
 	{
 		// Replies go to Obvodex_Join_Recv, whichever game last took the sender's receiver.
 		m_cmdSender.setRecvFunc(Obvodex_Join_Recv.Instance.OnCommand);
-		m_userClient = new Obvodex_LocalUserClient(DEF_LOCAL_MONEY);
+		m_userClient = new LocalUserClient(DEF_LOCAL_MONEY);
 		ObvodexClient.Instance.OnInit(m_userClient, "IG_Obvodex");
 		m_iPendingWin = 0;
 		m_iFreeRemain = 0;

@@ -78,7 +78,7 @@ public class Pirate_LocalServer
     };
     const int BONUS_GIFT_ODDS_BASE = 50;
 
-    Pirate_LocalUserClient m_user;
+    LocalUserClient m_user;
     Pirate_ThemeSettings m_theme;
     Pirate_GameSettings m_setting;
     int m_iLineBet;
@@ -107,7 +107,7 @@ public class Pirate_LocalServer
     public void JoinLocalServer()
     {
         // Every local session starts with the local balance on a local account.
-        m_user = new Pirate_LocalUserClient(DEF_LOCAL_MONEY);
+        m_user = new LocalUserClient(DEF_LOCAL_MONEY);
         Pirate.Pirate_Client.Instance.m_userClient = m_user;
         m_iNextStatus = 0;
         m_iPendingWin = 0;
@@ -228,7 +228,7 @@ public class Pirate_LocalServer
             return;
         }
 
-        m_user.SetMoney(m_user.money - iTotalBet);
+        m_user.SetMoney(m_user.money - iTotalBet, null);
         m_iLineBet = iLineBet;
         // A part of each bet feeds the jackpots.
         for (int i = 0; i < m_vecJP.Count; i++) m_vecJP[i] += iTotalBet / 100 * (i + 1);
@@ -284,7 +284,7 @@ public class Pirate_LocalServer
 
     void _onSpinSettleReq()
     {
-        m_user.SetMoney(m_user.money + m_iPendingWin);
+        m_user.SetMoney(m_user.money + m_iPendingWin, null);
         m_iPendingWin = 0;
         if (m_iNextStatus == (int)Pirate_Protocol.GAME_STATE.BONUS_GAME)
         {
@@ -445,7 +445,7 @@ public class Pirate_LocalServer
 
     void _onBonusSettleReq()
     {
-        m_user.SetMoney(m_user.money + iG_RatioCtrl.creditToCent(m_iBonusThisWin, m_theme.m_iRatio));
+        m_user.SetMoney(m_user.money + iG_RatioCtrl.creditToCent(m_iBonusThisWin, m_theme.m_iRatio), null);
         bool goOn = m_iBonusStage == 1
             || (m_iBonusStage < 4 && m_iBonusThisWin > 0)
             || (m_iBonusStage == 4 && m_iSelfLives > 0 && m_iEnemyLives > 0);
@@ -527,7 +527,7 @@ public class Pirate_LocalServer
     {
         if (m_iJpWinType >= 0)
         {
-            m_user.SetMoney(m_user.money + iG_RatioCtrl.creditToCent(m_iJpWin, m_theme.m_iRatio));
+            m_user.SetMoney(m_user.money + iG_RatioCtrl.creditToCent(m_iJpWin, m_theme.m_iRatio), null);
             m_vecJP[m_iJpWinType] = JP_SEED[m_iJpWinType];
             m_iJpWinType = -1;
             m_iNextStatus = (int)Pirate_Protocol.GAME_STATE.MAIN_GAME;

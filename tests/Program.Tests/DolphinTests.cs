@@ -247,7 +247,7 @@ public class DolphinTests
 	{
 		Open();
 		// 9 covers the 9-line bet but is under the theme's minimum gate of 10.
-		((Dolphin_LocalUserClient)Dolphin.DolphinClient.Instance.m_userClient).SetMoney(9, Dolphin.DolphinClient.Instance);
+		((LocalUserClient)Dolphin.DolphinClient.Instance.m_userClient).SetMoney(9, Dolphin.DolphinClient.Instance);
 		Assert.True(UIStandIn.Tap(m_spin));
 		Host.Frames(10);
 		Assert.Equal(GameErrorCode.instance.GetMsg(GameErrorCode.JOINGAME_MONEY_IS_BELOW_MINIMUM), AppWorld.Message);

@@ -3,22 +3,22 @@ using Bralefen.Types;
 using Bralefen.User;
 
 /// <summary>
-/// The user's connection as FongShen sees it in local mode: FongShen_LocalSever hands it to
-/// FongShenClient at the local join (as ClientNetwork.RegistGameClient hands over the real one),
-/// so the game reads the local balance from m_userClient.money. There is no server behind it.
+/// The user's connection as a game sees it in local mode: the game's local server hands it to the
+/// game client at the local join (as ClientNetwork.RegistGameClient hands over the real one), so
+/// the game reads the local balance from m_userClient.money. There is no server behind it.
 /// </summary>
-public class FongShen_LocalUserClient : IUserClient
+public class LocalUserClient : IUserClient
 {
 	private int m_iMoney;
 
-	public FongShen_LocalUserClient(int money)
+	public LocalUserClient(int money)
 	{
 		m_iMoney = money;
 	}
 
 	/// <summary>
 	/// The local server moves the balance (bet taken at spin, win paid at settle) and reports the
-	/// change to the game client, as the base server does.
+	/// change to the game client, when one is given, as the base server does.
 	/// </summary>
 	public void SetMoney(int money, IGameClientCallbacks gameClient)
 	{
