@@ -92,6 +92,9 @@ public class AmazonStar_GameManager : MonoBehaviour {
 		if (GlobalResource.BounsManager != null)
 		{
 			GlobalResource.BounsManager.m_GameManager = this;
+			// Each stage that the sun loads plays its own music.
+			GlobalResource.BounsManager.boGame_Lv2_LoadDoneCB = GlobalResource.BounsManager.PlayBGM;
+			GlobalResource.BounsManager.boGame_Lv3_LoadDoneCB = GlobalResource.BounsManager.PlayBGM;
 			GlobalResource.BounsManager.gameObject.SetActive(false);
 		}
 		_setSlotBtnStu(BtnState.DISABLE_ALL);

@@ -14,8 +14,11 @@ public class AmazonStarTests
 {
 	AmazonStar_GlobalResource m_res;
 	AmazonStar_GameManager m_game;
-	UILabel m_credit, m_win;
-	GameObject m_spin, m_bigWin;
+	UILabel m_credit, m_win, m_thisWin;
+	GameObject m_spin, m_bigWin, m_cheatBtn;
+	AmazonStar_Bouns_GameControlTemplate[] m_stages;
+	UIButton[][] m_statues;
+	AudioClip[] m_bgm;
 
 	static GameObject Go(GameObject parent, string name, bool active = true)
 	{
@@ -49,7 +52,7 @@ public class AmazonStarTests
 	static string Money(int money) { return money.ToString("N0"); }
 
 	/// <summary>Builds the scene and runs it until the local join has shown the money.</summary>
-	void Open()
+	void Open(bool temple = false)
 	{
 		Host.Reset();
 		ClientNetwork.DestroyInstance();
@@ -101,12 +104,53 @@ public class AmazonStarTests
 		big.m_bigWinText = new[] { Go(m_bigWin, "YouWin"), Go(m_bigWin, "BigWin"), Go(m_bigWin, "MegaWin") };
 		big.m_GoOfNumberOfWin = Go(big.gameObject, "Number");
 		big.m_NumberAnimation = Rolling(big.m_GoOfNumberOfWin, "Label").GetComponent<IG_NumberAnimation>();
+		if (temple) Temple(root);
 		root.SetActive(true);
 
 		Assert.True(Host.RunUntil(() => m_credit.text == Money(10000) && SpinEnabled(), 60));
 	}
 
+	/// <summary>The cheat menu and the sun temple: its bonus manager, the this-win label and three stages of 4, 4 and 2 statues.</summary>
+	void Temple(GameObject root)
+	{
+		Go(root, "Camera").AddComponent<Camera>().gameObject.AddComponent<iG_CameraAspect>();
+		GameObject panel = Go(root, "IG_CheatPanelPrefab");
+		m_cheatBtn = Go(panel, "CheatBtn");
+		m_cheatBtn.AddComponent<IG_CheatBtn>();
+		Go(m_cheatBtn, "MenuBg");
+		Add<UILabel>(Button<IG_CheatItemBtn>(m_cheatBtn, "Item"), "Label");
+		Add<AmazonStar_CheatKeyHnd>(root, "CheatKey").m_cheatPanel = panel.AddComponent<IG_CheatPanel>();
+
+		AmazonStar_BounsManager bouns = m_res.BounsManager = Add<AmazonStar_BounsManager>(root, "SunTemple");
+		bouns.m_gObjLabelOfThisWin = (m_thisWin = Add<UILabel>(bouns.gameObject, "ThisWin")).gameObject;
+		m_res.m_atlasOfBounsGame = new UIAtlas[1];
+		m_stages = new AmazonStar_Bouns_GameControlTemplate[] { Add<AmazonStar_Bouns01_GameControl>(bouns.gameObject, "Bouns01"),
+			Add<AmazonStar_Bouns02_GameControl>(bouns.gameObject, "Bouns02"), Add<AmazonStar_Bouns03_GameControl>(bouns.gameObject, "Bouns03") };
+		bouns.m_bounsLvControl = m_stages;
+		m_bgm = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		m_statues = new UIButton[3][];
+		for (int s = 0; s < 3; s++)
+		{
+			m_stages[s].m_bounsManager = bouns;
+			// A statue: its button, and below it the sprite that plays its clips.
+			m_statues[s] = Enumerable.Range(0, s < 2 ? 4 : 2).Select(i => Add<UIButton>(m_stages[s].gameObject, "Statue" + i)).ToArray();
+			foreach (UIButton b in m_statues[s]) Add<UISprite>(b.gameObject, "Sprite").gameObject.AddComponent<AmazonStar_UISpriteAnimation>();
+			if (m_stages[s] is AmazonStar_Bouns01_GameControl stage)
+			{
+				stage.m_statues = m_statues[s];
+				stage.m_bgm = m_bgm[s];
+				stage.m_changeEffect = Add<TweenScale>(stage.gameObject, "StageChange");
+			}
+		}
+		AmazonStar_Bouns03_GameControl last = (AmazonStar_Bouns03_GameControl)m_stages[2];
+		last.m_bgm = m_bgm[2];
+		last.m_statues = m_statues[2].Select(b => b.transform.Find("Sprite").gameObject.AddComponent<AmazonStar_Bouns03_StatueControl>()).ToArray();
+		for (int i = 0; i < 2; i++) last.m_statues[i].m_Button = m_statues[2][i];
+	}
+
 	bool SpinEnabled() { return m_spin.GetComponent<UIButton>().isEnabled; }
+
+	static string Statue(UIButton statue) { return statue.transform.Find("Sprite").GetComponent<UISprite>().spriteName; }
 
 	string[] Shown() { return m_res.MainSymbol.Select(s => s.spriteName).ToArray(); }
 
@@ -197,5 +241,45 @@ public class AmazonStarTests
 		Assert.Equal(new[] { AmazonStar_Protocol.SPIN_FAILED_MINUS_BET, AmazonStar_Protocol.SPIN_FAILED_LESS_MINBET,
 			AmazonStar_Protocol.SPIN_FAILED_OVER_MAXBET, AmazonStar_Protocol.FREE_FAILED_UNKNOWN }, errors);
 		Assert.Equal(10000, AmazonStar_LocalSever.Instance.Money);
+	}
+
+	[Fact]
+	public void TheSunTemplePaysEveryPickThroughItsThreeStagesToTheLastPrizeAndShowsTheTotal()
+	{
+		Open(true);
+		Random.seed = 7;
+		// The cheat menu's fixed temple: stages 1 and 2 hide star, sun, leave, star; stage 3 sun, leave.
+		Assert.True(UIStandIn.Tap(m_cheatBtn));
+		Host.Frame();
+		Assert.True(UIStandIn.Tap(m_cheatBtn.GetComponentsInChildren<IG_CheatItemBtn>().Single(b => b.GetComponentInChildren<UILabel>().text == "CHEAT_BONUS_ALL_PASS")));
+		Assert.True(UIStandIn.Tap(m_spin));
+		Assert.True(Host.RunUntil(() => m_stages[0].gameObject.activeInHierarchy, 300));
+		int money = 10000 - 5 + AmazonStar_GameData.m_MainGameSpin.m_iWin;
+		Assert.Equal(AmazonStar_GameManager.GAME_STATE_SUNTEMPLE, AmazonStar_GameData.m_MainGameSpin.m_iNextGameState);
+		AudioSource music = m_res.SoundManager.transform.Find("musicAudioSource").GetComponent<AudioSource>();
+
+		// Each pick (stage, statue, symbol, odds of the bet 5) opens its statue, shows and pays its win and the total.
+		int total = 0;
+		foreach ((int s, int i, int symbol, int odds) in new[] { (0, 0, 32, 2), (0, 1, 33, 5), (1, 0, 32, 2), (1, 1, 33, 5), (2, 0, 33, 5) })
+		{
+			Assert.True(Host.RunUntil(() => m_stages[s].gameObject.activeInHierarchy && m_statues[s][i].isEnabled, 300));
+			Assert.Same(m_bgm[s], music.clip);
+			Assert.False(SpinEnabled());
+			if (i == 0) Assert.All(m_statues[s], b => Assert.Equal("Statue_0", Statue(b)));
+			Assert.True(UIStandIn.Tap(m_statues[s][i]));
+			total += odds * 5;
+			Assert.True(Host.RunUntil(() => Statue(m_statues[s][i]) == "Bouns_" + symbol + "_9" && m_thisWin.text == Money(odds * 5)
+				&& m_win.text == Money(total) && AmazonStar_LocalSever.Instance.Money == money + total, 300));
+		}
+		Assert.False(m_stages[0].gameObject.activeSelf || m_stages[1].gameObject.activeSelf);
+
+		// The last stage's sun opens the last prize on the same statue; the total (39 times the bet) shows the big win.
+		total += 20 * 5;
+		Assert.True(Host.RunUntil(() => Statue(m_statues[2][0]) == "Bouns_35_9" && m_thisWin.text == Money(100), 300));
+		Assert.True(Host.RunUntil(() => m_bigWin.activeSelf, 300));
+		Assert.True(Host.RunUntil(() => !m_res.BounsManager.gameObject.activeSelf && SpinEnabled(), 600));
+		Assert.Equal(Money(total), m_win.text);
+		Assert.Equal(Money(money + total), m_credit.text);
+		Assert.Equal(money + total, AmazonStar_LocalSever.Instance.Money);
 	}
 }
