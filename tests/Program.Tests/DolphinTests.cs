@@ -243,6 +243,25 @@ public class DolphinTests
 	}
 
 	[Fact]
+	public void FeverRoundShowsTheSpinsLinesAndTheFeverPayAndPaysThem()
+	{
+		Open();
+		// Seed 3404 draws a fever of symbol 1 on the first spin, with three lines, and two fever spins.
+		UnityEngine.Random.seed = 3404;
+		Assert.True(UIStandIn.Tap(m_spin));
+		Assert.True(Host.RunUntil(() => State == "SHOW_FEVER_START", 300));
+		int lines = Dolphin_LocalSever.CalcLines(Face.ToList(), 1).Sum(l => l.m_lineWin);
+		Assert.True(Host.RunUntil(() => State == "WAIT_SPIN_CLICK", 1000), State);
+		int win = lines + Face.Count(f => f == 1) * Dolphin_LocalSever.ODDS[0, 2];
+		Assert.True(lines > 0 && win > lines);
+		Assert.Equal(win, Number(m_win));
+		Assert.Equal(win, Number(m_res.YouWinHnd.m_numAniWin.GetComponent<UILabel>()));
+		Assert.True(m_res.YouWinHnd.m_goYouWin.activeSelf);
+		Assert.Equal(10000 - 9 + win, Number(m_credit));
+		Assert.Equal(10000 - 9 + win, Dolphin.DolphinClient.Instance.m_userClient.money);
+	}
+
+	[Fact]
 	public void BalanceUnderTheMinimumGateRefusesTheSpinWithAMessage()
 	{
 		Open();
