@@ -48,8 +48,6 @@ public class AnimalBand3D_LocalSever
     private const int DEF_BET_TIME = 20;
     private const int DEF_RING = 24;
     private const int DEF_HISTORY = 10;
-    // 等不到 client 的 ack 時, 幾秒後照樣往下走
-    private const float DEF_ACK_WAIT = 60f;
 
     /// <summary>
     /// Main odds sets, one drawn per round, in the order of the bet spots: per colour (red, green,
@@ -207,7 +205,7 @@ public class AnimalBand3D_LocalSever
 
     /// <summary>
     /// Betting closes; a client that never sent a bet gets its (empty) ack first, then the drawn
-    /// result. The result follows the client's drawing ack, or DEF_ACK_WAIT seconds.
+    /// result. The result follows the client's drawing ack, sent when its show has ended.
     /// </summary>
     private void _Send_GameDrawing(object round)
     {
@@ -229,21 +227,11 @@ public class AnimalBand3D_LocalSever
         _showLog("ANIMAL_G2U_GAME_DRAWING");
         m_bDrawAcked = false;
         m_cmdSender.SendToClientCommand(cmd);
-
-        iG_AfterCall.Instance.call(DEF_ACK_WAIT, _onDrawAckTimeout, round);
-    }
-
-    private void _onDrawAckTimeout(object round)
-    {
-        if (!m_bDrawAcked && (uint)round == m_uiRoundNo)
-        {
-            _Send_GameResulting();
-        }
     }
 
     /// <summary>
     /// Pays the round: the win (in tenths) goes to the balance and to the client; the next round
-    /// opens a second after the client's resulting ack, or DEF_ACK_WAIT seconds.
+    /// opens a second after the client's resulting ack.
     /// </summary>
     private void _Send_GameResulting()
     {
@@ -259,17 +247,6 @@ public class AnimalBand3D_LocalSever
         _showLog("ANIMAL_G2U_GAME_RESULTING");
         m_bResultAcked = false;
         m_cmdSender.SendToClientCommand(cmd);
-
-        iG_AfterCall.Instance.call(DEF_ACK_WAIT, _onResultAckTimeout, m_uiRoundNo);
-    }
-
-    private void _onResultAckTimeout(object round)
-    {
-        if (!m_bResultAcked && (uint)round == m_uiRoundNo)
-        {
-            m_bResultAcked = true;
-            _Send_GameBetting();
-        }
     }
     #endregion
 

@@ -212,6 +212,12 @@ public class AnimalBandTests
 		for (int i = 0; i < 9; i++) Kids(ag.Animal_Award, "Lightning/SphereL" + i);
 		Kids(bonus.LuckWheel, "Pointer0/Pointer1", "LuckWheel_STAGE/LuckWheel_12345", "LuckWheel_Shine");
 		Kids(bonus.m_BaseStage, "LuckWheel_Runner/LuckWheel_Multiple", "RunLlight");
+		// The free lights' drum: its twelve count digits, the lion whose knock clip calls its
+		// AnimationEventControl, and the row of light sprites.
+		AnimalBand3D_FreeGame free = m_res._animalBand3D_FreeGame;
+		Kids(free.TaikoRoot, Enumerable.Range(1, 12).Select(i => "Digital0" + i.ToString("00")).ToArray());
+		free.TaikoLion.AddComponent<AnimationEventControl>();
+		foreach (GameObject light in free._historySpriteObj) light.AddComponent<UISprite>();
 		root.AddComponent<iG_ScreenSleepCtrl>();
 
 		m_main = Go(root, "MainGame", false).AddComponent<AnimalBand3D_MainGame>();
@@ -290,6 +296,41 @@ public class AnimalBandTests
 		Assert.Equal(new[] { "1", "1", "" }, new[] { m_spots[11].m_txtBet.text, m_spots[12].m_txtBet.text, m_spots[13].m_txtBet.text });
 		Assert.Equal("13", m_bar.m_txtTotalBet.text);
 		Assert.Equal(Money(money - 1300), m_credit.text);
+	}
+
+	[Fact]
+	public void ATwelveLightRoundIsPaidAfterItsShowAndTheNextRoundTakesBets()
+	{
+		Open();
+		Assert.True(Until(BettingOpen, 5));
+		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_FREE_RUN_12);
+		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		uint round = AnimalBand3D_GameData.m_uiRoundNo;
+		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_RESULT, 30));
+
+		// The drum's lion knocks the count of lights (clips here are blank: the knocks are sent as
+		// its clip's events would). The show lasts minutes; the round is paid when it has ended.
+		AnimalBand3D_FreeGame free = m_res._animalBand3D_FreeGame;
+		Assert.True(Until(() =>
+		{
+			if (free.TaikoLion.animation["_EvenKnock"].enabled && Time.frameCount % 10 == 0) free.TaikoLion.SendMessage("SetObjectIn");
+			return m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_SETTLE;
+		}, 400));
+		List<iG08_FreeRunItem> lights = AnimalBand3D_GameData.m_prizeInfo.m_specialPrizeInfo.m_freeRunList;
+		Assert.Equal(12, free._historySpriteObj.Count(h => h.activeSelf));
+		int win = lights.Sum(l => AnimalBand3D_GameData.m_mainOddsList[(l.m_color - 1) * 4 + 4 - l.m_animalSymbol]);
+		Assert.Equal(win, AnimalBand3D_GameData.m_iTotalWin);
+		Assert.True(Until(() => m_credit.text == Money(1000000 - 1200 + win * 100), 20));
+
+		// Then the next round opens for bets, and a bet is taken.
+		Assert.True(Until(BettingOpen, 30));
+		Assert.Equal(round + 1, AnimalBand3D_GameData.m_uiRoundNo);
+		Assert.True(UIStandIn.Click(m_spots[0]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		Assert.True(Until(() => m_bar.m_objSendBetMsg.activeSelf, 1));
+		Assert.Equal("Bets sent Successfully", m_bar.m_txtMsg.text);
+		Assert.Equal(Money(1000000 - 1200 + win * 100 - 100), m_credit.text);
 	}
 
 	[Fact]
