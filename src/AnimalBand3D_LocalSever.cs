@@ -62,6 +62,8 @@ public class AnimalBand3D_LocalSever
     private static readonly short[] DEF_POKER_ODDS = { 2, 2, 20 };
     // 幸運轉輪各級的加賠
     private static readonly int[] DEF_BONUS_ODDS = { 1, 2, 5, 10, 20, 50 };
+    // The LevelUps (the last kind) in turn, as AnimalBand3D_BonusGame totals them
+    private static readonly int[] DEF_LEVEL_UP_ODDS = { 50, 100, 150, 200, 300 };
     #endregion
 
     private iG08_ThemeInfo m_theme;
@@ -460,23 +462,21 @@ public class AnimalBand3D_LocalSever
                 break;
             case AnimalBandProtocol.MAIN_PRIZE.PRIZE_BONUS:
                 // The lucky wheel: one item per stage passed, each a wheel level (kind 0 to 5
-                // pays 1, 2, 5, 10, 20 or 50 more odds, as AnimalBand3D_BonusGame reads them);
-                // the sum travels as an sbyte, so a level that would pass 127 falls to the first.
+                // pays 1, 2, 5, 10, 20 more odds or a LevelUp, as AnimalBand3D_BonusGame reads
+                // them; the first LevelUp pays 50, the next ones 100, 150, 200 and 300, as its
+                // GetTotalWinBonus totals them); the items' odds are paid. The sum travels as
+                // an sbyte: it holds up to 127.
                 sp.m_bonusPlayStages = (sbyte)(m_cheatKey == 7 ? 5 : Random.Range(1, 6));
-                int iTotal = 0;
+                int iTotal = 0, iLevelUps = 0;
                 for (int i = 0; i < sp.m_bonusPlayStages; i++)
                 {
                     iG08_BonusWinItem item = new iG08_BonusWinItem();
                     item.m_bonusPrizeType = (sbyte)Random.Range(0, DEF_BONUS_ODDS.Length);
-                    if (iTotal + DEF_BONUS_ODDS[item.m_bonusPrizeType] > sbyte.MaxValue)
-                    {
-                        item.m_bonusPrizeType = 0;
-                    }
-                    item.m_bonusOdds = DEF_BONUS_ODDS[item.m_bonusPrizeType];
+                    item.m_bonusOdds = item.m_bonusPrizeType == DEF_BONUS_ODDS.Length - 1 ? DEF_LEVEL_UP_ODDS[iLevelUps++] : DEF_BONUS_ODDS[item.m_bonusPrizeType];
                     iTotal += item.m_bonusOdds;
                     sp.m_bonusPrizeItem.Add(item);
                 }
-                sp.m_bonusTotalOdds = (sbyte)iTotal;
+                sp.m_bonusTotalOdds = (sbyte)System.Math.Min(iTotal, sbyte.MaxValue);
                 break;
         }
         return prize;
@@ -519,7 +519,12 @@ public class AnimalBand3D_LocalSever
                 }
                 break;
             case AnimalBandProtocol.MAIN_PRIZE.PRIZE_BONUS:
-                iWin += main[_spot(prize.m_resultAnimal, prize.m_resultColor)] * (prize.m_resultOdds + sp.m_bonusTotalOdds);
+                int iBonus = 0;
+                for (int i = 0; i < sp.m_bonusPrizeItem.Count; i++)
+                {
+                    iBonus += sp.m_bonusPrizeItem[i].m_bonusOdds;
+                }
+                iWin += main[_spot(prize.m_resultAnimal, prize.m_resultColor)] * (prize.m_resultOdds + iBonus);
                 break;
             default:
                 iWin += main[_spot(prize.m_resultAnimal, prize.m_resultColor)] * prize.m_resultOdds;

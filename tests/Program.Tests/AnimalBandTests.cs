@@ -211,7 +211,8 @@ public class AnimalBandTests
 		Kids(ag.Animal_Award, "Lion", "Horse", "Penguin", "Squirrel", "OfLight_1");
 		for (int i = 0; i < 9; i++) Kids(ag.Animal_Award, "Lightning/SphereL" + i);
 		Kids(bonus.LuckWheel, "Pointer0/Pointer1", "LuckWheel_STAGE/LuckWheel_12345", "LuckWheel_Shine");
-		Kids(bonus.m_BaseStage, "LuckWheel_Runner/LuckWheel_Multiple", "RunLlight");
+		Kids(bonus.m_BaseStage, "LuckWheel_Runner/LuckWheel_Multiple", "LuckWheel_Runner/X01_Large", "LuckWheel_Runner/X02_Small", "RunLlight");
+		Kids(bonus.SmalStageRGY_gold, "Lion", "Horse", "Penguin", "Squirrel");
 		// The free lights' drum: its twelve count digits, the lion whose knock clip calls its
 		// AnimationEventControl, and the row of light sprites.
 		AnimalBand3D_FreeGame free = m_res._animalBand3D_FreeGame;
@@ -331,6 +332,29 @@ public class AnimalBandTests
 		Assert.True(Until(() => m_bar.m_objSendBetMsg.activeSelf, 1));
 		Assert.Equal("Bets sent Successfully", m_bar.m_txtMsg.text);
 		Assert.Equal(Money(1000000 - 1200 + win * 100 - 100), m_credit.text);
+	}
+
+	[Fact]
+	public void ALuckyWheelWithTwoLevelUpsPaysWhatItsLabelShows()
+	{
+		// Seed 2 draws a five-stage wheel of 2, 20, LevelUp, 1, LevelUp.
+		UnityEngine.Random.seed = 2;
+		Open();
+		Assert.True(Until(BettingOpen, 5));
+		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_BONUS_LEVEL5);
+		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_SETTLE, 300));
+		iG08_PrizeInfo prize = AnimalBand3D_GameData.m_prizeInfo;
+		Assert.Equal(new sbyte[] { 1, 4, 5, 0, 5 }, prize.m_specialPrizeInfo.m_bonusPrizeItem.Select(b => b.m_bonusPrizeType));
+
+		// The wheel's label totals the LevelUps as 50 and 100; the result and the pay agree.
+		int bonus = 2 + 20 + 50 + 1 + 100;
+		Assert.Equal("*" + bonus, m_res._animalBand3D_BonusGame.BonusNumber.text);
+		Assert.Equal("*" + bonus, m_res._aB3D_ResultController._bonusAwardBonusOdds.text);
+		int win = prize.m_resultOdds + bonus;
+		Assert.Equal(win, AnimalBand3D_GameData.m_iTotalWin);
+		Assert.True(Until(() => m_credit.text == Money(1000000 - 1200 + win * 100), 20));
 	}
 
 	[Fact]
