@@ -24,7 +24,7 @@ namespace BRILALIN
 
         /// <summary>
         /// Entry order is the lookup index, so it must match the numbering of UIObjList;
-        /// UIGameObjectList has one slot per entry here (33).
+        /// UIGameObjectList has one slot per entry of UIObjList (Total).
         /// </summary>
         private string[] UIObjectNameList = {
             "65_Fight/Right",
@@ -59,9 +59,22 @@ namespace BRILALIN
             "65_Fight/WinPanel",
             "65_Fight/Right/MadMonkey",
             "65_Fight/Left/Scratch/Scratch1",
-            "65_Fight/Left/Scratch/Scratch2"
+            "65_Fight/Left/Scratch/Scratch2",
+            "65_Fight/Normal1",
+            "65_Fight/Normal2",
+            "65_Fight/Normal3",
+            "65_Fight/Normal4",
+            "65_Fight/Normal5",
+            "65_Fight/Normal6",
+            "65_Fight/Normal7",
+            "65_Fight/EffectNormal1",
+            "65_Fight/EffectNormal2",
+            "65_Fight/EffectNormal3",
+            "65_Fight/EffectNormal4",
+            "65_Fight/EffectNormal5",
+            "65_Fight/EffectNormal6"
         };
-        private GameObject[] UIGameObjectList = new GameObject[33];
+        private GameObject[] UIGameObjectList = new GameObject[(int)UIObjList.Total];
 
         /// <summary>
         /// Static, so one finish state is shared by all instances; Awake sets it back to Initial.
@@ -217,7 +230,7 @@ namespace BRILALIN
                     else
                     {
                     // Anything missing sends the state back to search again next frame. This
-                    // repeats every frame until all 33 are found, and Finish is never reached if
+                    // repeats every frame until all are found, and Finish is never reached if
                     // one never appears.
                     m_WorkStatus = WorkStatus.GetGameObject;
                     }

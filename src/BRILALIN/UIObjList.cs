@@ -2,9 +2,9 @@ namespace BRILALIN
 {
     /// <summary>
     /// Indexes on-screen objects; Total must stay last because it equals the count of real entries.
-    /// FightResourceManager locates the first 33 (Monkey to MonkeyScratch2); the hit effects after
-    /// them (Normal1 to Normal7, EffectNormal1 to EffectNormal6) must stay consecutive, as
-    /// FightGameFlow counts on from Normal1 and EffectNormal1.
+    /// FightResourceManager locates every entry; the hit effects after MonkeyScratch2 (Normal1 to
+    /// Normal7, EffectNormal1 to EffectNormal6) must stay consecutive, as FightGameFlow counts on
+    /// from Normal1 and EffectNormal1.
     /// </summary>
     public enum UIObjList
     {

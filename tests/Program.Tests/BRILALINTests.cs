@@ -22,6 +22,8 @@ public class BRILALINTests
 	BRILALIN_GlobalResource m_res;
 	UILabel m_credit, m_win;
 	TopViewModel m_top;
+	UITexture m_monkey, m_enemy;
+	GameObject m_winPanel;
 
 	static GameObject Go(GameObject parent, string name, bool active = true)
 	{
@@ -152,12 +154,13 @@ public class BRILALINTests
 		m_res.WheelHnd = Add<BRILALIN_WheelHnd>(root, "Wheel");
 		m_res.WheelHnd.m_vecSptReel = Many<UISprite>(m_res.WheelHnd.gameObject, "Reel", 2);
 		m_res.AwardShootMgr = Add<BRILALIN_AwardShootMgr>(m_res.MerryLightHnd.gameObject, "AwardShoot");
-		m_res.AwardShootMgr.m_vecShootBall = Many<BRILALIN_AwardShootBall>(m_res.AwardShootMgr.gameObject, "Ball", 4);
-		m_res.AwardShootMgr.m_vecLightEfft = Enumerable.Range(0, 4).Select(i => Ani(m_res.AwardShootMgr.gameObject, "Efft" + i, "e")).ToList();
+		for (int i = 0; i < 26; i++) m_res.MerryLightHnd.m_vecLightHnd[i].transform.localPosition = new Vector3(30 * i + 30, 0, 0);
+		m_res.AwardShootMgr.m_vecShootBall = Many<BRILALIN_AwardShootBall>(m_res.AwardShootMgr.gameObject, "Ball", 24);
+		m_res.AwardShootMgr.m_vecLightEfft = Enumerable.Range(0, 24).Select(i => Ani(m_res.AwardShootMgr.gameObject, "Efft" + i, "e")).ToList();
 		m_res.MonkeyFlyHnd = Add<BRILALIN_MonkeyFlyHnd>(root, "MonkeyFly");
 		m_res.MonkeyFlyHnd.m_aniMonkey = Ani(m_res.MonkeyFlyHnd.gameObject, "Monkey", "nor", "up", "loop", "down", "into");
 		m_res.MonkeyFlyHnd.m_vecFlyStuInfo = new List<BRILALIN_MonkeyFlyHnd.FlyStuInfo>();
-		foreach (var s in new[] { ("nor", 0, 0), ("up", 1, 2), ("loop", 2, 2), ("down", 3, 0), ("into", 4, 4) })
+		foreach (var s in new[] { ("nor", 0, 0), ("up", 1, 2), ("loop", 2, 2), ("down", 3, 0), ("into", 4, -1) })
 			m_res.MonkeyFlyHnd.m_vecFlyStuInfo.Add(new BRILALIN_MonkeyFlyHnd.FlyStuInfo { m_szName = s.Item1, m_fsStu = (BRILALIN_MonkeyFlyHnd.FlyStu)s.Item2, m_fsNextStu = (BRILALIN_MonkeyFlyHnd.FlyStu)s.Item3 });
 		m_res.FightMgr = Add<BRILALIN_FightMgr>(root, "Fight");
 		m_res.FightMgr.m_fightHnd = Add<FightGameFlow>(m_res.FightMgr.gameObject, "FightScript");
@@ -285,5 +288,77 @@ public class BRILALINTests
 		Assert.Equal(100000, BRILALIN_Client.Instance.m_userClient.money);
 		Assert.True(Until(() => m_main.stu == 4, 90));
 		Assert.Equal(0, BRILALIN_GameData.Instance.m_iTotalWin);
+	}
+
+	/// <summary>
+	/// The fight screen as the scene holds it under UI Root (the paths FightResourceManager looks
+	/// up), and what the inspector sets on FightGameFlow and the ice panel: one curve for every
+	/// motion (it falls below -1 within a third of a second), a clip per fight sound; the lights'
+	/// award speeds.
+	/// </summary>
+	void FightScene()
+	{
+		AnimationCurve curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, -1.5f));
+		GameObject b = Go(GameObject.Find("UI Root"), "65_Fight", false);
+		m_monkey = Add<UITexture>(b, "Right");
+		m_enemy = Add<UITexture>(b, "Left");
+		GameObject right = m_monkey.gameObject, left = m_enemy.gameObject, scratch = Go(left, "Scratch"), sticks = Go(b, "StickPanel");
+		Add<FireScript>(right, "Fire");
+		foreach (GameObject side in new[] { left, right }) { Add<UISprite>(side, "Flash"); Go(side, "Rift"); }
+		for (int i = 1; i <= 7; i++) { Go(left, "Star" + i); Go(right, "Star" + i); Add<UISprite>(Add<UISprite>(sticks, "Stick" + i).gameObject, "Effect"); }
+		foreach (string n in new[] { "IcePanel", "ThreePanel" }) Go(right, n);
+		Ani(right, "MadMonkey", "mad");
+		Ani(scratch, "Scratch1", "s");
+		Ani(scratch, "Scratch2", "s");
+		foreach (string n in new[] { "VS", "MonkeyCollision", "EnemyCollision" }) Go(b, n);
+		m_winPanel = Go(b, "WinPanel");
+		foreach (string n in new[] { "Poison", "Wind" }) Add<UISprite>(b, n);
+		for (int i = 1; i <= 7; i++) Add<UISprite>(b, "Normal" + i);
+		for (int i = 1; i <= 6; i++) Add<UISprite>(b, "EffectNormal" + i);
+		IceScript ice = Add<IceScript>(b, "IcePanel");
+		Add<UISprite>(ice.gameObject, "Ice");
+		ice.FadeIn_Curve = ice.Move_Curve = ice.Ice_Down = ice.Ice_FadeOut_Curve = curve;
+
+		FightGameFlow flow = m_res.FightMgr.m_fightHnd;
+		foreach (FieldInfo f in typeof(FightGameFlow).GetFields().Where(f => f.FieldType == typeof(AnimationCurve))) f.SetValue(flow, curve);
+		flow.AudioMusic = Enumerable.Range(0, (int)State_Sound.eSoundKind.Total).Select(i => new AudioClip()).ToArray();
+		flow.m_PlayScheduleList = new List<FightGameFlow.ScheduleKind>();
+		m_res.MerryLightHnd.m_vecfAwardStSpeed = new List<float> { 0.05f };
+		m_res.MerryLightHnd.m_vecfAwardEdSpeed = new List<float> { 0.05f, 0.1f };
+	}
+
+	/// <summary>
+	/// Rounds with a credit on every light until the enemy slots draw a battle (the door and cave
+	/// fights of the rounds before play too): the fight plays to its end, the loser turns grey,
+	/// the monkey's win shows its panel, and every round's win is shown and paid.
+	/// </summary>
+	[Fact]
+	public void ABattleOfTheEnemySlotsIsFoughtToItsEndAndPaid()
+	{
+		Open();
+		FightScene();
+		Assert.True(Until(() => m_credit.text == "100,000", 3));
+		int credit = 100000;
+		iG23_PrizeInfo prize = null;
+		for (int round = 0; round < 30 && (prize == null || prize.m_vecEnemySlot[0] != prize.m_vecEnemySlot[1]); round++)
+		{
+			Assert.True(Until(BettingOpen, 60));
+			Assert.Equal(credit.ToString("N0"), m_credit.text);
+			for (int spot = 0; spot < 12; spot++) Assert.True(Click(spot));
+			Assert.True(UIStandIn.Click(Panel.m_betBarMgr.m_btnConfirm.gameObject));
+			bool winPanel = false;
+			Assert.True(Until(() => { winPanel |= m_winPanel.activeInHierarchy; return m_main.stu == 4; }, 60));
+			prize = BRILALIN_GameData.Instance.m_prizeInfo;
+			int win = prize.m_vecPrizeItemList.Sum(it => int.Parse(Panel.m_betBtnMgr.m_vecBetBtn[(it.m_cSymbolPeople - 1) * 3 + it.m_cSymbolColor - 1].m_txtOdds.text.Substring(1))) + prize.m_iBonusValue;
+			Assert.Equal((win * 10).ToString("N0"), m_win.text);
+			credit += (win - 12) * 10;
+			bool won = prize.m_cPrizeType != BRILALIN_Protocol.MAIN_PRIZE_NORMAL;
+			if (prize.m_vecEnemySlot[0] != prize.m_vecEnemySlot[1]) continue;
+			Assert.True(winPanel || !won);
+			Assert.Equal("Unlit/Transparent Gray", (won ? m_enemy : m_monkey).shader.name);
+		}
+		Assert.Equal(prize.m_vecEnemySlot[0], prize.m_vecEnemySlot[1]);
+		Assert.True(Until(BettingOpen, 40));
+		Assert.Equal(credit.ToString("N0"), m_credit.text);
 	}
 }
