@@ -24,6 +24,8 @@ public class OK2_PoolMgr : MonoBehaviour
 	public Transform m_tfFishParent;
 	public Transform m_tfBulletParent;
 	public Transform m_tfEfftParent;
+	public OK2_Pool m_PoolFish;
+	public OK2_Pool m_PoolBullet;
 
 	private Dictionary<Transform, List<Transform>> m_dicFree = new Dictionary<Transform, List<Transform>>();
 	private Dictionary<Transform, Transform> m_dicPrefabOf = new Dictionary<Transform, Transform>();
@@ -31,6 +33,8 @@ public class OK2_PoolMgr : MonoBehaviour
 	void Awake()
 	{
 		m_Instance = this;
+		m_PoolFish = new OK2_Pool( this, true );
+		m_PoolBullet = new OK2_Pool( this, false );
 	}
 
 	void Start()
@@ -56,6 +60,24 @@ public class OK2_PoolMgr : MonoBehaviour
 		{
 			if( kv.Key != null && kv.Key.gameObject.activeSelf )
 				_toPool( kv.Key );
+		}
+	}
+
+	/// <summary>
+	/// Takes every active fish (bFish) or bullet back at once; a fish also leaves m_arrFishHnd, as
+	/// ClearFish does.
+	/// </summary>
+	public void despawnAll( bool bFish )
+	{
+		List<Transform> vecPrefab = bFish ? m_vecFishPrefab : m_vecBulletPrefab;
+		foreach( KeyValuePair<Transform, Transform> kv in m_dicPrefabOf )
+		{
+			if( kv.Key == null || !kv.Key.gameObject.activeSelf || !vecPrefab.Contains( kv.Value ) )
+				continue;
+			if( bFish )
+				ClearFish( kv.Key, 0f );
+			else
+				ClearBullet( kv.Key, 0f );
 		}
 	}
 

@@ -280,4 +280,43 @@ public class OceanKing2Tests
 		}
 		Assert.Fail("no fish caught in 200 shots");
 	}
+
+	/// <summary>
+	/// The debug panel's buttons while fish swim and bullets fly: Clear Bullet takes every bullet
+	/// back, Clear Fish every fish (out of the game's fish list too) and zeroes the counters.
+	/// </summary>
+	[Fact]
+	public void TestButtonsClearFishAndBullets()
+	{
+		Open();
+		GameObject panel = Go(GameObject.Find("UI Root"), "TestButton");
+		OK2_TestButton test = panel.AddComponent<OK2_TestButton>();
+		test.m_txt0 = Add<UILabel>(panel, "Fish0");
+		test.m_txt1 = Add<UILabel>(panel, "Fish1");
+		test.m_txt3 = Add<UILabel>(panel, "Fish3");
+		GameObject Button(string fn)
+		{
+			UIButtonMessage msg = Add<UIButton>(panel, fn).gameObject.AddComponent<UIButtonMessage>();
+			msg.target = panel;
+			msg.functionName = fn;
+			return msg.gameObject;
+		}
+		GameObject clearFish = Button("ClearFish"), clearBullet = Button("ClearBullet");
+		Transform sea = GameObject.Find("Sea").transform;
+		int Active<T>() where T : Component { return sea.GetComponentsInChildren<T>().Count(c => c.gameObject.activeSelf); }
+
+		Assert.True(Host.RunUntil(() => m_res.MainGame.m_mgsSte == OceanKing2_MainGame.MainGameState.WAIT_USR_SHOOT, 60));
+		Assert.True(Host.RunUntil(() => OK2_GameData.Instance.m_arrFishHnd.Count(f => f != null && f.isLife) >= 2, 600));
+		UIStandIn.Click(m_res.UsrCtrlBtn.m_btnAuto.gameObject);
+		Assert.True(Host.RunUntil(() => Active<OK2_BulletHnd>() >= 2, 300));
+		UIStandIn.Click(m_res.UsrCtrlBtn.m_btnAuto.gameObject);
+
+		Assert.True(UIStandIn.Click(clearBullet));
+		Assert.Equal(0, Active<OK2_BulletHnd>());
+		Assert.NotEqual(0, Active<OK2_fishHnd>());
+		Assert.True(UIStandIn.Click(clearFish));
+		Assert.Equal(0, Active<OK2_fishHnd>());
+		Assert.All(OK2_GameData.Instance.m_arrFishHnd, f => Assert.Null(f));
+		Assert.Equal("00:0 01:0 03:0", test.m_txt0.text + " " + test.m_txt1.text + " " + test.m_txt3.text);
+	}
 }
