@@ -270,7 +270,7 @@ namespace BRILALIN
                 m_SM.AddState(l_Enable_Effect_R);
 
                 l_Scale = l_gameObject.AddComponent<State_Scale>();
-                l_Scale.SetInitialData(_GetUI((UIObjList)((int)UIObjList.EffectNormal1 + i)), NormalFight_Curve, 1.0f);
+                l_Scale.SetInitialData(_GetUI((UIObjList)((int)UIObjList.Normal1 + i)), NormalFight_Curve, 1.0f);
 
                 l_FadeIn = l_gameObject.AddComponent<State_FadeIn>();
                 l_FadeIn.SetInitialData(_GetUI(UIObjList.MonkeyFlash), NormalFight_Curve);

@@ -358,6 +358,7 @@ public class BRILALINTests
 			Assert.Equal("Unlit/Transparent Gray", (won ? m_enemy : m_monkey).shader.name);
 		}
 		Assert.Equal(prize.m_vecEnemySlot[0], prize.m_vecEnemySlot[1]);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
 		Assert.True(Until(BettingOpen, 40));
 		Assert.Equal(credit.ToString("N0"), m_credit.text);
 	}
