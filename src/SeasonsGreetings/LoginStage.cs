@@ -23,7 +23,11 @@ namespace SeasonsGreetings
         public void Start()
         {
             m_state = STATE_NONE;
-            ClientNetwork.Instance.RegistGameClient(SGGameClient.Instance, 3205, "IG_SeasonsGreetings");
+            // Without a network (local mode) the game joins its local server instead.
+            if (ClientNetwork.IsInstanceExist())
+                ClientNetwork.Instance.RegistGameClient(SGGameClient.Instance, 3205, "IG_SeasonsGreetings");
+            else
+                SGCmdSender.instance.JoinLocalServer();
             m_state = STATE_WAIT_JOINED_LOBBY_CMD;         
         }
 

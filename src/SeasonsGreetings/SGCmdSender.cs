@@ -24,6 +24,13 @@ namespace SeasonsGreetings
 		private List<CMD_BonusLionSpinAck> m_moveStepsCmd = null;
 		private int m_cheatKey;
 		private Action<Command> m_recvCb;
+		// local mode's account, the line bet of the round, its bonus total so far, the win the next
+		// settle pays and the kitchen's plate
+		private LocalUserClient m_userClient;
+		private int m_lineBet;
+		private int m_bonusWin;
+		private int m_pendingWin;
+		private List<int> m_kitchenPlate = null;
 
 		public SGCmdSender()
 		{
@@ -33,6 +40,7 @@ namespace SeasonsGreetings
 			m_bonusLionItemPos = new List<uint>();
 			m_moveStepsCmd = new List<CMD_BonusLionSpinAck>();
 			m_bonusXmasItemList = new List<int>();
+			m_kitchenPlate = new List<int>();
 			// Reset to this value after every local main spin, so a cheat type applies to one spin
 			// only.
 			m_cheatKey = 0x03E8; //1000
@@ -94,6 +102,28 @@ namespace SeasonsGreetings
 			m_recvCb = cb;
 		}
 
+		/// <summary>
+		/// Local mode's join (LoginStage.Start): the game client gets the local account holding the
+		/// balance, as ClientNetwork.RegistGameClient hands over the user's, and is joined; the join
+		/// reply follows.
+		/// </summary>
+		public void JoinLocalServer()
+		{
+			m_userClient = new LocalUserClient(Local.DEF_LOCAL_MONEY);
+			m_pendingWin = 0;
+			SGGameClient.Instance.OnInit(m_userClient, "IG_SeasonsGreetings");
+			SGGameClient.Instance.OnJoined();
+			SendToClientCommand(Local.make_join_lobby_complete_cmd());
+		}
+
+		// pays the win of what the settle closes (a spin, a fever, a bonus turn) and answers it
+		private Command _Settle(int type)
+		{
+			m_userClient.SetMoney(m_userClient.money + m_pendingWin, SGGameClient.Instance);
+			m_pendingWin = 0;
+			return new Command((uint)type);
+		}
+
 		// fake net : client enter data to send back
 		public void SendToClientCommand(Command cmd)
 		{
@@ -120,12 +150,15 @@ namespace SeasonsGreetings
 					// turn 0.
 					m_feverTurns = 0;
 					m_bonus3AckTurns = 0;
-					SendToClientCommand(Local.make_main_spin_ack_cmd(m_freeTempData, m_cheatKey));
+					m_bonusWin = 0;
+					CMD_MainSpinReq mainSpinReq = new CMD_MainSpinReq();
+					mainSpinReq.Unserialize(cmd);
+					m_lineBet = mainSpinReq.m_lineBet;
+					SendToClientCommand(Local.make_main_spin_ack_cmd(mainSpinReq, m_userClient, m_cheatKey, out m_pendingWin));
 					m_cheatKey = 0x03E8; //1000
 					break;
 				case Protocol.SG_U2G_MAIN_SETTLE_REQ:
-					Command mainSettleAckCmd = new Command(Protocol.SG_G2U_MAIN_SETTLE_ACK);
-					SendToClientCommand(mainSettleAckCmd);
+					SendToClientCommand(_Settle(Protocol.SG_G2U_MAIN_SETTLE_ACK));
 					break;
 				case Protocol.SG_U2G_FEVER_SPIN_REQ:
 					m_feverTurns++;
@@ -134,20 +167,24 @@ namespace SeasonsGreetings
 					// The first fever turn builds on the main reel; later turns build on the last
 					// fever reel.
 					if (m_feverTurns == 1) {
-						feverSpinAckCmd = Local.make_fever_spin_ack_cmd(Utility.ConvertToList<int>(SG_GameApp.instance.m_cmdMainSpinAck.m_mainReelFace.ToArray()), feverSymbol);
+						feverSpinAckCmd = Local.make_fever_spin_ack_cmd(Utility.ConvertToList<int>(SG_GameApp.instance.m_cmdMainSpinAck.m_mainReelFace.ToArray()), feverSymbol, m_lineBet, out m_pendingWin);
 					} else {
-						feverSpinAckCmd = Local.make_fever_spin_ack_cmd(Utility.ConvertToList<int>(SG_GameApp.instance.m_cmdFeverSpinAck.m_feverReelFace.ToArray()), feverSymbol);
+						feverSpinAckCmd = Local.make_fever_spin_ack_cmd(Utility.ConvertToList<int>(SG_GameApp.instance.m_cmdFeverSpinAck.m_feverReelFace.ToArray()), feverSymbol, m_lineBet, out m_pendingWin);
 					}
 					SendToClientCommand(feverSpinAckCmd);
 					break;
 				case Protocol.SG_U2G_FEVER_SETTLE_REQ:
+					SendToClientCommand(_Settle(Protocol.SG_G2U_FEVER_SETTLE_ACK));
 					break;
 				case Protocol.SG_U2G_BONUS_KITCHEN_SPIN_REQ:
-					Command bonus3SpinAckCmd = Local.make_bonus_kitchen_spin_ack_cmd(m_bonus3AckTurns);
+					CMD_BonusKitchenSpinReq kitchenSpinReq = new CMD_BonusKitchenSpinReq();
+					kitchenSpinReq.Unserialize(cmd);
+					Command bonus3SpinAckCmd = Local.make_bonus_kitchen_spin_ack_cmd(m_bonus3AckTurns, kitchenSpinReq.m_selectIndex, m_kitchenPlate, m_lineBet * Local.LINE_COUNT, ref m_bonusWin, out m_pendingWin);
 					SendToClientCommand(bonus3SpinAckCmd);
 					m_bonus3AckTurns++;
 					break;
 				case Protocol.SG_U2G_BONUS_KITCHEN_SETTLE_REQ:
+					SendToClientCommand(_Settle(Protocol.SG_G2U_BONUS_KITCHEN_SETTLE_ACK));
 					break;
 				case Protocol.SG_U2G_BONUS_XMAS_ODDS_REQ:
 					// Rnd.Next() here is scaled by 3 and offset by 1, meant to give extra odds of
@@ -167,33 +204,33 @@ namespace SeasonsGreetings
 						m_bonusXmasItemList.AddRange(SG_GameApp.instance.m_cmdJoinLobbyComplete.m_recoverData.m_recoverBonusXmas.m_bonusXmasPanelList);
 					}
 					int hitItemIndex = (int)(Rnd.Next() * m_bonusXmasItemList.Count);
-					Command bonus1SpinAckCmd = Local.make_bonus_xmas_spin_ack_cmd(m_bonus1ExtraOdds, m_bonusXmasItemList, hitItemIndex);
+					Command bonus1SpinAckCmd = Local.make_bonus_xmas_spin_ack_cmd(m_bonus1ExtraOdds, m_bonusXmasItemList, hitItemIndex, m_lineBet * Local.LINE_COUNT, ref m_bonusWin, out m_pendingWin);
 					SendToClientCommand(bonus1SpinAckCmd);
-					// The hit slot is overwritten after the reply is built so later spins see it
-					// as taken.
-					m_bonusXmasItemList[hitItemIndex] = 8;
 					break;
 				case Protocol.SG_U2G_BONUS_XMAS_SETTLE_REQ:
+					SendToClientCommand(_Settle(Protocol.SG_G2U_BONUS_XMAS_SETTLE_ACK));
 					break;
 				case Protocol.SG_G2U_BONUS_LION_START_INFO_REQ:
-					Command bonus2StartInfoAckCmd = Local.make_bonus_lion_start_ack_cmd(m_bonusLionItemPos, m_moveStepsCmd);
+					Command bonus2StartInfoAckCmd = Local.make_bonus_lion_start_ack_cmd(m_bonusLionItemPos, m_moveStepsCmd, m_lineBet * Local.LINE_COUNT);
 					SendToClientCommand(bonus2StartInfoAckCmd);
 					break;
 				case Protocol.SG_U2G_BONUS_LION_SPIN_REQ:
 					// When the queued steps run out, they are rebuilt, and the first six are
 					// dropped so only the last few remain.
 					if (m_moveStepsCmd.Count <= 0) {
-						Local.make_bonus_lion_start_ack_cmd(m_bonusLionItemPos, m_moveStepsCmd); // reset data
+						Local.make_bonus_lion_start_ack_cmd(m_bonusLionItemPos, m_moveStepsCmd, m_lineBet * Local.LINE_COUNT); // reset data
 						const int left = 7;
 						int removeCount = left - 1;
 						while (removeCount-- > 0) {
 							m_moveStepsCmd.RemoveAt(0);
 						}
 					}
+					m_pendingWin = m_moveStepsCmd[0].m_itemWin;
 					Command bonus2SpinAckCmd = Local.make_bonus_lion_spin_ack_cmd(m_moveStepsCmd);
 					SendToClientCommand(bonus2SpinAckCmd);
 					break;
 				case Protocol.SG_U2G_BONUS_LION_SETTLE_REQ:
+					SendToClientCommand(_Settle(Protocol.SG_G2U_BONUS_LION_SETTLE_ACK));
 					break;
 				case Protocol.SG_U2G_DEBUG_CHEAT_REQ:
 					CMD_DebugCheatReq cmdDebugCheatReq = new CMD_DebugCheatReq();

@@ -162,7 +162,9 @@ namespace SeasonsGreetings
 				return;
 
 			m_bLeaveGameBySelf = true;
-			m_gameClient.Leave();
+			// A local join (SGCmdSender.JoinLocalServer) has no game client to leave.
+			if (m_gameClient != null)
+				m_gameClient.Leave();
 			// Runs the exit callback right away instead of waiting for OnLeft.
 			if (m_dgExitThemeCB != null) 
 				m_dgExitThemeCB ();
