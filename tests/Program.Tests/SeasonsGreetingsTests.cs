@@ -278,7 +278,9 @@ public class SeasonsGreetingsTests
 	{
 		Open();
 		Assert.Equal(Join.m_recoverData.m_mainReelFace.Select(b => (int)b), Face());
-		Assert.Equal(("1", "9"), (m_play.text, m_total.text));
+		// The bar bets the first of the join's bet levels a line, on 9 lines.
+		int level = Join.m_themeInfo.m_betLevel[0];
+		Assert.Equal((level.ToString(), (level * 9).ToString()), (m_play.text, m_total.text));
 		Assert.Equal(10000.ToString("N0"), m_credit.text);
 	}
 
