@@ -117,7 +117,7 @@ namespace DraraLio
         m_balloonPosTw.PushTween(0, m_src, "y", m_src.y - yRange, m_src.y, yFlyTime * 3, yFlyTime * 4);
 
         m_balloonPosTw.PushEnd();
-        m_balloonPosTw.Start();
+        m_balloonPosTw.Start(null);
       }
     }
 

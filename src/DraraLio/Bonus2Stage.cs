@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Bralefen.Common;
-using SerializeFramework;
 using DG.Tweening;
 using UnityEngine;
 
@@ -293,7 +292,7 @@ namespace DraraLio
             {
                 // 发送开始信号
                 m_beRecvStartAck = false;
-                MGCmdSender.instance.SendCommand( (byte)BonusGameCmdBase.CMD.B2_START, null );
+                MGCmdSender.instance.SendCommand( (byte)MGProtocol.BONUS2_START_REQUEST, null );
                 while( !m_beRecvStartAck )
                     yield return 0;
             }
@@ -312,7 +311,7 @@ namespace DraraLio
                 // The spin request is sent before the drop animation so that the server reply can
                 // arrive while the stick plays. The ack flag is cleared first, because OnCommand
                 // may set it at any time after the send.
-                MGCmdSender.instance.SendCommand( (byte)BonusGameCmdBase.CMD.B2_SPIN, null );
+                MGCmdSender.instance.SendCommand( (byte)MGProtocol.BONUS2_RETRY_REQUEST, null );
                 SoundPlayer.Play( Sound.instance.SD_02JPup3_01, false );
                 yield return m_playPoints.PlayDropOne();
                 while( !m_beRecvSpinAck )
@@ -390,7 +389,7 @@ namespace DraraLio
 
                     // 收线
                     m_beRecvTakeAck = false;
-                    MGCmdSender.instance.SendCommand( (byte)BonusGameCmdBase.CMD.B2_TAKE, null );
+                    MGCmdSender.instance.SendCommand( (byte)MGProtocol.BONUS2_TAKE_REQUEST, null );
                     yield return new waitTime( 300 );
 
                     // 女郎摆出胜利姿势
@@ -474,7 +473,7 @@ namespace DraraLio
 	                    if( beTake )
 	                    {
 	                        m_beRecvTakeAck = false;
-	                        MGCmdSender.instance.SendCommand( (byte)BonusGameCmdBase.CMD.B2_TAKE, null );
+	                        MGCmdSender.instance.SendCommand( (byte)MGProtocol.BONUS2_TAKE_REQUEST, null );
 	                    }
 	                    yield return m_takeRetry.PlayHideBoard();
 	                    yield return new waitTime( 900 );
@@ -532,15 +531,15 @@ namespace DraraLio
         {
             // Command types are read as main-game request codes. Each ack only sets a flag or
             // stores data, and the waiting loops in _Run pick them up.
-            switch( (BonusGameCmdBase.CMD_MAINGAME_REQ)cmd.type )
+            switch( (MGProtocol)cmd.type )
             {
-                case BonusGameCmdBase.CMD_MAINGAME_REQ.B2_START:
+                case MGProtocol.BONUS2_START_RESPONSE:
                     {
                         m_beRecvStartAck = true;
                         Utility.Log( "recv bonus2 start ack" );
                     }
                     break;
-                case BonusGameCmdBase.CMD_MAINGAME_REQ.B2_SPIN:
+                case MGProtocol.BONUS2_RETRY_RESPONSE:
                     {
                         var a = new Cmd_Bonus2SpinAck();
                         a.Unserialize( cmd );
@@ -552,13 +551,13 @@ namespace DraraLio
                         m_beRecvSpinAck = true;
                     }
                     break;
-                case BonusGameCmdBase.CMD_MAINGAME_REQ.B2_TAKE:
+                case MGProtocol.BONUS2_TAKE_RESPONSE:
                     {
                         Utility.Log( "recv bonus2 take ack" );
                         m_beRecvTakeAck = true;
                     }
                     break;
-                case BonusGameCmdBase.CMD_MAINGAME_REQ.B2_NOTIFY_JP:
+                case MGProtocol.BROADCAST_JP:
                     {
                         MG_GameApp.instance.mainGameStage.OnRecvBroadcastJP( cmd );
                     }

@@ -443,7 +443,7 @@ namespace DraraLio
 				m_beRecvSpinAck = false;
 		        Cmd_Bonus3DartReq req = new Cmd_Bonus3DartReq();
 		        req.m_hitIndex = m_userSelectIndex;
-		        MGCmdSender.instance.SendCommand( (byte)C2G_CMD.BONUS3SPIN_REQ, req );
+		        MGCmdSender.instance.SendCommand( (byte)MGProtocol.BONUS3_SPIN_REQUEST, req );
 		        // The blink runs while the server reply is pending, which hides the round-trip
 		        // delay.
 		        yield return psJob.AddJob( _flashClickBtn(), true );
@@ -617,13 +617,13 @@ namespace DraraLio
 		{
 		    switch( cmd.type )
 		    {
-		    case (byte)G2C_CMD.BONUS3START_ACK:
+		    case (byte)MGProtocol.BONUS3_START_RESPONSE:
 		        // This flag is only set here and is never waited on in this stage.
 		        m_beRecvStartAck = true;
 		        Utility.Log( "recv bonus3 start ack" );
 		        break;
 
-		    case (byte)G2C_CMD.BONUS3SPIN_ACK:
+		    case (byte)MGProtocol.BONUS3_SPIN_RESPONSE:
 		        Cmd_Bonus3DartAck ack = new Cmd_Bonus3DartAck();
 		        ack.Unserialize( cmd );
 		        // The reply is stored globally before the flag is raised, so _Run reads the new
@@ -633,7 +633,7 @@ namespace DraraLio
 				m_beRecvSpinAck = true;
 		        break;
 
-			case (byte)G2C_CMD.BROADCAST_JP_PRIZE:
+			case (byte)MGProtocol.BROADCAST_JP:
 				MG_GameApp.instance.mainGameStage.OnRecvBroadcastJP( cmd );
 				break;
 		    }

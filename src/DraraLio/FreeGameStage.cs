@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Bralefen.Common;
-using Bralefen.Utility;
-using Bralefen.Util;
 using DG.Tweening;
 
 namespace DraraLio
@@ -138,7 +136,7 @@ namespace DraraLio
         {
             switch (cmd.type)
             {
-                case CMD.FREE_SPIN_ACK:
+                case (byte)MGProtocol.FREE_SPIN_RESPONSE:
                 	Cmd_FreeSpinAck spinAck = new Cmd_FreeSpinAck();
                 	spinAck.Unserialize(cmd);
                 	Utility.Log("recv free spin ack", spinAck);
@@ -201,7 +199,7 @@ namespace DraraLio
             // while waiting for the server.
             MG_GameApp.instance.mainGameStage.m_slotMgt.Spin(_OnSpinStopable, _OnSingleReelFinish, _OnAllReelFinish);
             m_recvSpinAck = false;
-            MGCmdSender.instance.SendCommand(CMD.FREE_SPIN_REQ);
+            MGCmdSender.instance.SendCommand((byte)MGProtocol.FREE_SPIN_REQUEST);
             while (m_recvSpinAck == false)
             {
                 yield return 0;

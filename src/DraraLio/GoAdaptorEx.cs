@@ -40,6 +40,12 @@ namespace DraraLio
 			set { adaptor.scaleX = value; }
 		}
 
+		public float scaleY
+		{
+			get { return adaptor.scaleY; }
+			set { adaptor.scaleY = value; }
+		}
+
 		public float scale
 		{
 			get { return adaptor.scale; }

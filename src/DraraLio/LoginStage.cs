@@ -3,9 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Bralefen.Common;
 using lannelio;
-using Bralefen.Util;
-using psSystem;
-using NodeSys;
 
 namespace DraraLio
 {
@@ -50,7 +47,7 @@ namespace DraraLio
         {
             switch (cmd.type)
             {
-                case CMD.JOINED_LOBBY_ACK_CMP:
+                case (byte)MGProtocol.ENTER_LOBBY_COMPLETE:
                     // Replies must come in order; any reply in the wrong state throws instead of
                     // being skipped.
                     if (m_state != STATE_WAIT_JOINED_LOBBY_CMD)
@@ -63,9 +60,9 @@ namespace DraraLio
                     Utility.Log("recv cmd: joinedLobbyCmp", ackCmp);
                     MG_GameApp.instance.m_cmdJoinLobbyComplete = ackCmp;
                     m_state = STATE_WAIT_ODDS_LIST_CMD;
-                    MGCmdSender.instance.SendCommand(CMD.ODDS_LIST_REQ);
+                    MGCmdSender.instance.SendCommand((byte)MGProtocol.GET_ODDS_LIST_REQUEST);
                     break;
-                case CMD.ODDS_LIST_ACK:
+                case (byte)MGProtocol.GET_ODDS_LIST_RESPONSE:
                     if (m_state != STATE_WAIT_ODDS_LIST_CMD)
                     {
                         throw new System.Exception("recv odds list ack, but state error. state:" + m_state);
@@ -80,9 +77,9 @@ namespace DraraLio
                     oddsCmp.m_bonus2Odds.Reverse();
                     oddsCmp.m_bonus3Odds.Reverse();
                     m_state = STATE_WAIT_LEVEL_BET_CMD;
-                    MGCmdSender.instance.SendCommand(CMD.MAIN_BETLEVEL_REQ);
+                    MGCmdSender.instance.SendCommand((byte)MGProtocol.ENTER_LOBBY_REQUEST);
                     break;
-                case CMD.MAIN_BETLEVEL_ACK:
+                case (byte)MGProtocol.ENTER_LOBBY_RESPONSE:
                     if (m_state != STATE_WAIT_LEVEL_BET_CMD)
                     {
                         throw new System.Exception("recv odds list ack, but state error. state:" + m_state);
@@ -92,9 +89,9 @@ namespace DraraLio
                     MG_GameApp.instance.m_cmdMainBetLevelAck = levelCmp;
                     Utility.Log("recv cmd: main bet listack", levelCmp);
                     m_state = STATE_WAIT_JOINED_ROOM_CMD;
-                    MGCmdSender.instance.SendCommand(CMD.JOINROOM_REQ);
+                    MGCmdSender.instance.SendCommand((byte)MGProtocol.JOIN_ROOM_REQUEST);
                     break;
-                case CMD.JOINED_ROOM_ACK:
+                case (byte)MGProtocol.JOIN_ROOM_RESPONSE:
                     if (m_state != STATE_WAIT_JOINED_ROOM_CMD)
                     {
                         throw new System.Exception("recv joined room ack, but state error. state:" + m_state);
@@ -130,7 +127,7 @@ namespace DraraLio
                     }
                     // A plain main game ignores the saved bet and starts at bet 1 if that level
                     // exists, or at the first level otherwise.
-                    if (MG_GameApp.instance.m_cmdJoinLobbyComplete.m_playState == iGameSetting.MAIN_GAME)
+                    if (MG_GameApp.instance.m_cmdJoinLobbyComplete.m_playState == (int)eGAME_DEFINE.GAME_PLAY_MAIN)
                     {
                         if (MG_GameApp.instance.m_cmdMainBetLevelAck.m_betLevel.IndexOf(1) != -1)
                         {
@@ -158,10 +155,10 @@ namespace DraraLio
                     // no stage change is made here.
                     switch (MG_GameApp.instance.m_cmdJoinLobbyComplete.m_playState)
                     {
-                        case iGameSetting.MAIN_GAME:
+                        case (int)eGAME_DEFINE.GAME_PLAY_MAIN:
                             MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.mainGameStage);
                             break;
-                        case iGameSetting.FREE_GAME:
+                        case (int)eGAME_DEFINE.GAME_PLAY_FREE:
                             // The free stage reads its starting count and face from the main spin
                             // ack, so the recovered values are stored there before the stage
                             // change.
@@ -170,16 +167,16 @@ namespace DraraLio
                             _SetRecoverBetWinAndBtnInfo();
                             MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.freeGameStage);
                             break;
-                        case iGameSetting.BONUS1:
+                        case (int)eGAME_DEFINE.GAME_PLAY_BONUS1:
                             _SetRecoverBetWinAndBtnInfo();
                             MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus1Stage);
                             break;
-                        case iGameSetting.BONUS2:
+                        case (int)eGAME_DEFINE.GAME_PLAY_BONUS2:
                             _SetRecoverBetWinAndBtnInfo();
                             MG_GameApp.instance.bonus2Stage.SetUseRecover();
                             MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus2Stage);
                             break;
-                        case iGameSetting.BONUS3:
+                        case (int)eGAME_DEFINE.GAME_PLAY_BONUS3:
                             _SetRecoverBetWinAndBtnInfo();
                             MG_GameApp.instance.bonus3Stage.SetUseRecoverData();
                             MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus3Stage);

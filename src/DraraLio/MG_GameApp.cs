@@ -362,7 +362,7 @@ namespace DraraLio
 			ST_CheatReq req = new ST_CheatReq();
 			req.m_cheatType = System.Convert.ToInt32( cheatId );
 			//
-			MGCmdSender.instance.SendCommand( (byte)SenderCommandId.CHEAT_REQ, req );
+			MGCmdSender.instance.SendCommand( (byte)MGProtocol.CHEAT, req );
 		}
 
 	}//

@@ -4,9 +4,7 @@ using System.Linq;
 using System;
 using UnityEngine;
 using lannelio;
-using ServLib;
 using Bralefen.Common;
-using MiniJSON;
 
 namespace DraraLio
 {
@@ -121,7 +119,7 @@ namespace DraraLio
         IEnumerator _StartSpin(int totalBet)
         {
             Debug.Log("Start spin");
-            m_btnBarCtl.SetState(BtnBarCtl.STATE_CLICK_SPIN, showMessageIfError: false);
+            m_btnBarCtl.SetState(BtnBarCtl.STATE_CLICK_SPIN);
 
             _SetReadySpinFace();
 
@@ -170,7 +168,7 @@ namespace DraraLio
             Cmd_MainSpinReq req = new Cmd_MainSpinReq();
             req.m_lines = 9;
             req.m_totalBet = totalBet;
-            MGCmdSender.instance.SendCommand((byte)CMD_IDX_HEADER.MAIN_SPIN, req);
+            MGCmdSender.instance.SendCommand((byte)MGProtocol.MAIN_SPIN_REQUEST, req);
 
             // OnCommand sets this flag when the MAIN_SPIN ack arrives. Until then the reels keep
             // spinning with no result set.
@@ -236,7 +234,7 @@ namespace DraraLio
             // is not added here, and no settle is sent here. Only JP and normal results fall
             // through to the settle below.
             switch (MG_GameApp.instance.m_cmdMainSpinAck.m_result) {
-                case (int)E_ReelType.PREMIUM_GAME1:
+                case (int)SynevelGameProtocol.STATE3_WILD:
                     m_transStage.gameObject.SetActive(true);
                     m_transStage.Play(false, () => {
                         MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus1Stage);
@@ -245,38 +243,38 @@ namespace DraraLio
                         ShowMainLayers(false);
                     }, null);
                     yield break;
-                case (int)E_ReelType.PREMIUM_GAME2:
+                case (int)SynevelGameProtocol.STATE3_BONUS2:
                     m_transStage.gameObject.SetActive(true);
                     m_transStage.Play(false, () => {
                         MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus2Stage);
                         ShowMainLayers(false);
                     }, null);
                     yield break;
-                case (int)E_ReelType.PREMIUM_GAME3:
+                case (int)SynevelGameProtocol.STATE3_BONUS3:
                     m_transStage.gameObject.SetActive(true);
                     m_transStage.Play(false, () => {
                         MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.bonus3Stage);
                         ShowMainLayers(false);
                     }, null);
                     yield break;
-                case (int)E_ReelType.FREE_GAME:
+                case (int)SynevelGameProtocol.STATE3_FREEX2:
                     m_transStage.gameObject.SetActive(true);
                     m_transStage.Play(true, () => {
                         MG_GameApp.instance.fsm.ChangeStage(MG_GameApp.instance.freeGameStage);
                     }, null);
                     yield break;
 
-                case (int)E_ReelType.JP1:
+                case (int)SynevelGameProtocol.STATE3_MULTIposIONLINE:
                     // Marking the jackpot as playing stops _UpdateJPView from redrawing that board
                     // while the win is shown. A later spin ack clears the mark.
                     m_beJPPlaying[0] = true;
                     yield return _PlayJPWin(m_jpWin[0], m_jpBoard[0]);
                     break;
-                case (int)E_ReelType.JP2:
+                case (int)SynevelGameProtocol.STATE3_MULTI2xONLINE:
                     m_beJPPlaying[1] = true;
                     yield return _PlayJPWin(m_jpWin[1], m_jpBoard[1]);
                     break;
-                case (int)E_ReelType.JP3:
+                case (int)SynevelGameProtocol.STATE3_MULTI3xONLINE:
                     m_beJPPlaying[2] = true;
                     yield return _PlayJPWin(m_jpWin[2], m_jpBoard[2]);
                     break;
@@ -290,7 +288,7 @@ namespace DraraLio
             // SETTLE ack only while the state is WAIT_SETTLE.
             m_state = STATE_WAIT_SETTLE;
             m_recvSettleAck = false;
-            MGCmdSender.instance.SendCommand((byte)CMD_IDX_HEADER.SETTLE, null);
+            MGCmdSender.instance.SendCommand((byte)MGProtocol.MAIN_SETTLE_REQUEST, null);
             // In auto play a winning spin waits a moment before the next one, so the win stays
             // visible.
             if (m_beAutoPlayMode && MG_GameApp.instance.m_cmdMainSpinAck.m_win > 0) {
@@ -299,9 +297,9 @@ namespace DraraLio
             _OnReady();
 
             // Jp獎時，會顯示大轉輪，需變回原始畫面.
-            if (MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)E_ReelType.JP1
-                || MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)E_ReelType.JP2
-                || MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)E_ReelType.JP3)
+            if (MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)SynevelGameProtocol.STATE3_MULTIposIONLINE
+                || MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)SynevelGameProtocol.STATE3_MULTI2xONLINE
+                || MG_GameApp.instance.m_cmdMainSpinAck.m_result == (int)SynevelGameProtocol.STATE3_MULTI3xONLINE)
             {
                 // _SetReadySpinFace acts only in READY, so it has to come after _OnReady to clear
                 // the jackpot screen.
@@ -368,7 +366,7 @@ namespace DraraLio
         public void OnCommand(Command cmd)
         {
             switch (cmd.type) {
-                case (byte)CMD_IDX_HEADER.MAIN_SPIN: {
+                case (byte)MGProtocol.MAIN_SPIN_RESPONSE: {
                         // Only the first ack of a spin is taken. Repeats are dropped until
                         // _StartSpin clears the flag for the next spin.
                         if (m_recvSpinAck) {
@@ -391,7 +389,7 @@ namespace DraraLio
                         m_recvSpinAck = true;
                         break;
                     }
-                case (byte)CMD_IDX_HEADER.SETTLE: {
+                case (byte)MGProtocol.MAIN_SETTLE_RESPONSE: {
                         // Settle acks outside the settle wait are dropped. This also covers the
                         // echo from OtherGameBlackFadeInAndBackToMainGame.
                         if (m_state != STATE_WAIT_SETTLE) {
@@ -401,7 +399,7 @@ namespace DraraLio
                         m_recvSettleAck = true;
                         break;
                     }
-                case (byte)CMD_IDX_HEADER.BROADCAST_JP:
+                case (byte)MGProtocol.BROADCAST_JP:
                     OnRecvBroadcastJP(cmd);
                     break;
             }
@@ -654,7 +652,7 @@ namespace DraraLio
             }
             m_listenModel.OnReelStoped(index);
             // The hand-up state is latched once per spin. _StartSpin clears it.
-            if (!m_beHandup && m_listenModel.state == ListenModel.STATE_HAND_UP) {
+            if (!m_beHandup && m_listenModel.state == ListenModel.STATE_LISTENING) {
                 m_beHandup = true;
             }
             // After reel index 3 stops with a hand-up pending, positions 4, 9 and 14 are held for
@@ -694,7 +692,7 @@ namespace DraraLio
         public IEnumerator OtherGameBlackFadeInAndBackToMainGame(int win, Action onBlackFadoutFinishCb, bool beForceShowYouWin=true)
         {
             // 先送結算訊號到server, 確定server與client都已經是停在maingame stage.
-            MGCmdSender.instance.SendCommand((byte)CMD_IDX_HEADER.SETTLE, null); // 這個指令server收到後，會再回來.
+            MGCmdSender.instance.SendCommand((byte)MGProtocol.MAIN_SETTLE_REQUEST, null); // 這個指令server收到後，會再回來.
 
             bool beTransFinish = false;
             // 黑底畫面漸入.
@@ -869,7 +867,7 @@ namespace DraraLio
                 SoundPlayer.Play(Sound.instance.SD_05Select_01);
             }
             else {
-                m_btnBarCtl.SetState(BtnBarCtl.STATE_SHOW_INFO_PAGE, showMessageIfError: false);
+                m_btnBarCtl.SetState(BtnBarCtl.STATE_SHOW_INFO_PAGE);
                 _SetReadySpinFace();
                 m_infoPage.PlayShow(()=> {
                     m_btnBarCtl.SetState(BtnBarCtl.STATE_SPIN_READY);

@@ -276,7 +276,7 @@ namespace DraraLio
 			{
 				switch ( MG_GameApp.instance.m_cmdMainSpinAck.m_result )
 				{
-					case ResultCode.RT_BONUS_10:
+					case (int)SynevelGameProtocol.STATE3_WILD:
 						{
 							m_bonusAnimationSprite.atlas = m_bonusAnimationAtlas[ 1 ];
 							m_bonusAnimationCtl.namePrefix = "b1_";
@@ -287,7 +287,7 @@ namespace DraraLio
 							} );
 							break;
 						}
-					case ResultCode.RT_BONUS_11:
+					case (int)SynevelGameProtocol.STATE3_BONUS2:
 						{
 							m_bonusAnimationSprite.atlas = m_bonusAnimationAtlas[ 2 ];
 							m_bonusAnimationCtl.namePrefix = "b2_";
@@ -298,7 +298,7 @@ namespace DraraLio
 							} );
 							break;
 						}
-					case ResultCode.RT_BONUS_12:
+					case (int)SynevelGameProtocol.STATE3_BONUS3:
 						{
 							m_bonusAnimationSprite.atlas = m_bonusAnimationAtlas[ 3 ];
 							m_bonusAnimationCtl.namePrefix = "b3_";
