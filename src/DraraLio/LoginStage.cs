@@ -31,6 +31,13 @@ namespace DraraLio
         {
             Utility.Log("LoginStage start");
             m_state = STATE_NONE;
+            // no network: the local server answers the join
+            if (!ClientNetwork.IsInstanceExist())
+            {
+                m_state = STATE_WAIT_JOINED_LOBBY_CMD;
+                MGCmdSender.instance.SendJoinedLobbyCmp();
+                return;
+            }
             ClientNetwork.Instance.RegistGameClient(MGGameClient.Instance, PUBLISHER_ID, GAME_CODE);
             m_state = STATE_WAIT_JOINED_LOBBY_CMD;
         }

@@ -42,6 +42,11 @@ namespace DraraLio
         List<int> m_bonus2FakeData = new List<int>();
 
         /// <summary>
+        /// The local account: the spins take their bet from it and the settles pay the win.
+        /// </summary>
+        LocalUserClient m_userClient;
+
+        /// <summary>
         /// Lazily created and not locked. The first access from any thread makes the instance.
         /// </summary>
         public static MGCmdSender instance
@@ -63,6 +68,12 @@ namespace DraraLio
 
         void SendCommand(Command cmd)
         {
+            // no network: the local replies stand in for the server
+            if (!ClientNetwork.IsInstanceExist())
+            {
+                OnRecvClientCmdByLocal(cmd);
+                return;
+            }
             MGGameClient.Instance.SendCommand(cmd);
         }
 
@@ -104,11 +115,13 @@ namespace DraraLio
         }
 
         /// <summary>
-        /// The body is empty, so every reply built in this class is dropped here.
-        /// _delaySendToClientCommand is the path that passes a command on to m_recvCb.
+        /// fake net: the reply reaches the client m_delayTime ms later through
+        /// _delaySendToClientCommand, read from its start as a received command is.
         /// </summary>
         public void SendToClientCommand(Command cmd)
         {
+            cmd.ResetContentPosition();
+            Call.instance.AddTimeUpdate((ICallItem item) => { _delaySendToClientCommand(cmd); }, 1, m_delayTime);
         }
 
         void _delaySendToClientCommand(Command cmd)
@@ -375,10 +388,13 @@ namespace DraraLio
 
         /// <summary>
         /// Resets the local state to a fresh main game. The state fields are copied from the same
-        /// reply object so the two cannot disagree.
+        /// reply object so the two cannot disagree. The game client gets the local account that
+        /// holds the balance, as a server's join hands over the user's.
         /// </summary>
         public void SendJoinedLobbyCmp()
         {
+            m_userClient = new LocalUserClient(MG_GameApp.instance.localCustomMoney);
+            MGGameClient.Instance.OnInit(m_userClient, "IG_MagicPlus");
             Cmd_JoinedLobbyComplete JoinedLobbyComplete = new Cmd_JoinedLobbyComplete();
             JoinedLobbyComplete.m_result = 0;
             JoinedLobbyComplete.m_playState = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
@@ -468,6 +484,7 @@ namespace DraraLio
 
             Cmd_MainSpinReq req = new Cmd_MainSpinReq();
             req.Unserialize(reqCmd);
+            m_userClient.SetMoney(m_userClient.money - req.m_totalBet, MGGameClient.Instance);
             // Integer division: a total bet of 45 on 9 lines gives a line bet of 5. If m_lines is
             // zero, this throws.
             int betLevel = (int)req.m_totalBet / (int)req.m_lines;
@@ -619,10 +636,11 @@ namespace DraraLio
             }
             for (int i = 0; i < m_bonus3Dart.Length; ++i) m_bonus3Dart[i] = false;
             m_bonus3TurnIndex = 0;
+            m_userClient.SetMoney(m_userClient.money + m_totalWin, MGGameClient.Instance);
             m_totalWin = 0;
             Cmd_MainSettleAck ack = new Cmd_MainSettleAck();
-            ack.m_userCentMoney = 0;
-            ack.m_userCredit = 0;
+            ack.m_userCentMoney = m_userClient.money * m_ratio;
+            ack.m_userCredit = m_userClient.money;
 
             Command ackCmd = new Command((byte)MGProtocol.MAIN_SETTLE_RESPONSE);
             ack.Serialize(ackCmd);
@@ -725,8 +743,12 @@ namespace DraraLio
             {
                 ack.m_result = (int)SynevelGameProtocol.STATE3_WIN;
                 // The odds are read from the end of the table, moving one step further in for each
-                // target already hit. It uses the count from before this throw is marked.
-                spinWin = m_lineBet * 9 * Local.LOCAL_BONUS3_ODDS[Local.LOCAL_BONUS3_ODDS.Length - 1 - Utility.Count<bool>(m_bonus3Dart, true)];
+                // target already hit. It uses the count from before this throw is marked. The
+                // levels are a ladder, as the client shows them: a hit pays up to its level's prize,
+                // the prize of the level below already paid.
+                int level = Local.LOCAL_BONUS3_ODDS.Length - 1 - Utility.Count<bool>(m_bonus3Dart, true);
+                int paid = level + 1 < Local.LOCAL_BONUS3_ODDS.Length ? Local.LOCAL_BONUS3_ODDS[level + 1] : 0;
+                spinWin = m_lineBet * 9 * (Local.LOCAL_BONUS3_ODDS[level] - paid);
             }
             else
             {
@@ -834,8 +856,13 @@ namespace DraraLio
             {
                 ack.m_beStop = true;
             }
-            if (ack.m_beStop) m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
             m_bonus2CurSymbolWin = ack.m_win;
+            // The last draw is taken with no take request: the client ends the round as a take.
+            if (ack.m_beStop)
+            {
+                m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
+                m_totalWin = m_bonus2CurSymbolWin;
+            }
             Command ackCmd = new Command((byte)MGProtocol.BONUS2_RETRY_RESPONSE);
             ack.Serialize(ackCmd);
             SendToClientCommand(ackCmd);
@@ -844,8 +871,9 @@ namespace DraraLio
         void _OnBonus2TakeReq(Command reqCmd)
         {
             if (m_state != (int)eGAME_DEFINE.GAME_PLAY_BONUS2) throw (new System.Exception("bonus2 take req state error, state:" + m_state));
-            // Taking the pick adds only the held amount, and ends bonus2.
-            m_totalWin += m_bonus2CurSymbolWin;
+            // Taking the pick makes the held amount (the total with this pick) the win, and ends
+            // bonus2.
+            m_totalWin = m_bonus2CurSymbolWin;
             m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
             Command ackCmd = new Command((byte)MGProtocol.BONUS2_TAKE_RESPONSE);
             SendToClientCommand(ackCmd);
