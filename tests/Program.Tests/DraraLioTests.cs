@@ -112,6 +112,8 @@ public class DraraLioTests : IDisposable
 		GameObject go = Go(parent.gameObject, name);
 		if (name.StartsWith("m_winNumber") && t != typeof(UILabel)) go.AddComponent<UILabel>();
 		else if (t.Namespace == "DraraLio" || t == typeof(UISprite) || name.StartsWith("m_slotSymbols")) go.AddComponent<UISprite>().atlas = s_atlas;
+		// The curtain of bonus 2 is moved as well as animated.
+		if (name == "m_cloth") go.AddComponent(T("GoAdaptorEx"));
 		if (t == typeof(GameObject)) return go;
 		Component made = go.GetComponent(t) ?? go.AddComponent(t);
 		if (t.Namespace == "DraraLio") Fill(made);
@@ -212,10 +214,11 @@ public class DraraLioTests : IDisposable
 		Host.Frame();
 	}
 
-	/// <summary>The game leaves its theme: its calls, jobs and sounds end.</summary>
+	/// <summary>The game leaves its theme: its calls, jobs and sounds end; nothing it ran threw.</summary>
 	public void Dispose()
 	{
 		if (m_app != null) m_app.GetType().GetMethod("OnExitThemeCB").Invoke(m_app, null);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 	}
 
 	void Cheat(CheatType type)
@@ -407,5 +410,115 @@ public class DraraLioTests : IDisposable
 		Press(m_take);
 		Assert.True(Run(() => Ready && Number(m_credit) == before - 9 + total));
 		Assert.Equal(before - 9 + total, Balance);
+	}
+
+	/// <summary>
+	/// Forces a bonus with its cheat key and spins: the bonus symbols greet with their bonus's
+	/// animation, and the curtain brings up the bonus screen, waiting for Start.
+	/// </summary>
+	object EnterBonus(CheatType cheat, string stage, string greeting)
+	{
+		Component[] cells = Parts(Get(m_main, "m_slotMgt"), "m_slots");
+		HashSet<int> greeted = new HashSet<int>();
+		Cheat(cheat);
+		Press(m_spin);
+		object bonus = Get(m_app, stage);
+		Assert.True(Run(() =>
+		{
+			for (int i = 0; i < cells.Length; i++)
+			{
+				UISprite anim = Get<UISprite>(cells[i], "m_bonusAnimationSprite");
+				if (anim.gameObject.activeInHierarchy && anim.spriteName.StartsWith(greeting)) greeted.Add(i);
+			}
+			return Stage == bonus && UIStandIn.CanTouch(m_start);
+		}));
+		Assert.Equal(Enumerable.Range(0, 15).Where(i => ((Cmd_MainSpinAck)SpinAck).m_resultSymbols[i] == 9), greeted.OrderBy(i => i));
+		Assert.True(Get<GameObject>(bonus, "m_srcPanel").activeInHierarchy);
+		Press(m_start);
+		return bonus;
+	}
+
+	/// <summary>Back in the main game the You Win board shows the bonus's win, which Take pays.</summary>
+	void EndBonus(int before, int total)
+	{
+		Assert.True(Run(() => UIStandIn.CanTouch(m_take) || Ready, 60));
+		Assert.Equal(total.ToString(), Get<UILabel>(Get(m_main, "m_youWin"), "m_winNumber").text);
+		if (total > 0) Press(m_take);
+		Assert.True(Run(() => Ready && Number(m_credit) == before - 9 + total));
+		Assert.Equal(before - 9 + total, Balance);
+	}
+
+	[Fact]
+	public void BonusesOneTwoAndThreePlayToTheirEndAndPayTheirWin()
+	{
+		Open();
+		// The local server draws the bonus rounds from its own generator.
+		T("Rnd").GetField("m_instance", ALL).SetValue(null, new System.Random(1));
+		Cmd_OddsListAck odds = (Cmd_OddsListAck)Get(m_app, "m_cmdOddsListAck");
+
+		// Bonus 1: the player picks balloons; each gift shows its odds times the bet and is paid,
+		// until a balloon holds nothing.
+		int before = Balance;
+		object bonus = EnterBonus(CheatType.Bonus1, "bonus1Stage", "b1_");
+		Component[] balloons = Parts(bonus, "m_balloons");
+		// The gifts fly to their odds on the table above the balloons.
+		foreach (Component b in balloons)
+		{
+			Component[] to = Parts(b, "m_oddsSymbols");
+			for (int i = 0; i < to.Length; i++) to[i].transform.localPosition = new Vector3(-300 + 100 * i, 250, 0);
+		}
+		List<int> gifts = new List<int>();
+		int picked = 0;
+		Assert.True(Run(() =>
+		{
+			foreach (Component b in balloons.Take(picked))
+				if (Get<Component>(b, "m_giftContainer").gameObject.activeSelf && gifts.Count < picked) gifts.Add(int.Parse(Get<UILabel>(b, "m_winNumber").text));
+			if (picked < balloons.Length && Get<bool>(balloons[picked], "m_beBtnEnable") && UIStandIn.Click(Get<Component>(balloons[picked], "m_normal"))) picked++;
+			return UIStandIn.CanTouch(m_take) || Ready;
+		}, 90));
+		Cmd_Bonus1SpinAck b1 = (Cmd_Bonus1SpinAck)Get(m_app, "m_cmdBonus1SpinAck");
+		Assert.True(b1.m_beStop);
+		Assert.True(gifts.Count > 0 && gifts.Count == picked - 1);
+		Assert.Equal(gifts.Sum(), b1.m_win);
+		EndBonus(before, b1.m_win);
+
+		// Bonus 2: the magician draws a symbol; the player retries the first and takes the next
+		// (the third draw is taken by itself).
+		before = Balance;
+		bonus = EnterBonus(CheatType.Bonus2, "bonus2Stage", "b2_");
+		Component board = Get<Component>(bonus, "m_takeRetry");
+		int choices = 0;
+		Assert.True(Run(() =>
+		{
+			if (Get<bool>(board, "m_beWaitClick") && Get<Component>(board, "m_btnTake").gameObject.activeInHierarchy)
+				UIStandIn.Click(Get<Component>(board, ++choices == 1 ? "m_btnRetry" : "m_btnTake"));
+			return UIStandIn.CanTouch(m_take) || Ready;
+		}, 90));
+		Cmd_Bonus2SpinAck b2 = (Cmd_Bonus2SpinAck)Get(m_app, "m_cmdBonus2SpinAck");
+		Assert.Equal(2, choices);
+		Assert.Equal(odds.m_bonus2Odds[b2.m_type] * 9, b2.m_win);
+		Assert.Equal(b2.m_win.ToString(), Get<Component>(bonus, "m_winNumber").GetComponent<UILabel>().text);
+		EndBonus(before, b2.m_win);
+
+		// Bonus 3: the player throws at one of the 12 targets a turn; each hit climbs a level of
+		// the ladder and shows its prize, the top one after nine.
+		before = Balance;
+		bonus = EnterBonus(CheatType.Bonus3, "bonus3Stage", "b3_");
+		Component[] targets = Parts(bonus, "m_selectBtns");
+		UILabel[] numbers = Parts(bonus, "m_winNumber").Select(n => n.GetComponent<UILabel>()).ToArray();
+		List<int> prizes = new List<int>();
+		int thrown = 0;
+		Assert.True(Run(() =>
+		{
+			// The board takes Start once its entry has shown; until then Start stays offered.
+			if (UIStandIn.CanTouch(m_start)) UIStandIn.Tap(m_start);
+			if (prizes.Count < thrown && numbers[thrown - 1].gameObject.activeSelf) prizes.Add(int.Parse(numbers[thrown - 1].text));
+			UIEventListener target = targets[thrown % 12].GetComponent<UIEventListener>();
+			if (target != null && target.onClick != null && UIStandIn.Click(targets[thrown % 12])) thrown++;
+			return UIStandIn.CanTouch(m_take) || Ready;
+		}, 90));
+		Assert.Equal(Enumerable.Range(0, 9).Select(turn => odds.m_bonus3Odds[8 - turn] * 9), prizes);
+		Assert.Equal(prizes.Last(), ((Cmd_Bonus3DartAck)Get(m_app, "m_cmdBonus3SpinAck")).m_win);
+		EndBonus(before, prizes.Last());
 	}
 }
