@@ -871,9 +871,8 @@ namespace DraraLio
         void _OnBonus2TakeReq(Command reqCmd)
         {
             if (m_state != (int)eGAME_DEFINE.GAME_PLAY_BONUS2) throw (new System.Exception("bonus2 take req state error, state:" + m_state));
-            // Taking the pick makes the held amount (the total with this pick) the win, and ends
-            // bonus2.
-            m_totalWin = m_bonus2CurSymbolWin;
+            // Taking the pick adds only the held amount, and ends bonus2.
+            m_totalWin += m_bonus2CurSymbolWin;
             m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
             Command ackCmd = new Command((byte)MGProtocol.BONUS2_TAKE_RESPONSE);
             SendToClientCommand(ackCmd);

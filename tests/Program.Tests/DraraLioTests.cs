@@ -27,7 +27,7 @@ public class DraraLioTests : IDisposable
 	static UIAtlas s_atlas;
 
 	UILabel m_credit, m_win, m_bet;
-	GameObject m_spin, m_positive, m_negative, m_take, m_start, m_auto, m_cheatBtn, m_info;
+	GameObject m_spin, m_positive, m_negative, m_take, m_start, m_auto, m_cheatBtn, m_info, m_page, m_autoPanel;
 	object m_app, m_main;
 
 	static Type T(string name) { return typeof(Bonus2Stage).Assembly.GetType("DraraLio." + name, true); }
@@ -183,10 +183,10 @@ public class DraraLioTests : IDisposable
 		m_auto = Button<IG_SlotBarAutoSpinBtn>(bar, "AutoSpinBtn");
 		Go(m_auto, "Label").AddComponent<UILabel>();
 		m_take = Button<IG_SlotBarTakeBtn>(bar, "TakeBtn");
-		GameObject panel = Go(bar, "AutoSpinPanel");
+		m_autoPanel = Go(bar, "AutoSpinPanel");
 		for (int i = 1; i <= 4; i++)
 		{
-			GameObject b = Button<IG_SlotBarSpinNumBtn>(panel, "Spin" + i + "Btn");
+			GameObject b = Button<IG_SlotBarSpinNumBtn>(m_autoPanel, "Spin" + i + "Btn");
 			b.GetComponent<IG_SlotBarSpinNumBtn>().m_iSpinNumber = 2 * i;
 			Go(b, "Label").AddComponent<UILabel>();
 		}
@@ -201,7 +201,7 @@ public class DraraLioTests : IDisposable
 		item.AddComponent<IG_CheatItemBtn>();
 		Go(item, "Label").AddComponent<UILabel>();
 		cheat.AddComponent<IG_CheatPanel>();
-		Go(root, "InfoPage");
+		m_page = Go(root, "InfoPage");
 
 		Fill((Component)Go(root, "Sound").AddComponent(T("Sound")));
 		Component app = Go(root, "GameApp").AddComponent(T("MG_GameApp"));
@@ -221,12 +221,15 @@ public class DraraLioTests : IDisposable
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 	}
 
+	/// <summary>The cheat panel's item of a cheat is named after it (ShowLog reads "S/H Log").</summary>
+	static string Label(CheatType type) { return type == CheatType.ShowLog ? "S/H Log" : type.ToString(); }
+
 	void Cheat(CheatType type)
 	{
 		Assert.True(UIStandIn.Tap(m_cheatBtn));
 		Host.Frame();
 		IG_CheatItemBtn item = m_cheatBtn.GetComponentsInChildren<IG_CheatItemBtn>(true)
-			.First(b => b.gameObject.activeSelf && b.GetComponentInChildren<UILabel>().text == type.ToString());
+			.First(b => b.gameObject.activeSelf && b.GetComponentInChildren<UILabel>().text == Label(type));
 		Assert.True(UIStandIn.Tap(item.gameObject));
 		Host.Frame();
 	}
@@ -292,6 +295,8 @@ public class DraraLioTests : IDisposable
 		Open();
 		Component[] bulbs = Parts(m_main, "m_bulbs"), lines = Parts(m_main, "m_lines");
 		Component youWin = Get<Component>(m_main, "m_youWin");
+		// The local server draws the faces from its own generator.
+		T("Rnd").GetField("m_instance", ALL).SetValue(null, new System.Random(3));
 		bool left = false, right = false;
 		foreach (int presses in new[] { 0, 9 })
 		{
@@ -482,23 +487,28 @@ public class DraraLioTests : IDisposable
 		Assert.Equal(gifts.Sum(), b1.m_win);
 		EndBonus(before, b1.m_win);
 
-		// Bonus 2: the magician draws a symbol; the player retries the first and takes the next
-		// (the third draw is taken by itself).
-		before = Balance;
-		bonus = EnterBonus(CheatType.Bonus2, "bonus2Stage", "b2_");
-		Component board = Get<Component>(bonus, "m_takeRetry");
-		int choices = 0;
-		Assert.True(Run(() =>
+		// Bonus 2: the magician draws a symbol and the player takes it or retries: once the
+		// first draw is retried and the second taken, once both are retried and the third draw
+		// ends the round by itself.
+		foreach (string second in new[] { "m_btnTake", "m_btnRetry" })
 		{
-			if (Get<bool>(board, "m_beWaitClick") && Get<Component>(board, "m_btnTake").gameObject.activeInHierarchy)
-				UIStandIn.Click(Get<Component>(board, ++choices == 1 ? "m_btnRetry" : "m_btnTake"));
-			return UIStandIn.CanTouch(m_take) || Ready;
-		}, 90));
-		Cmd_Bonus2SpinAck b2 = (Cmd_Bonus2SpinAck)Get(m_app, "m_cmdBonus2SpinAck");
-		Assert.Equal(2, choices);
-		Assert.Equal(odds.m_bonus2Odds[b2.m_type] * 9, b2.m_win);
-		Assert.Equal(b2.m_win.ToString(), Get<Component>(bonus, "m_winNumber").GetComponent<UILabel>().text);
-		EndBonus(before, b2.m_win);
+			before = Balance;
+			bonus = EnterBonus(CheatType.Bonus2, "bonus2Stage", "b2_");
+			Component board = Get<Component>(bonus, "m_takeRetry");
+			int choices = 0;
+			Assert.True(Run(() =>
+			{
+				if (Get<bool>(board, "m_beWaitClick") && Get<Component>(board, "m_btnTake").gameObject.activeInHierarchy)
+					UIStandIn.Click(Get<Component>(board, ++choices == 1 ? "m_btnRetry" : second));
+				return UIStandIn.CanTouch(m_take) || Ready;
+			}, 90));
+			Cmd_Bonus2SpinAck b2 = (Cmd_Bonus2SpinAck)Get(m_app, "m_cmdBonus2SpinAck");
+			Assert.Equal(2, choices);
+			Assert.Equal(second == "m_btnRetry", b2.m_beStop);
+			Assert.Equal(odds.m_bonus2Odds[b2.m_type] * 9, b2.m_win);
+			Assert.Equal(b2.m_win.ToString(), Get<Component>(bonus, "m_winNumber").GetComponent<UILabel>().text);
+			EndBonus(before, b2.m_win);
+		}
 
 		// Bonus 3: the player throws at one of the 12 targets a turn; each hit climbs a level of
 		// the ladder and shows its prize, the top one after nine.
@@ -520,5 +530,65 @@ public class DraraLioTests : IDisposable
 		Assert.Equal(Enumerable.Range(0, 9).Select(turn => odds.m_bonus3Odds[8 - turn] * 9), prizes);
 		Assert.Equal(prizes.Last(), ((Cmd_Bonus3DartAck)Get(m_app, "m_cmdBonus3SpinAck")).m_win);
 		EndBonus(before, prizes.Last());
+	}
+
+	[Fact]
+	public void BetInfoAutoPlayAndTheCheatKeysWorkFromTheBars()
+	{
+		Open();
+		// Bet: down from the lowest wraps to the highest, and the jackpot boards follow the bet.
+		UILabel jp3 = Get<UILabel>(Parts(m_main, "m_jpBoard")[2], "m_value");
+		Press(m_negative);
+		Assert.Equal("60", m_bet.text);
+		Assert.True(Run(() => jp3.text != "0", 2));
+		Press(m_positive);
+		Assert.Equal("1", m_bet.text);
+		Assert.True(Run(() => jp3.text == "0", 2));
+
+		// Info: the page slides in with the jackpots on it, and goes on the second press.
+		Press(m_info);
+		UILabel infoJp3 = (UILabel)Parts(m_main, "m_infoPageJpNumbers")[2];
+		Assert.True(Run(() => m_page.activeSelf && infoJp3.text == "0" && UIStandIn.CanTouch(m_info), 2));
+		Press(m_info);
+		Assert.False(m_page.activeSelf);
+
+		// Auto-play: held down, spin offers counts; two spins then play by themselves.
+		int before = Balance;
+		object last = SpinAck;
+		List<Cmd_MainSpinAck> acks = new List<Cmd_MainSpinAck>();
+		Assert.True(UIStandIn.Press(m_spin, true));
+		Assert.True(Run(() => m_autoPanel.activeSelf, 3));
+		UIStandIn.Press(m_spin, false);
+		UIStandIn.Click(m_spin);
+		Assert.True(UIStandIn.Tap(m_autoPanel.transform.Find("Spin1Btn").gameObject));
+		Assert.True(Run(() =>
+		{
+			if (SpinAck != last) acks.Add((Cmd_MainSpinAck)(last = SpinAck));
+			return acks.Count == 2 && Ready && m_spin.activeSelf;
+		}));
+		Host.Frames(30);
+		Assert.Equal(2, acks.Count);
+		Assert.Equal("0", m_auto.transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.True(Run(() => Number(m_credit) == before - 18 + acks.Sum(a => a.m_win), 5));
+
+		// Cheat keys: the panel offers the game's cheats; Feature1 forces the dart pair, which
+		// pays 9 line bets over its lines, and greets with its feature animation.
+		Assert.Equal(Enum.GetValues<CheatType>().Select(Label), m_cheatBtn.GetComponentsInChildren<IG_CheatItemBtn>(true)
+			.Where(b => b.gameObject.name != "Item").Select(b => b.transform.Find("Label").GetComponent<UILabel>().text));
+		before = Balance;
+		Cheat(CheatType.Feature1);
+		UISprite girl = Get<UISprite>(Parts(Get(m_main, "m_slotMgt"), "m_slots")[0], "m_feature1LeftAnimationSprite");
+		bool greeted = false;
+		Spin(() => greeted |= girl.gameObject.activeInHierarchy && girl.spriteName.StartsWith("feature1_01_"));
+		Cmd_MainSpinAck ack = (Cmd_MainSpinAck)SpinAck;
+		Assert.Equal((int)SynevelGameProtocol.STATE3_BONUS_DART, ack.m_result);
+		Assert.True(greeted);
+		Assert.Equal(ack.m_winLineLeft.Concat(ack.m_winLineRight).Sum(l => l.m_odds) + 9, ack.m_win);
+		Assert.Equal(ack.m_win.ToString(), Get<UILabel>(Get(m_main, "m_youWin"), "m_winNumber").text);
+		Assert.True(Run(() => Number(m_credit) == before - 9 + ack.m_win, 5));
+		// ShowLog opens the console on the device instead.
+		bool open = DebugConsole.IsOpen;
+		Cheat(CheatType.ShowLog);
+		Assert.Equal(!open, DebugConsole.IsOpen);
 	}
 }
