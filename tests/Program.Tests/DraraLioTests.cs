@@ -32,16 +32,15 @@ public class DraraLioTests : IDisposable
 
 	static Type T(string name) { return typeof(Bonus2Stage).Assembly.GetType("DraraLio." + name, true); }
 
+	/// <summary>A field or property of the game's object, whatever its access.</summary>
 	static object Get(object o, string name)
 	{
-		Type t = o as Type ?? o.GetType();
-		object target = o is Type ? null : o;
-		for (; t != null; t = t.BaseType)
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
 		{
 			FieldInfo f = t.GetField(name, ALL);
-			if (f != null) return f.GetValue(target);
+			if (f != null) return f.GetValue(o);
 			PropertyInfo p = t.GetProperty(name, ALL);
-			if (p != null) return p.GetValue(target);
+			if (p != null) return p.GetValue(o);
 		}
 		throw new MissingMemberException(name);
 	}
