@@ -27,7 +27,7 @@ public class DraraLioTests : IDisposable
 	static UIAtlas s_atlas;
 
 	UILabel m_credit, m_win, m_bet;
-	GameObject m_spin, m_positive, m_negative, m_take, m_start, m_auto, m_cheatBtn, m_info, m_page, m_autoPanel;
+	GameObject m_spin, m_positive, m_negative, m_take, m_start, m_auto, m_cheatBtn, m_info, m_home, m_page, m_autoPanel;
 	object m_app, m_main;
 
 	static Type T(string name) { return typeof(Bonus2Stage).Assembly.GetType("DraraLio." + name, true); }
@@ -159,7 +159,7 @@ public class DraraLioTests : IDisposable
 		m_credit = Go(Go(top, "Credit"), "Number").AddComponent<UILabel>();
 		m_credit.text = "0";
 		m_credit.gameObject.AddComponent<IG_NumberAnimation>();
-		Button<IG_TopBarHomeBtn>(top, "HomeBtn");
+		m_home = Button<IG_TopBarHomeBtn>(top, "HomeBtn");
 		m_info = Button<IG_TopBarInfoBtn>(top, "InfoBtn");
 		GameObject speaker = Go(Go(top, "Setting"), "Speaker");
 		Go(speaker, "OnBtn").AddComponent<UIButton>();
@@ -589,5 +589,11 @@ public class DraraLioTests : IDisposable
 		bool open = DebugConsole.IsOpen;
 		Cheat(CheatType.ShowLog);
 		Assert.Equal(!open, DebugConsole.IsOpen);
+
+		// Home: in local mode no server game was joined, so there is nothing to leave; the game
+		// stops its sounds and stays ready.
+		Press(m_home);
+		Host.Frames(5);
+		Assert.True(Ready && m_spin.activeSelf);
 	}
 }
