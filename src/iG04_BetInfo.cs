@@ -1,40 +1,7 @@
-using UnityEngine;
-using System;
-using System.Collections.Generic;
-using Bralefen.Serialization;
-
 /// <summary>
 /// Bets for one round, with one slot per bet id 0 to 14 from Monkey3D_Protocol.
+/// As iG23_BetInfo.
 /// </summary>
-public class iG04_BetInfo : Serializable
+public class iG04_BetInfo : iG23_BetInfo
 {
-	public List<int> m_vecBetList;
-
-	// constructor
-	public iG04_BetInfo() {
-		m_vecBetList = new List<int>();
-
-		// This fills all 15 slots with zero so they can be indexed by bet id without growing the
-		// list.
-		for( int i = 0; i < 15; i++ )
-		{
-			m_vecBetList.Add(0);
-		}
-	}
-
-	#region Serializable implementation
-	
-	public void GetObjectData( SerializationInfo info )
-	{
-		info.AddValue<List<int>>( () => this.m_vecBetList );
-	}
-	#endregion
-	
-	public string toString()
-	{
-		string szMsg = "\n ========== BetInfo ==========";
-		szMsg += "\n 遊戲押注 = " + iG_ArrayToString.toString( this.m_vecBetList );
-		szMsg += "\n ===============================";
-		return szMsg;
-	}
 }

@@ -1,39 +1,7 @@
-using UnityEngine;
-using System;
-using Bralefen.Serialization;
-
 /// <summary>
 /// One winning light, holding its position, its person, its colour and its payout odds.
+/// As iG23_PrizeItem.
 /// </summary>
-public class iG04_PrizeItem : Serializable
+public class iG04_PrizeItem : iG23_PrizeItem
 {
-	public sbyte m_cPrizePosition;
-	public sbyte m_cSymbolPeople;
-	public sbyte m_cSymbolColor;
-	public int m_iOdds;
-
-	#region Serializable implementation
-	
-	/// <summary>
-	/// The field order sets the serialized layout; the sbyte and int widths are part of it.
-	/// </summary>
-	public void GetObjectData( SerializationInfo info )
-	{
-		info.AddValue<sbyte>( () => this.m_cPrizePosition );
-		info.AddValue<sbyte>( () => this.m_cSymbolPeople );
-		info.AddValue<sbyte>( () => this.m_cSymbolColor );
-		info.AddValue<int>( () => this.m_iOdds );
-	}
-	#endregion
-
-	public string toString()
-	{
-		string szMsg = "\n ========== PrizeItem ==========";
-		szMsg += "\n 獎項位置 = " + m_cPrizePosition;
-		szMsg += "\n 主遊戲人物 = " + m_cSymbolPeople;
-		szMsg += "\n 主遊戲顏色 = " + m_cSymbolColor;
-		szMsg += "\n 獎項odds = " + m_iOdds;
-		szMsg += "\n ================================";
-		return szMsg;
-	}
 }
