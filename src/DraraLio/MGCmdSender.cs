@@ -382,7 +382,7 @@ namespace DraraLio
         int _GetCurWinJPCredit(int totalBet, int[] betLevel, int[] levelPercent, int totalCredit)
         {
             int levelIndex = levelPercent[Utility.GetLevelIndex(totalBet, betLevel)];
-            return (int)(totalCredit * levelIndex / 10000.0f);
+            return (int)((long)totalCredit * levelIndex / 10000);
         }
 
 
@@ -857,7 +857,8 @@ namespace DraraLio
                 ack.m_beStop = true;
             }
             m_bonus2CurSymbolWin = ack.m_win;
-            // The last draw is taken with no take request: the client ends the round as a take.
+            // The last draw ends the round and is counted here: the client takes it with no take
+            // request, except the top symbol, whose take is only answered.
             if (ack.m_beStop)
             {
                 m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
@@ -870,9 +871,12 @@ namespace DraraLio
 
         void _OnBonus2TakeReq(Command reqCmd)
         {
-            if (m_state != (int)eGAME_DEFINE.GAME_PLAY_BONUS2) throw (new System.Exception("bonus2 take req state error, state:" + m_state));
+            // The client also takes a last draw of the top symbol; that draw already ended bonus2
+            // and was counted, so the take is only answered.
+            bool beLastDraw = m_state == (int)eGAME_DEFINE.GAME_PLAY_MAIN && m_bonus2Times <= 0;
+            if (m_state != (int)eGAME_DEFINE.GAME_PLAY_BONUS2 && !beLastDraw) throw (new System.Exception("bonus2 take req state error, state:" + m_state));
             // Taking the pick adds only the held amount, and ends bonus2.
-            m_totalWin += m_bonus2CurSymbolWin;
+            if (!beLastDraw) m_totalWin += m_bonus2CurSymbolWin;
             m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
             Command ackCmd = new Command((byte)MGProtocol.BONUS2_TAKE_RESPONSE);
             SendToClientCommand(ackCmd);

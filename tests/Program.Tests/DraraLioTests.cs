@@ -371,6 +371,28 @@ public class DraraLioTests : IDisposable
 	}
 
 	[Fact]
+	public void JackpotOneAtATotalBetOf270PaysTheWholePoolItsBoardShows()
+	{
+		Open();
+		for (int i = 0; i < 11; i++) Press(m_positive);
+		Assert.Equal("30", m_bet.text);
+		int before = Balance;
+		// At 270 the board shows the whole pool; the spin adds 10% of the bet (27) to the pool it pays.
+		UILabel board = Get<UILabel>(Parts(m_main, "m_jpBoard")[0], "m_value");
+		int pool = ((Cmd_JoinedLobbyComplete)Get(m_app, "m_cmdJoinLobbyComplete")).m_jpMoney.m_pjp.Last();
+		Assert.True(Run(() => board.text == pool.ToString(), 2));
+		Cheat(CheatType.JP1);
+		Press(m_spin);
+		Assert.True(Run(() => UIStandIn.CanTouch(m_take)));
+		Cmd_MainSpinAck ack = (Cmd_MainSpinAck)SpinAck;
+		Assert.Equal(pool + 27, ack.m_win);
+		Assert.Equal(ack.m_win.ToString(), Get<UILabel>(Parts(m_main, "m_jpWin")[0], "m_winNumber").text);
+		Press(m_take);
+		Assert.True(Run(() => Ready && Number(m_credit) == before - 270 + ack.m_win));
+		Assert.Equal(before - 270 + ack.m_win, Balance);
+	}
+
+	[Fact]
 	public void FreeGamePlaysItsTenSpinsAndTenMoreOnARetriggerAndPaysItsTotal()
 	{
 		Open();
@@ -529,6 +551,30 @@ public class DraraLioTests : IDisposable
 		Assert.Equal(Enumerable.Range(0, 9).Select(turn => odds.m_bonus3Odds[8 - turn] * 9), prizes);
 		Assert.Equal(prizes.Last(), ((Cmd_Bonus3DartAck)Get(m_app, "m_cmdBonus3SpinAck")).m_win);
 		EndBonus(before, prizes.Last());
+	}
+
+	[Fact]
+	public void BonusTwoEndsOnATopSymbolThirdDrawAndPaysItOnce()
+	{
+		Open();
+		// Seed 9 draws symbols 2 and 2, then the top symbol (0), which the magician takes by himself.
+		T("Rnd").GetField("m_instance", ALL).SetValue(null, new System.Random(9));
+		int before = Balance;
+		object bonus = EnterBonus(CheatType.Bonus2, "bonus2Stage", "b2_");
+		Component board = Get<Component>(bonus, "m_takeRetry");
+		int retries = 0;
+		Assert.True(Run(() =>
+		{
+			if (Get<bool>(board, "m_beWaitClick") && Get<Component>(board, "m_btnTake").gameObject.activeInHierarchy)
+				retries += UIStandIn.Click(Get<Component>(board, "m_btnRetry")) ? 1 : 0;
+			return UIStandIn.CanTouch(m_take) || Ready;
+		}, 90));
+		Cmd_Bonus2SpinAck b2 = (Cmd_Bonus2SpinAck)Get(m_app, "m_cmdBonus2SpinAck");
+		Assert.Equal(2, retries);
+		Assert.True(b2.m_beStop);
+		Assert.Equal(0, b2.m_type);
+		Assert.Equal(((Cmd_OddsListAck)Get(m_app, "m_cmdOddsListAck")).m_bonus2Odds[0] * 9, b2.m_win);
+		EndBonus(before, b2.m_win);
 	}
 
 	[Fact]
