@@ -18,7 +18,7 @@ public class AB3D_HistoryItem : MonoBehaviour
     private string _allLion = "lion_all";
     private string _allHorse = "Horse_all";
     private string _allPenguin = "Penguin_all";
-    private string _allSquirrel = "Squirrel_red";
+    private string _allSquirrel = "Squirrel_all";
 
     private string _lionYallow = "lion_yallow";
     private string _lionGreen = "lion_green";
