@@ -365,6 +365,7 @@ public class AB3D_StateBetting : MonoBehaviour
                 // Reopening m_bConfirm lets a later confirm or the timeout send a new BET_REQ.
                 // Without it, _send_BET_REQ would return early for the rest of the round.
                 m_bConfirm = false;
+                m_bBetLock = false;
 
             }
 
@@ -459,7 +460,7 @@ public class AB3D_StateBetting : MonoBehaviour
         }
 
         // If the slot is already at its cap, the press is ignored without a message.
-        if (fBetValue == fMaxBet)
+        if (fMaxBet > 0 && fBetValue == fMaxBet)
         {
             m_bBetLock = false;
             return;
@@ -634,7 +635,7 @@ public class AB3D_StateBetting : MonoBehaviour
         SndMgr.Play(SndMgr._Confirm);
         m_bBetLock = true;
         // Confirm sets the lock and never releases it here. Bet presses stay blocked until the
-        // next _init or a later clear.
+        // next _init or a failure ack that allows a re-bet.
         _send_BET_REQ(1); //1:停止押注
     }
 

@@ -383,4 +383,28 @@ public class AnimalBandTests
 		Assert.Equal(AB3D_BetBtnHnd.Status.CAN_CLICK, m_spots[4].status);
 		Assert.Null(Message());
 	}
+
+	[Fact]
+	public void ABetTheServerRefusesWhileTimeRemainsCanBePlacedAgain()
+	{
+		Open();
+		Assert.True(Until(BettingOpen, 5));
+		// The count-down counts wall-clock seconds and is still on its idle tick when the first
+		// round starts it; after a second it is off, and the next round's count runs.
+		System.Threading.Thread.Sleep(1100);
+		Host.Frame(DT);
+		Assert.True(Until(() => BettingOpen() && m_res.BetPanelMgr.m_cdHnd.m_bCDing, 60));
+		// The client's limit on a spot raised over the server's (500): the server refuses the bet
+		// and lets it be placed again while the countdown runs.
+		AnimalBand3D_GameData.m_ThemeSetting.m_iMainMaxBet = 1000;
+		m_bar.BetUnit = 600;
+		Assert.True(UIStandIn.Click(m_spots[0]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		Assert.True(Until(() => m_bar.m_objSendBetMsg.activeSelf, 1));
+		Assert.Equal("Confirm Failure", m_bar.m_txtMsg.text);
+		Assert.Equal(AB3D_BetBtnHnd.Status.CAN_CLICK, m_spots[1].status);
+		m_bar.BetUnit = 1;
+		Assert.True(UIStandIn.Click(m_spots[1]));
+		Assert.Equal("1", m_spots[1].m_txtBet.text);
+	}
 }
