@@ -84,6 +84,10 @@ public class AB3D_StatePlay : MonoBehaviour {
 		m_sStu = State.NONE;
 		m_bRecvResulting = false;
 		m_bShowResultOK = false;
+		if( m_delay != null ){
+			StopCoroutine( m_delay );
+			m_delay = null;
+		}
 		// Stops the timeout countdown started in _init so it cannot fire after this state has been
 		// left.
 		GlobalResource.TimeOutChk.Stop ();
