@@ -86,7 +86,7 @@ namespace AfricanWildlife
         {
             DebugConsole.Log("Africa_Client.OnLeft()");
             m_bJoined = false;
-            LeaveGameReason reason = m_gameClient.leaveReason;
+            LeaveGameReason reason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
 
             if (m_dgExitThemeCB != null)
                 m_dgExitThemeCB();
