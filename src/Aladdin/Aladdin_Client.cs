@@ -91,7 +91,7 @@ namespace Aladdin
             DebugConsole.Log("Aladdin_Client.OnLeft()");
 
             m_bJoined = false;
-            Bralefen.User.LeaveGameReason leaveGameReason = m_gameClient.leaveReason;
+            Bralefen.User.LeaveGameReason leaveGameReason = m_gameClient != null ? m_gameClient.leaveReason : default(Bralefen.User.LeaveGameReason);
             isLeft1 = true;
             if (m_dgExitThemeCB != null)
             {
@@ -176,6 +176,7 @@ namespace Aladdin
                 return;
             }
             m_bLeaveGameBySelf = true;
+            m_bJoined = false;
             m_gameClient.Leave();
             if (m_dgExitThemeCB != null)
             {

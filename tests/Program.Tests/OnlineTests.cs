@@ -235,6 +235,20 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void LeavingAJoinedGameTwiceLeavesItOnce()
+	{
+		LogInToLobby();
+		ClientNetwork.Instance.RegistGameClient(Aladdin.Aladdin_Client.Instance, 3207, "IG_Aladdin");
+		Assert.True(Wait(() => ClientNetwork.Instance.IsConnected));
+
+		// the home button pressed twice
+		Aladdin.Aladdin_Client.Instance.Leave();
+		Aladdin.Aladdin_Client.Instance.Leave();
+		Assert.True(Wait(() => Seen("leave game player1") > 0));
+		Assert.Equal(1, Seen("leave game player1"));
+	}
+
+	[Fact]
 	public void AGameNoServerHostsSaysSoAndConfirmLeavesThroughExitGame()
 	{
 		LogInToLobby();
