@@ -53,6 +53,7 @@ public class Aladdin_FGAnimation : MonoBehaviour
 			{
 				speed = 0;
 				m_bEnd = true;
+				m_bStop = false;
 			}
 		}
 		if(m_bEnd)
