@@ -142,6 +142,13 @@ public class Aladdin_FreeGame : MonoBehaviour {
     {
         this.enabled = true;
         m_iStu = FreeGameState.WAIT;
+        m_bStartClick = true;
+        m_bFreeGameSpinAck = false;
+        m_bLineResultShow = false;
+        m_bMysteryLineResultShow = false;
+        m_FreeGameAgainShow = false;
+        m_bSettleAck = false;
+        m_bFreeGameStartAck = false;
         SoundMgr.StopMusic();
         SoundMgr.StopSoundByOrder(2);        
         SoundMgr.Play(SoundMgr.BGM_FREEGAME_BG, true, 1f, -1, 1f, true);
