@@ -397,13 +397,13 @@ public class Aladdin_WheelSrcollMgr : MonoBehaviour {
 	{
 		int reelMaxLength = 3;
 		for(int j = 0; j < reelMaxLength; j++){
-			setSymbolDarkColor(i*reelMaxLength+j,isDark);
+			setSymbolDarkColor(j*5+i,isDark);
 		}
 	}
 	
 	/// <summary>
 	/// This method indexes cells row-major (index % 5 is the reel), unlike the reel-major lists
-	/// used elsewhere. setReelDarkSymbol's i*3+j follows the latter.
+	/// used elsewhere. setReelDarkSymbol passes j*5+i to match this order.
 	/// </summary>
 	public void setSymbolDarkColor(int iSymbol,bool bFlag)
 	{
