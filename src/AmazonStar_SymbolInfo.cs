@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Serves as a plain data holder built by constructor. Unity objects made with new are not attached
-/// to any GameObject, so the component features do not work on them.
+/// Serves as a plain data holder built by constructor. It is an ordinary class, not a component
+/// attached to any GameObject.
 /// </summary>
-public class AmazonStar_SymbolInfo : MonoBehaviour {
+public class AmazonStar_SymbolInfo {
     private static AmazonStar_SymbolInfo m_Instance;
 	public string m_SymbolName;
 	public int m_SymbolID;
@@ -50,7 +50,7 @@ public class AmazonStar_SymbolInfo : MonoBehaviour {
 /// Describes a frame animation by atlas index, frame name prefix, frame range and skip step;
 /// spFrame defaults to -1.
 /// </summary>
-public class AmazonStar_AnimeInfo : MonoBehaviour {
+public class AmazonStar_AnimeInfo {
     private static AmazonStar_AnimeInfo m_Instance;
 	 public string		m_animeName;
      public int		    m_indexOfAtlasOfAnime;
