@@ -441,6 +441,8 @@ public class AnimalBand3D_BonusGame : MonoBehaviour
             m_bonusGameFinish = true;
 
             dgRunBonusGameComplete = null;
+            m_ShowLuckWheelWinEffect = false;
+            m_ShowLuckWheelWinEffectCountTime = 0.0f;
             if (mJPWheelParticle != null)
                 Destroy(mJPWheelParticle);
             mJPWheelParticle = null;
@@ -910,6 +912,7 @@ public class AnimalBand3D_BonusGame : MonoBehaviour
 
                         // Completion is signalled once the stage has returned, before the animal
                         // is hidden in SetStartTurnWheel.
+                        m_bonusGameFinish = true;
                         if (dgRunBonusGameComplete != null)
                             dgRunBonusGameComplete();
                     }
