@@ -331,6 +331,10 @@ public class AnimalBand3D_MainGame : MonoBehaviour {
         ClientNetwork.Instance.RegistGameClient(AnimalBandClient.Instance, 3806, "IG_AnimalBand");
         m_bJoinRoom = false;
         m_rcBefRecvStu = RecvCmd.NONE;
+        m_stateWait.enabled = false;
+        m_stateBetting.enabled = false;
+        m_statePlay.enabled = false;
+        m_stateResult.enabled = false;
         m_iStu = 0;
     }
     IEnumerator _delayToJoinLocal() {
