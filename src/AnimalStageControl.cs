@@ -821,9 +821,9 @@ public class  AnimalStageControl : MonoBehaviour
 							11, 12, 13, 14, 15, 16, 17, 18, 19, 20,
 							21, 22, 23, 0};
 				int Number2 = index[( starNum /15 + _animalRotateAngle /15 - 1 + AnimalBand3D_GameData.AnimalMaxNum ) % AnimalBand3D_GameData.AnimalMaxNum];
-				// The gold positions are checked in dish numbering, so the animal slot is mapped
-				// back with (24 - Number2) % 24 before the lookup in GoldAnimalTable.
-				if(!IsGoldAnimal((AnimalBand3D_GameData.AnimalMaxNum - Number2) % AnimalBand3D_GameData.AnimalMaxNum))
+				// The gold positions are checked in animal slot numbering, so Number2 is passed
+				// straight to the lookup in GoldAnimalTable.
+				if(!IsGoldAnimal(Number2))
 				{
 					ShowAnimalJumpList.Add(Count);
 				}
@@ -922,8 +922,7 @@ public class  AnimalStageControl : MonoBehaviour
 		{
 			int  Count2 = (i + Count) % AnimalBand3D_GameData.AnimalMaxNum;
 			eNetAni animal = (eNetAni)AnimalBand3D_GameData.m_prizeInfo.m_specialPrizeInfo.m_animalPrizeAnimalSymbol;
-			// Here IsGoldAnimal is given the animal slot directly. This differs from the colour
-			// round, which converts it to a dish slot first.
+			// Here IsGoldAnimal is given the animal slot directly, as in the colour round.
 			if(WheelAniTable[Count2] == ChangeNetAnimal(animal) && !IsGoldAnimal(Count2))
 			{
 				ShowAnimalJumpList.Add(Count2);
@@ -939,7 +938,7 @@ public class  AnimalStageControl : MonoBehaviour
 		int starNum = ((AnimalBand3D_GameData.AnimalMaxNum - ShowAnimalJumpList[m_ShowAnimalJumpCount]) %
 		               AnimalBand3D_GameData.AnimalMaxNum) * 15;		//從0點開始的位置
 		int Positon = ((_animalRotateAngle /15 + AnimalBand3D_GameData.AnimalMaxNum) % 
-			AnimalBand3D_GameData.AnimalMaxNum - starNum/15 + AnimalBand3D_GameData.AnimalMaxNum) % AnimalBand3D_GameData.AnimalMaxNum;
+			AnimalBand3D_GameData.AnimalMaxNum + starNum/15 + AnimalBand3D_GameData.AnimalMaxNum) % AnimalBand3D_GameData.AnimalMaxNum;
 		return AnimalBand3D_GameData.m_preTurnListColor[Positon];
 	}
 	
@@ -950,10 +949,10 @@ public class  AnimalStageControl : MonoBehaviour
 			int starNum = ((AnimalBand3D_GameData.AnimalMaxNum - ShowAnimalJumpList[m_ShowAnimalJumpCount]) %
 				AnimalBand3D_GameData.AnimalMaxNum) * 15;		//從0點開始的位置
 			
-			// The jump list already holds animal slots, so this only undoes the 15-degree step and
-			// gives back the stored slot. No index-table shift is applied, unlike in the colour
-			// round.
-			int Number2 = ( starNum /15 + AnimalBand3D_GameData.AnimalMaxNum ) % AnimalBand3D_GameData.AnimalMaxNum;
+			// The jump list already holds animal slots, so this undoes the 15-degree step and the
+			// (24 - slot) turn and gives back the stored slot. No index-table shift is applied,
+			// unlike in the colour round.
+			int Number2 = ( AnimalBand3D_GameData.AnimalMaxNum - starNum /15 ) % AnimalBand3D_GameData.AnimalMaxNum;
 			
 			///判斷內容為確認跳動或者關閉上一個跳動並開啟下個跳動
 			if( LastJumpAnimalNumber == -1 || 

@@ -358,6 +358,32 @@ public class AnimalBandTests
 	}
 
 	[Fact]
+	public void AnAnimalPrizeLightsTheDishesUnderItsAnimals()
+	{
+		Open();
+		// The animal show's lightning prefab holds its three strikes.
+		Kids((GameObject)Resources.Load("LightningAll"), "Ligh1_Fall1", "Ligh1_Fall2", "Ligh1_Fall3");
+		Assert.True(Until(BettingOpen, 5));
+		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_ANIMAL);
+		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_SETTLE, 80));
+		iG08_PrizeInfo prize = AnimalBand3D_GameData.m_prizeInfo;
+		Assert.Equal(3, prize.m_prizeType);
+
+		// Each animal of the prize's kind but a gold one jumps and lights its dish: the ring turned
+		// by the offset puts animal slot a over dish (offset - a) % 24.
+		AnimalStageControl stage = m_res._animalStageController;
+		for (int a = 0; a < 24; a++)
+		{
+			if ((int)AnimalStageControl.WheelAniTable[a] + 1 != prize.m_specialPrizeInfo.m_animalPrizeAnimalSymbol || stage.IsGoldAnimal(a)) continue;
+			int dish = (prize.m_animalPosOffset - a + 24) % 24;
+			GameObject[] bright = { null, stage.LightDish_Bright_R[dish], stage.LightDish_Bright_G[dish], stage.LightDish_Bright_Y[dish] };
+			Assert.True(bright[AnimalBand3D_GameData.m_preTurnListColor[dish]].activeSelf, "dish " + dish);
+		}
+	}
+
+	[Fact]
 	public void APacketOfAnotherRoundIsDroppedAndReportedWithTheGamesState()
 	{
 		Open();
