@@ -23,11 +23,13 @@ namespace BRILALIN
 		/// </summary>
 		private float		 m_StopTime = -1.0f;
 		private float 		 m_StopCountTime;
+		private bool		 m_bStopRequested;
 		// Use this for initialization
 		public override void Play()
 		{
 			m_CountTime = 0;
 			m_StopCountTime = 0;
+			m_bStopRequested = false;
 			m_bPlay = true;
 		}
 
@@ -38,8 +40,8 @@ namespace BRILALIN
 
 		public override void Stop()
 		{
-			// A stop time of 0 makes the next Update end playback and clear alpha.
-			m_StopTime = 0;
+			// A stop request makes the next Update end playback and clear alpha.
+			m_bStopRequested = true;
 		}
 
 		public void SetStopTime(float fTime)
@@ -78,11 +80,12 @@ namespace BRILALIN
 					m_bPlay = m_bLoop;
 				}
 			}
-			if (m_StopTime != -1)
+			if (m_bStopRequested || m_StopTime != -1)
 			{
 				m_StopCountTime += Time.deltaTime;
-				if (m_StopCountTime > m_StopTime)
+				if (m_bStopRequested || m_StopCountTime > m_StopTime)
 				{
+					m_bStopRequested = false;
 					m_CountTime = 0;
 					m_StopCountTime = 0;
 					if (m_UISprite != null)
