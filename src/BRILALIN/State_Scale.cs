@@ -55,15 +55,14 @@ namespace BRILALIN
                         m_ControlObject.transform.localScale = new Vector3(m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_Curve.Evaluate(m_TimeCount) + m_baseSize);
                         break;
                     case ChangeKind.X:
-                        // The other axes add the base size to their current value every step, so a
-                        // nonzero base size makes them grow frame by frame.
-                        m_ControlObject.transform.localScale = new Vector3(m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_ControlObject.transform.localScale.y + m_baseSize, m_ControlObject.transform.localScale.z + m_baseSize);
+                        // The other axes keep their current value.
+                        m_ControlObject.transform.localScale = new Vector3(m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_ControlObject.transform.localScale.y, m_ControlObject.transform.localScale.z);
                         break;
                     case ChangeKind.Y:
-                        m_ControlObject.transform.localScale = new Vector3(m_ControlObject.transform.localScale.x + m_baseSize, m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_ControlObject.transform.localScale.z + m_baseSize);
+                        m_ControlObject.transform.localScale = new Vector3(m_ControlObject.transform.localScale.x, m_Curve.Evaluate(m_TimeCount) + m_baseSize, m_ControlObject.transform.localScale.z);
                         break;
                     case ChangeKind.Z:
-                        m_ControlObject.transform.localScale = new Vector3(m_ControlObject.transform.localScale.x + m_baseSize, m_ControlObject.transform.localScale.y + m_baseSize, m_Curve.Evaluate(m_TimeCount) + m_baseSize);
+                        m_ControlObject.transform.localScale = new Vector3(m_ControlObject.transform.localScale.x, m_ControlObject.transform.localScale.y, m_Curve.Evaluate(m_TimeCount) + m_baseSize);
                         break;
                 }
             }
