@@ -329,16 +329,18 @@ public class BRILALIN_AwardFullScrHnd : MonoBehaviour {
         }
 
         /// <summary>
-        /// The callback runs before clear(). If the callback starts a new showAward, clear() then
-        /// hides that new title and disables its tweens straight away.
+        /// clear() runs before the callback, so a callback that starts a new showAward keeps its
+        /// new title and tweens.
         /// </summary>
         private IEnumerator _delayToFinish() {
                 yield return new WaitForSeconds(this.DEF_DELAY_TO_FINISH);
 
-                if (this.m_callback != null) {
-                        this.m_callback.Invoke();
-                }
-
+                this.m_delay = null;
+                cbFunc t_callback = this.m_callback;
                 this.clear();
+
+                if (t_callback != null) {
+                        t_callback.Invoke();
+                }
         }
 }
