@@ -237,7 +237,7 @@ public class BRILALIN_MerryLightHnd : MonoBehaviour
 		m_runLightMgr.StopSpin( endIndex );
 		// An ID of -1 means no card sequence. onStopping and onFinish then skip the cards and the
 		// flash.
-		if( !isDoorStop && baccaratID == -1 )
+		if( baccaratID == -1 )
 			return;
 		
 		m_iFlashTurn = flashTurn;
@@ -245,7 +245,7 @@ public class BRILALIN_MerryLightHnd : MonoBehaviour
 		// The ID is moved back so that, after onStopping adds 1 on each of the end-speed steps,
 		// the last card shown equals baccaratID. For example, with 5 end speeds it starts at ID-1
 		// and shows ID-1, ID, ID+1, ID+2 and then ID (mod 3).
-		m_iBaccaratID = ( baccaratID - ( ( m_vecfEndSpeed.Count % 3 ) - 1 ) ) % 3;
+		m_iBaccaratID = ( baccaratID - ( ( ( m_isAwardSpin ? m_vecfAwardEdSpeed : m_vecfEndSpeed ).Count % 3 ) - 1 ) ) % 3;
 		// C# % can return a negative result, so it is wrapped into 0..2.
 		if( m_iBaccaratID < 0 )
 			m_iBaccaratID += 3;
