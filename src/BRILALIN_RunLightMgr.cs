@@ -245,6 +245,7 @@ public class BRILALIN_RunLightMgr
 			
 			//無滴須到停
 			m_iCurrTailLen = (int)( m_vecfEndSpeed.Count * 0.6f );			//尾巴降到60%
+			if( m_iCurrTailLen > iSideLen )		m_iCurrTailLen = iSideLen;
 			if( m_iCurrTailLen < 1 )		m_iCurrTailLen = 1;
 			
 			m_sStu = Status.STOPPING;

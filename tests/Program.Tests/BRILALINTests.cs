@@ -250,6 +250,20 @@ public class BRILALINTests
 		Assert.Equal("2,2,2,2,2,2,2,2,2,2,2,2,,,3", Spots());
 	}
 
+	/// <summary>A slowdown of 20 steps (longer than the 10-lamp tail allows) still stops the lights.</summary>
+	[Fact]
+	public void ALongSlowdownStillStopsTheLights()
+	{
+		Open();
+		UnityEngine.Random.seed = 3;
+		m_res.MerryLightHnd.m_vecfEndSpeed = Enumerable.Repeat(0.01f, 20).ToList();
+		Assert.True(Until(BettingOpen, 5));
+		Assert.True(Click(0));
+		Assert.True(UIStandIn.Click(Panel.m_betBarMgr.m_btnConfirm.gameObject));
+		Assert.True(Until(() => m_main.stu == 4, 90));
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
+	}
+
 	[Fact]
 	public void SpotsKeepToTheTableLimitsAndTheServerRefusesABetOverItsOwn()
 	{
