@@ -115,6 +115,7 @@ public class BRILALIN_StateBetting : MonoBehaviour
         // on-screen countdown has run out.
         this.GlobalResource.TimeOutChk.StartCD(this.GameData.m_ThemeSetting.m_iBetTime, this.GlobalResource.TimeOutChk.DEF_DELAY_BET_WAIT_ADD, "BetState");
 
+        bool bRecvToDrawing = this.m_bRecvToDrawing;
         this.m_bRecvToDrawing = false;
         this.m_bRecvBetAck = false;
         this.m_bRecvStopBet = false;
@@ -149,9 +150,9 @@ public class BRILALIN_StateBetting : MonoBehaviour
         this.BetPanel.m_betBtnMgr.clear();
         this.BetPanel.m_betBtnMgr.setOdds(this.GameData.m_vecOddsList);
 
-        // m_bRecvToDrawing was cleared just above in this method, so this branch only runs if the
-        // skip callback sets it while _init runs.
-        if (this.m_bRecvToDrawing)
+        // The skip flag is read before it is reset above, so a skip that arrived before _init
+        // still takes this branch.
+        if (bRecvToDrawing)
         {
             this.m_sStu = BRILALIN_StateBetting.State.RECV_DRAWING;
             this.GlobalResource.SndMgr.PlayBGM(this.GameData.m_cBackMusic);
@@ -478,7 +479,7 @@ public class BRILALIN_StateBetting : MonoBehaviour
 
         // A button already at its cap ignores further presses; the bar status is left untouched
         // because nothing was charged.
-        if (iCCBet == iMaxBet)      
+        if ((iMaxBet > 0) && (iCCBet == iMaxBet))      
         {
             this.m_bBetLock = false;
             return;
@@ -719,6 +720,7 @@ public class BRILALIN_StateBetting : MonoBehaviour
                 this.BetPanel.m_betBarMgr.setStatus((this._getTotalBet(this.BetPanel.m_betBtnMgr.m_vecReBetValue) > 0) ? BRILALIN_BetBarBtnMgr.Status.REBET : BRILALIN_BetBarBtnMgr.Status.UNREBET);
                 this.BetPanel.m_betBtnMgr.setAllStatus(BRILALIN_BetBtnHnd.Status.CAN_CLICK);
                 this.m_bConfirm = false;
+                this.m_bBetLock = false;
             }
             this.GlobalResource.TopBar.SetHomeBtnDisable(false);
         }
