@@ -23,6 +23,20 @@ namespace Bralefen.Serialization
 
 		public static void Jsonlize<T>(JSONObject jsonObject, string name, T value)
 		{
+			if (value == null)
+			{
+				JSONObject nullObject = new JSONObject(JSONObject.Type.NULL);
+				if (name.Length == 0)
+				{
+					jsonObject.Add(nullObject);
+				}
+				else
+				{
+					jsonObject.AddField(name, nullObject);
+				}
+				return;
+			}
+
 			var obj = value.GetType();
 
 			// Only List<T> is detected, by its CLR name. Other collections go through the
@@ -205,6 +219,12 @@ namespace Bralefen.Serialization
 					// from there.
 					value = (T)(args[1]);
 				}
+				else if (value is Jsonlizable)
+				{
+					var temp = value as Jsonlizable;
+					Dejsonlize(jsonObject, ref temp);
+					value = (T)temp;
+				}
 				else
 				{
 					var method = ReflectionHelper.GetDejsonlizationMethod(obj, "Dejsonlize");
@@ -302,6 +322,10 @@ namespace Bralefen.Serialization
 					var val = ReflectionHelper.GetField<Jsonlizable>(value, pair.name);
 
 					var temp = Convert.ChangeType(val, pair.type);
+					if (temp == null)
+					{
+						temp = pair.type == typeof(string) ? string.Empty : Activator.CreateInstance(pair.type);
+					}
 
 
 					Dejsonlize(child, ref temp);
