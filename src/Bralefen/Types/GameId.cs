@@ -46,17 +46,24 @@ namespace Bralefen.Types
             return this.id == other.id;
         }
         /// <summary>
-        /// Both operands are dereferenced, so comparing with null throws rather than returning
-        /// false.
+        /// Null operands are compared by reference; otherwise the ids are compared.
         /// </summary>
         public static bool operator ==(GameId a, GameId b)
         {
+            if (ReferenceEquals(a, b))
+            {
+                return true;
+            }
+            if (null == (object)a || null == (object)b)
+            {
+                return false;
+            }
             return a.id == b.id;
         }
 
         public static bool operator !=(GameId a, GameId b)
         {
-            return !(a.id == b.id);
+            return !(a == b);
         }
     }
 }
