@@ -80,9 +80,12 @@ public class CSVData
 
 	~CSVData()
 	{
-		currentUnit.parentRef = null;
-		currentUnit._Data = null;
-		currentUnit = null;
+		if(currentUnit != null && currentUnit.parentRef == this)
+		{
+			currentUnit.parentRef = null;
+			currentUnit._Data = null;
+			currentUnit = null;
+		}
 		foreach(ArrayList a in _Data.Values)
 			a.Clear();
 		_Data.Clear();
