@@ -130,8 +130,9 @@ namespace DraraLio
 							}
 							else
 							{
-								// On finish the sprite stays on the last frame shown, while
-								// m_index is left one past the end.
+								// On finish the sprite stays on the last frame shown, and
+								// m_index is clamped back to that frame.
+								m_index = m_spriteNames.Count - 1;
 								m_active = false;
 
 								if (m_finishCb != null)
