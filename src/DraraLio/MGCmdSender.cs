@@ -848,7 +848,7 @@ namespace DraraLio
             }
             ack.m_type = m_bonus2FakeData[0];
             m_bonus2FakeData.RemoveAt(0);
-            // Shows the current total plus this pick. The value is held in m_bonus2CurSymbolWin
+            // Shows the current total plus this pick. The pick is held in m_bonus2CurSymbolWin
             // until the player takes it.
             ack.m_win = m_totalWin + m_lineBet * 9 * Local.LOCAL_BONUS2_ODDS[ack.m_type];
             ack.m_beStop = false;
@@ -856,13 +856,13 @@ namespace DraraLio
             {
                 ack.m_beStop = true;
             }
-            m_bonus2CurSymbolWin = ack.m_win;
+            m_bonus2CurSymbolWin = ack.m_win - m_totalWin;
             // The last draw ends the round and is counted here: the client takes it with no take
             // request, except the top symbol, whose take is only answered.
             if (ack.m_beStop)
             {
                 m_state = (int)eGAME_DEFINE.GAME_PLAY_MAIN;
-                m_totalWin = m_bonus2CurSymbolWin;
+                m_totalWin += m_bonus2CurSymbolWin;
             }
             Command ackCmd = new Command((byte)MGProtocol.BONUS2_RETRY_RESPONSE);
             ack.Serialize(ackCmd);
