@@ -106,6 +106,11 @@ namespace DraraLio
     {
       MGGameLog.Log ("GameClient call OnLeft");
 
+      // A self-initiated Leave has already run the exit callback and cleared the state.
+      if (m_bLeaveGameBySelf) {
+        isLeft1 = true;
+        return;
+      }
       m_bJoined = false;
       // Read the reason before m_gameClient is cleared below, otherwise it would be lost.
       LeaveGameReason reason = m_gameClient.leaveReason;
@@ -186,6 +191,7 @@ namespace DraraLio
       }
       // Set before calling Leave so that an OnLeft raised by it skips the server-kick dialogs.
       m_bLeaveGameBySelf = true;
+      m_bJoined = false;
       m_gameClient.Leave ();
       if (null != m_dgExitThemeCB) {
         m_dgExitThemeCB ();
