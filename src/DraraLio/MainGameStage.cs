@@ -160,6 +160,7 @@ namespace DraraLio
             m_recvSettleAck = false;
             m_beAllReelStop = false;
             m_beHandup = false;
+            m_state = STATE_START_SPIN;
             m_listenModel.Reset();
             m_slotMgt.ClearAllEffect();
             m_slotMgt.ReadyNextSpin();
@@ -189,7 +190,8 @@ namespace DraraLio
                         // spin. The state goes back to READY only when the message is confirmed.
                         int[] result = new int[]{1,2,3,4,5,6,7,8,3,2,1,4,5,5,6};
                         m_slotMgt.SetSpinResult(result);
-                        m_state = STATE_READY;
+                        _OnReady();
+                        m_btnBarCtl.SetTopBarMoney(MG_GameApp.instance.userMoney, true);
                         SoundPlayer.StopMusic();
                     }
                     );
