@@ -125,12 +125,12 @@ namespace DraraLio
 				if ( m_singleReelStopCountdownTime <= 0 && m_sequenceStopIndex < 5 && m_beReqStopAll == false && m_beAutoStop )
 				{
 					m_singleReelStopCountdownTime = m_singleReelStopDuration;
-					int sequenceIndex = System.Array.IndexOf( m_slots, m_spinReels[ m_sequenceStopIndex ] );
+					int sequenceIndex = m_sequenceStopIndex;
 					if ( sequenceIndex != -1 )
 					{
-						_StopSingleReel( sequenceIndex );
-						_StopSingleReel( sequenceIndex + 5 );
-						_StopSingleReel( sequenceIndex + 10 );
+						if ( m_spinReels.Contains( m_slots[ sequenceIndex ] ) ) _StopSingleReel( sequenceIndex );
+						if ( m_spinReels.Contains( m_slots[ sequenceIndex + 5 ] ) ) _StopSingleReel( sequenceIndex + 5 );
+						if ( m_spinReels.Contains( m_slots[ sequenceIndex + 10 ] ) ) _StopSingleReel( sequenceIndex + 10 );
 					}
 					m_sequenceStopIndex++;
 				}
