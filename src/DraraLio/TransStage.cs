@@ -43,6 +43,7 @@ namespace DraraLio
 		public void BlackFadout( System.Action cb1, System.Action cb2 ) // 黑场保护
 		{
 			if ( m_state != STATE_READY ) return;
+			m_state = STATE_PLAYING;
 			_HideAll();
 			psJob.AddJob( this._blackTrans( cb1, cb2 ), true );
 		}
