@@ -114,13 +114,14 @@ namespace DraraLio
             else if (passTime >= m_timeTo)
             {
 
-                // Every update at or past timeTo writes the end value again and calls the finish
-                // callback again, until the tween is stalled or removed. extraOffset is not
-                // applied here.
+                // Every update at or past timeTo writes the end value again, until the tween is
+                // stalled or removed; the finish callback runs only on the update that reaches
+                // timeTo. extraOffset is not applied here.
                 _SetValue(m_valueTo);
+                bool beFirstFinish = !m_beFinish;
                 m_beFinish = true;
 
-                if (m_finishCb != null)
+                if (m_finishCb != null && beFirstFinish)
                 {
                     m_finishCb();
                 }
