@@ -308,8 +308,9 @@ namespace DraraLio
 		{
 			// A pooled line that is no longer playing goes back to the pool on its next tick,
 			// including the tick right after the last repeat ends.
-			if( m_beAutoRecycle && isPlaying == false )
+			if( m_beAutoRecycle && isPlaying == false && m_repeatCounts != -1 )
 			{
+				m_beAutoRecycle = false;
 				Recycle( this );
 				return;
 			}
