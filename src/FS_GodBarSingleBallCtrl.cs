@@ -150,7 +150,7 @@ public class FS_GodBarSingleBallCtrl : MonoBehaviour {
     public void DirectShowTimes(int nTimesValue)
     {
         // Unlike setTimes, this never plays the scale effect.
-        if (nTimesValue == 0)
+        if (nTimesValue <= 0 || nTimesValue > 3)
         {
             clearTimes();
             return;
