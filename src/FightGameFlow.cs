@@ -310,7 +310,7 @@ public class FightGameFlow : MonoBehaviour
 			//	多個 Sprite 同時運作
 			FightInScriptObject = m_ScriptBase[(int)ScheduleKind.EnemyNormal];
 			State_Scale StateScale = FightInScriptObject.AddComponent<State_Scale>();
-			StateScale.SetInitialData(FightResourceManager.Instance.GetUIGameObject(FightResourceManager.UIObjectList.Loop1 + i),
+			StateScale.SetInitialData(FightResourceManager.Instance.GetUIGameObject(FightResourceManager.UIObjectList.EnemyLoop1 + i),
 										NormalFight_Curve,
 										1f);
 
