@@ -241,6 +241,10 @@ public class FongShen_ShowResultMgr : MonoBehaviour
 		}
 
 		//展現Light轉數動畫
+		if(m_coroutine != null)
+		{
+			StopCoroutine( m_coroutine );
+		}
 		m_coroutine = onshowFinalResultLineNumber(vecMainFace, vecWinLine);
 		// Blinks only while the loop flag is set. If showLineResult has not completed, the
 		// coroutine ends without blinking.
