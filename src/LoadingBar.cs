@@ -120,8 +120,8 @@ public class LoadingBar : MonoBehaviour
             UpdateProgressing(fLoading);
         }
 
-        // Runs once. If the game list is already set, the game is treated as opened without
-        // checking this scene.
+        // Runs once. If the game list is already set, it is reused and this scene is still
+        // checked for being opened.
         if (!m_bInitGameList)
         {
             if (!LobbyGameDef.Instance.IsInitGameList())
@@ -133,7 +133,7 @@ public class LoadingBar : MonoBehaviour
                     m_bGameOpened = true;
                 }
             }
-            else
+            else if (LobbyGameDef.Instance.IsGameOpenedBySceneName(m_sLoadingSceneName))
             {
                 m_bGameOpened = true;
             }

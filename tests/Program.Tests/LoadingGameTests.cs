@@ -102,6 +102,12 @@ public class LoadingGameTests
 			Assert.False(GameApp.m_bInGame || GameApp.m_bGameInLoading);
 			Assert.DoesNotContain("LoadLevelAdditive: Dolphin_MG", Host.Log);
 			Assert.True(LobbyGameDef.Instance.IsGameOpenedBySceneName("Roulette"));
+
+			// A second visit, with the game list already set, is checked again.
+			LoadingScene("Dolphin_MG");
+			Host.Frames(3);
+			Assert.Equal("Game locked. Please contact with the Customer Service for support.", Message);
+			Assert.DoesNotContain("LoadLevelAdditive: Dolphin_MG", Host.Log);
 		}
 		finally
 		{
