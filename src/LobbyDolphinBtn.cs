@@ -59,8 +59,8 @@ public class LobbyDolphinBtn: MonoBehaviour {
 			m_LoadingBar.transform.localScale = new Vector3(1 * m_fProgress, m_LoadingBar.transform.localScale.y, m_LoadingBar.transform.localScale.z);
 		}
 
-		// Checked every frame even when no download was started by this button.
-		if(m_lobbyDownloader.IsDownloadFinished())
+		// Checked every frame only while a download started by this button is running.
+		if(m_bDownloadFile && m_lobbyDownloader.IsDownloadFinished())
 		{
 			m_iAllFileDownloadedDelayCount++;
 			m_LoadingBar.transform.localScale = new Vector3(1 * m_fProgress, m_LoadingBar.transform.localScale.y, m_LoadingBar.transform.localScale.z);
