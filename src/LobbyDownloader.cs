@@ -606,6 +606,7 @@ public class LobbyDownloader : MonoBehaviour
                 Debug.LogError(m_downloader.error);
             }
 
+            m_iCurrentIndex = 0;
             m_DownloadState = DOWNLOAD_STATE.STATE_DOWNLOAD_FROM_LOCAL;
         }
         else
@@ -623,8 +624,9 @@ public class LobbyDownloader : MonoBehaviour
                 m_DownloadState = DOWNLOAD_STATE.STATE_COMBINED;
                 m_fProcess = 1;
             }
-            else if (m_DownloadState == DOWNLOAD_STATE.STATE_INIT_LOADING_ASSETBUNDLE)
+            else
             {
+                m_iCurrentIndex = 0;
                 m_DownloadState = DOWNLOAD_STATE.STATE_DOWNLOAD_FROM_LOCAL;
             }
            
