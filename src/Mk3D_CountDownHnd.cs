@@ -60,6 +60,7 @@ public class Mk3D_CountDownHnd : MonoBehaviour {
     public void clear()
     {
         init();
+        m_bCDing = false;
         enabled = false;
     }
 
