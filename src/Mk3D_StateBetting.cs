@@ -125,6 +125,7 @@ public class Mk3D_StateBetting : MonoBehaviour
 		
 		GlobalResource.TimeOutChk.StartCD(GameData.m_ThemeSetting.m_iBetTime, GlobalResource.TimeOutChk.DEF_DELAY_BET_WAIT_ADD, "BetState");
 		
+		bool bRecvToDrawing = m_bRecvToDrawing;
 		m_bRecvToDrawing = false;
 		m_bRecvBetAck = false;
 		m_bRecvStopBet = false;
@@ -156,9 +157,9 @@ public class Mk3D_StateBetting : MonoBehaviour
 		BetPanel.m_betBtnMgr.clear();
 		BetPanel.m_betBtnMgr.setOdds(GameData.m_vecOddsList);
 		
-		// Always false on this path: the flag was reset a few lines above, so only the else branch
-		// runs. RECV_DRAWING is reached through _recvStopBetting instead.
-		if( m_bRecvToDrawing )
+		// Uses the skip flag as read before the reset above, so a skip received before this state
+		// ran goes straight to RECV_DRAWING. Otherwise it is reached through _recvStopBetting.
+		if( bRecvToDrawing )
 		{
 			m_sStu = State.RECV_DRAWING;
 			
@@ -469,7 +470,7 @@ public class Mk3D_StateBetting : MonoBehaviour
 		int iMaxBet = iBetIdx < 12 ? cThemeSetting.m_iMainMaxBet : (iBetIdx == 12 ? cThemeSetting.getDrawMaxBet() : cThemeSetting.m_iBaccaratMaxBet);
 		
 		//檢查是否超過個別投注上下限
-		if( iBetNow == iMaxBet )
+		if( iMaxBet > 0 && iBetNow == iMaxBet )
 		{
 			m_bBetLock = false;
 
@@ -676,6 +677,7 @@ public class Mk3D_StateBetting : MonoBehaviour
 				BetPanel.m_betBtnMgr.setAllStatus(Mk3D_BetBtnHnd.Status.CAN_CLICK);
 				
 				m_bConfirm = false;
+				m_bBetLock = false;
 			}
 			
 			GlobalResource.TopBar.SetHomeBtnDisable(false);

@@ -265,4 +265,15 @@ public class Monkey3DTests
 		Assert.True(Until(() => m_main.stu == 4, 90));
 		Assert.Equal(0, Monkey3D_GameData.Instance.m_iTotalWin);
 	}
+
+	[Fact]
+	public void ASpotWithoutACapTakesBets()
+	{
+		Open();
+		Assert.True(Until(BettingOpen, 5));
+		Monkey3D_GameData.Instance.m_ThemeSetting.m_iMainMaxBet = 0;   // no cap
+		Click(0);
+		Click(0);
+		Assert.Equal("2,,,,,,,,,,,,,,", Spots());
+	}
 }
