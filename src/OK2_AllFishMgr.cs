@@ -490,7 +490,7 @@ public class OK2_AllFishMgr : MonoBehaviour
 					if ( SID == -1 ) {
 						continue;
 					}
-					OK2_fishHnd fishHnd = OK2_GameData.Instance.m_arrFishHnd[SID];
+					OK2_fishHnd fishHnd = SID < OK2_GameData.Instance.m_arrFishHnd.Length ? OK2_GameData.Instance.m_arrFishHnd[SID] : null;
 					int kind = -1;
 					if ( fishHnd != null ) {
 						kind = fishHnd.m_fishInfo.FishKind;
@@ -552,7 +552,7 @@ public class OK2_AllFishMgr : MonoBehaviour
 						if ( DieFishList[i].m_iFishNowDieNowWin > 0 ) {
 							if ( dieFishPos == Vector3.zero ) {
 								int SID = DieFishList[i].m_iFishSerialID;
-								if ( OK2_GameData.Instance.m_arrFishHnd[SID] != null ) {
+								if ( SID < OK2_GameData.Instance.m_arrFishHnd.Length && OK2_GameData.Instance.m_arrFishHnd[SID] != null ) {
 									dieFishPos = OK2_GameData.Instance.m_arrFishHnd[SID].position;
 								}else if ( m_dicDelFishInfo.ContainsKey(SID) ) {
 									dieFishPos = m_dicDelFishInfo[SID].Position;
