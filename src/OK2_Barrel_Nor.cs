@@ -72,7 +72,10 @@ public class OK2_Barrel_Nor : MonoBehaviour{
     /// Idle animation plays at 6 FPS.
     /// </summary>
     public virtual void init(int FortID) {
-        m_ani.m_FPS = 6;
+        if (m_ani != null)
+        {
+            m_ani.m_FPS = 6;
+        }
         m_iFortID = FortID;
     }
 
