@@ -380,7 +380,7 @@ public class OK2_Bullet_Drill : OK2_BulletHnd
 				int iValue = 0;
 				// Normal phase: the value sent is the total number of hits left, so 7 normal hits
 				// left sends 12. Reaching 0 sends DEF_DIE_HIT_TIMES and starts the dying phase.
-				if( m_iCanHitTimes >= 0 )
+				if( m_iCanHitTimes > 0 )
 				{
 					m_iCanHitTimes--;
 					if( m_iCanHitTimes <= 0 )
