@@ -40,6 +40,7 @@ public class OK2_ChainLightningHnd : MonoBehaviour {
 
 		private cbFunc m_cb;
 		private bool m_bWatiToCallCB;
+		private int m_nWaitCB;
 
 		private struct moveFish {
 				public OK2_fishHnd fish;
@@ -107,6 +108,7 @@ public class OK2_ChainLightningHnd : MonoBehaviour {
 								m_cb();
 						}
 						m_bWatiToCallCB = false;
+						m_nWaitCB = 0;
 				}
 				catch(System.Exception ex) {
 						DebugConsole.Log(ex.ToString());
@@ -119,8 +121,6 @@ public class OK2_ChainLightningHnd : MonoBehaviour {
 		/// </summary>
 		public void showChain(OK2_fishHnd fish, cbFunc cb, bool isStartTime = false) {
 
-				m_cb = cb;
-
 				if(m_vecChainFish == null) {
 						this.trace("showChain: Awake沒跑!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
 				}
@@ -128,6 +128,8 @@ public class OK2_ChainLightningHnd : MonoBehaviour {
 				if(m_moveFish.fish != null && this.enabled) {
 						_onShowReturnOK();
 				}
+
+				m_cb = cb;
 
 				// The bolt starts at m_v3FirstStPos for the first link or when isStartTime is set;
 				// otherwise it starts at the last chained fish.
@@ -281,14 +283,17 @@ public class OK2_ChainLightningHnd : MonoBehaviour {
 		}
 
 		private IEnumerator _waitToCallback() {
+				cbFunc cb = m_cb;
+				m_nWaitCB++;
 				m_bWatiToCallCB = true;
 				yield return new WaitForSeconds(DEF_MOVE_OK_WAIT_TIME);
 
 				this.trace("▃▅▇ 5 ▇▅▃ showChain: _waitToCallback after");
-				m_bWatiToCallCB = false;
+				m_nWaitCB--;
+				m_bWatiToCallCB = m_nWaitCB > 0;
 
-				if(m_cb != null) {
-						m_cb();
+				if(cb != null) {
+						cb();
 				}
 		}
 
