@@ -174,6 +174,8 @@ public class OK2_FireUICtrl : MonoBehaviour {
 		// _waitToShowSettleWin), so they cannot fire into a freshly reset round.
 		StopAllCoroutines();
 		CancelInvoke();
+		m_bWaitGetTimeItem = false;
+		m_iWaitGetTimeItemNum = 0;
 
 		/* 隱藏 */
 		m_twPosUIAll.enabled = false;
@@ -433,6 +435,7 @@ public class OK2_FireUICtrl : MonoBehaviour {
 		// A forced timeout discards any pending add-time pickups, so _onCDTimeOut no longer bails
 		// out when the countdown stops.
 		m_bWaitGetTimeItem = false;
+		m_iWaitGetTimeItemNum = 0;
 		m_fireCD.StopCD();
 	}
 
@@ -730,7 +733,8 @@ public class OK2_FireUICtrl : MonoBehaviour {
 		// One pending pickup has landed. The wait flag is cleared only when the last outstanding
 		// one arrives.
 		m_iWaitGetTimeItemNum--;
-		if( m_iWaitGetTimeItemNum == 0 ){
+		if( m_iWaitGetTimeItemNum <= 0 ){
+			m_iWaitGetTimeItemNum = 0;
 			m_bWaitGetTimeItem = false;
 			Debug.LogError( "m_iWaitGetTimeItemNum = 0, set m_bWaitGetTimeItem = false" );
 		}

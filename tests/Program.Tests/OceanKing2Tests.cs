@@ -319,4 +319,24 @@ public class OceanKing2Tests
 		Assert.All(OK2_GameData.Instance.m_arrFishHnd, f => Assert.Null(f));
 		Assert.Equal("00:0 01:0 03:0", test.m_txt0.text + " " + test.m_txt1.text + " " + test.m_txt3.text);
 	}
+
+	/// <summary>
+	/// A fire storm that starts while the last one's add-time pickups are still being launched ends
+	/// on its own countdown.
+	/// </summary>
+	[Fact]
+	public void NewFireStormDuringPickupsStillTimesOut()
+	{
+		Open();
+		Assert.True(Host.RunUntil(() => m_res.MainGame.m_mgsSte == OceanKing2_MainGame.MainGameState.WAIT_USR_SHOOT, 60));
+		OK2_FireUICtrl fire = m_fort.m_FireUICtrl;
+		fire.showFireStart();
+		fire.setFireCDStart(30, null, () => { });
+		fire.addItem(OK2_FireItemHnd.ITEM_TYPE.ADD_TIME, Vector3.zero, 3);
+
+		bool ended = false;
+		fire.showFireStart();
+		fire.setFireCDStart(0, null, () => ended = true);
+		Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(2); return ended; }, 300), "the countdown's end is ignored");
+	}
 }
