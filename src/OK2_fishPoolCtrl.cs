@@ -41,14 +41,14 @@ public class OK2_fishPoolCtrl : MonoBehaviour
 	
 	public OK2_fishHnd createFish(bool bActive = false)
 	{
-		// Clones the base prefab as a child; the clone starts inactive whatever bActive is.
+		// Clones the base prefab as a child; the clone is active only when bActive is true.
 		GameObject go = NGUITools.AddChild(m_tfParent.gameObject, m_tfFishBase.gameObject);
 		OK2_fishHnd sc = go.GetComponent<OK2_fishHnd>();
 		
 		if(sc == null)
 			Debug.LogError("createFish null!!!!!!!!!!!");
 		
-		go.SetActive(false);
+		go.SetActive(bActive);
 
 		return sc;
 	}
@@ -65,7 +65,7 @@ public class OK2_fishPoolCtrl : MonoBehaviour
 		}
 		else
 		{
-			// Empty pool grows on demand; the new fish is returned still inactive.
+			// Empty pool grows on demand; the new fish is returned active.
 			sc = createFish(true);
 		}
 		
