@@ -98,7 +98,7 @@ namespace Obvodex
 		    m_bJoined = false;
 			// The reason is read before m_gameClient is cleared below; reading it afterwards would
 			// throw.
-			Bralefen.User.LeaveGameReason reason = m_gameClient.leaveReason;
+			Bralefen.User.LeaveGameReason reason = m_gameClient != null ? m_gameClient.leaveReason : default(Bralefen.User.LeaveGameReason);
 			isLeft1 = true;
 			if(m_dgExitThemeCB != null)
 				m_dgExitThemeCB();
@@ -177,6 +177,7 @@ namespace Obvodex
 				return;
 			}
 			m_bLeaveGameBySelf = true;
+			m_bJoined = false;
             m_gameClient.Leave();
 			if(m_dgExitThemeCB != null)
 				m_dgExitThemeCB();
