@@ -73,7 +73,7 @@ namespace Pirate {
             DebugConsole.Log("Pirate_Client.OnLeft()");
             m_bJoined = false;
             // Read the reason before the game client reference is cleared below.
-            var reason = m_gameClient.leaveReason;
+            var reason = m_gameClient != null ? m_gameClient.leaveReason : default(Bralefen.User.LeaveGameReason);
             
             if(m_dgExitThemeCB != null) {
                 m_dgExitThemeCB();
