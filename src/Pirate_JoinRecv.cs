@@ -307,7 +307,7 @@ public class Pirate_JoinRecv
         if (iResult == Pirate_Protocol.RESULT_SUCCESSFUL)
         {
             // 拆封包
-            GameData.m_iNextStatus          = data.ReadInt32();
+            JpGameData.m_iNextStatus          = data.ReadInt32();
             JpGameData.m_iCurLvRemainingJPTimes      = data.ReadInt32();        
             JpGameData.m_iThisJPScores               = data.ReadInt32();
             JpGameData.m_iCurLvAccumulateJPScores    = data.ReadInt32();
