@@ -534,7 +534,10 @@ public class Pirate_MainGame : MonoBehaviour {
 		if(m_sStu == State.WAIT_SPIN_CLICK){
 			// A spin is refused when the slot bar reports the balance cannot cover the bet, or
 			// when the credit balance is outside the theme gates.
-			if(!m_bCanSpinNext || !_chkMaxMinGate(true)) return;
+			if(!m_bCanSpinNext || !_chkMaxMinGate(true)){
+				GlobalResource.TopBar.SetAllBtnsDisable(false);
+				return;
+			}
 			
 			m_iTotalBet = totalbet;
 			m_bSpinStartClick = true;

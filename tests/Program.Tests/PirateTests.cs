@@ -65,11 +65,9 @@ public class PirateTests
 	/// <summary>Builds the scene and runs it until the local join has the game waiting for a spin.</summary>
 	void Open()
 	{
-		Host.Reset();
+		AppWorld.Start();
 		ClientNetwork.DestroyInstance();
 		Assert.True(iG_cmdSender.Instance.isLocalMode);
-		new GameObject("SoundManager").AddComponent<SoundManager>();
-		new GameObject("ScreenSleep").AddComponent<iG_ScreenSleepCtrl>();
 
 		GameObject root = Go(null, "UI Root", false);
 		IG_TopBar top = Add<IG_TopBar>(root, "TopBar");
@@ -430,6 +428,20 @@ public class PirateTests
 		Assert.Equal(Data.m_vecFirstReelFace, Shown());
 		Assert.True(Host.RunUntil(() => State == "WAIT_SPIN_CLICK", 600));
 		Assert.True(Host.RunUntil(() => Number(m_credit) == 10000 - 20 + Data.m_iTotalWin, 200));
+	}
+
+	[Fact]
+	public void ABalanceUnderTheMinimumGateRefusesTheSpinAndLeavesHomeUsable()
+	{
+		Open();
+		((LocalUserClient)Pirate.Pirate_Client.Instance.m_userClient).SetMoney(10, Pirate.Pirate_Client.Instance);
+		Host.Frame();
+		Assert.True(UIStandIn.Tap(m_spin));
+		Host.Frames(10);
+		Assert.Equal(GameErrorCode.instance.GetMsg(GameErrorCode.JOINGAME_MONEY_IS_BELOW_MINIMUM), AppWorld.Message);
+		Assert.Equal("WAIT_SPIN_CLICK", State);
+		// No round started, so home and info are not left disabled.
+		Assert.True(m_ui.TopBar.transform.Find("HomeBtn").GetComponent<UIButton>().isEnabled);
 	}
 
 	[Fact]
