@@ -264,6 +264,11 @@ public class RL_BetBtnHnd : MonoBehaviour
     {
         // Moves chips from the top of the stack down, one every DEF_CHIP_MOVE_INTERVAL seconds.
         int len = m_vecBetChip.Count;
+        if (len == 0)
+        {
+            _onOutChipOK(callback);
+            yield break;
+        }
         Transform chip;
 
         for ( int i = len - 1; i >= 0; i -- )
