@@ -506,8 +506,9 @@ public class S4R_JpGameCtrl : MonoBehaviour
 
         // add callback for take button
         m_JpTitleMgr.m_cbTakePressed = _onTakePress;
-        // List.Add allows duplicates. Each call to _addBtnListener must be matched by
-        // _rmBtnListener, or updJpValue runs several times per board update.
+        // List.Add allows duplicates, so any existing copy is removed first and updJpValue runs
+        // once per board update.
+        m_JpBoardMgr.m_vecCB.Remove(m_GoalBarMgr.updJpValue);
         m_JpBoardMgr.m_vecCB.Add(m_GoalBarMgr.updJpValue);
     }
 
