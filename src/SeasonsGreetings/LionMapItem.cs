@@ -150,6 +150,7 @@ internal class LionMapItem{
  void _Update(ICallItem item){
 	if(!m_src.activeSelf){
 		Call.instance.Remove(_Update);
+		m_playPrizeTw.Reset();
 		_Clear();
 		return;
 	}
