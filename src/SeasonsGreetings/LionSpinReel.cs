@@ -44,6 +44,7 @@ namespace SeasonsGreetings
         TweenLine m_tw;
         float m_srcOriginalPy;
         bool m_beRecvSpinResult; //接收到转动结果
+        int m_playId;
 
         public LionSpinReel()
         {
@@ -83,6 +84,7 @@ namespace SeasonsGreetings
             m_src.gameObject.SetActive(beShow);
             if (!beShow)
             {
+                m_playId++;
                 m_tw.Reset();
                 m_state = STATE_READY;
             }
@@ -160,6 +162,7 @@ namespace SeasonsGreetings
 
         IEnumerator _Play()
         {
+            int playId = m_playId;
             // Removed before being added, so repeated plays never register _Update twice.
             Call.instance.Remove(_Update);
             Call.instance.AddUpdate(_Update, 0);
@@ -180,6 +183,8 @@ namespace SeasonsGreetings
                 yield return 0;
             }
             yield return new waitTime(500);
+            if (playId != m_playId)
+                yield break;
 
             SoundPlayer.Play(Sound.instance.SD_72Start);
             // The loop sound is started 2323 ms after the start sound is triggered.
@@ -190,10 +195,12 @@ namespace SeasonsGreetings
             // SetRecvSpinResult.
             yield return new waitTime(3200);
 
-            while (!m_beRecvSpinResult)
+            while (!m_beRecvSpinResult && playId == m_playId)
             {
                 yield return 0;
             }
+            if (playId != m_playId)
+                yield break;
             int result = SG_GameApp.instance.m_cmdBonusLioinSpinAck.m_moveSteps;
 
             // The server's step count is the middle row. The outer rows are random values from 1
@@ -202,13 +209,15 @@ namespace SeasonsGreetings
             SoundPlayer.Play(Sound.instance.SD_73Stop);
             lannelio.SoundPlayer.Stop(Sound.instance.SD_72Loop);
 
-            while (m_realSpinCtl.isRolling)
+            while (m_realSpinCtl.isRolling && playId == m_playId)
             {
                 yield return 0;
             }
             // m_spinFinishCb runs with the result still shown, and m_finishCb runs only after the
             // reel has slid back down out of view.
             yield return new waitTime(800);
+            if (playId != m_playId)
+                yield break;
             if (m_spinFinishCb != null)
             {
                 m_spinFinishCb();
@@ -222,10 +231,12 @@ namespace SeasonsGreetings
             m_tw.PushEnd();
             m_tw.Start();
             
-            while (m_tw.isPlaying)
+            while (m_tw.isPlaying && playId == m_playId)
             {
                 yield return 0;
             }
+            if (playId != m_playId)
+                yield break;
             m_state = STATE_READY;
             if (m_finishCb != null)
             {
