@@ -153,7 +153,7 @@ namespace SeasonsGreetings
                 m_tw.PushTween(0, m_src, "y", from.y, to.y, 0, time);
                 m_tw.PushEnd();
                 m_tw.Start();
-                while (m_tw.isPlaying)
+                while (m_tw.isPlaying && m_src.gameObject.activeSelf)
                 {
                     yield return 0;
                 }
