@@ -145,7 +145,8 @@ namespace SeasonsGreetings
                 {
                     // The held result is applied once the countdown runs out.
                     CallStop(m_spinResult, m_finishCb);
-                    m_state = STATE_SPIN_STOP;
+                    if (m_state == STATE_SPIN_KEEP_REWIND)
+                        m_state = STATE_SPIN_STOP;
                 }
             }
         }
