@@ -101,7 +101,7 @@ namespace SeasonsGreetings
 			SGGameLog.Log("GameClient call OnLeft");
 			m_bJoined = false;
 			// Read before m_gameClient is cleared below.
-			LeaveGameReason reason = m_gameClient.leaveReason;
+			LeaveGameReason reason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
             isLeft1 = true;
 			if (m_dgExitThemeCB != null) 
 				m_dgExitThemeCB ();
