@@ -178,6 +178,7 @@ namespace SeasonsGreetings
             m_playCounts = counts;
             m_finishCb=finishCb;
             m_active = true;
+            if (m_index >= m_spriteNames.Count) m_index = 0;
             Call.instance.Remove(_Update);
             Call.instance.AddUpdate(_Update);
         }

@@ -401,6 +401,25 @@ public class SeasonsGreetingsTests
 	}
 
 	[Fact]
+	public void ASecondKitchenBonusPlaysTheBurntTurkeyAgain()
+	{
+		Open();
+		// The atlas gets three turkey frames, and the oven's animation reads its frames again.
+		Paths("Food_Turkey_{0}", 3, n => m_atlas.spriteList.Add(new UISpriteData { name = n }));
+		object turkey = Get(Get(Get(App, "bonusKitchenStage"), "m_bonus3Oven"), "m_failedAnima");
+		foreach (string prefix in new[] { null, "Food_Turkey_" }) turkey.GetType().GetProperty("namePrefix").SetValue(turkey, prefix);
+		UISprite sprite = Go("Panel90_Bonus3/Bonus3_Oven/Bonus3_oven_open/BadChickenAniamtion").GetComponent<UISprite>();
+		// Every Kitchen bonus ends on the burnt turkey; each time its frames run on past the first.
+		for (int round = 0; round < 2; round++)
+		{
+			var shown = new HashSet<string>();
+			Cheat("Bonus3");
+			Spin(() => { if (sprite.gameObject.activeSelf) shown.Add(sprite.spriteName); });
+			Assert.Contains("Food_Turkey_2", shown);
+		}
+	}
+
+	[Fact]
 	public void TheCheatPanelFixesTheNextSpinAndHomeLeavesTheTheme()
 	{
 		Open();
