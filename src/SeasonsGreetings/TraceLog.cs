@@ -12,6 +12,9 @@ namespace SeasonsGreetings{
 		// 输出obj数据
 		public static string toStr(object src){
 			try{
+				if(src == null){
+					return "null";
+				}
 				Type ty = src.GetType();
 				if(ty.IsGenericType){
 					string rt = string.Empty;
