@@ -71,6 +71,7 @@ namespace SeasonsGreetings
 			}
 			
 			tw.Reset();
+			tw.m_beAutoRecycle = false;
 			m_recycle.Enqueue(tw);
 		}
 		
