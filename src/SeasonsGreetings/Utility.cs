@@ -58,9 +58,9 @@ namespace SeasonsGreetings
 		// startIndex 从0开始
 		public static void RemoveList<T> (List<T> src, int startIndex, int length)
 		{
-			// This removes indices startIndex..startIndex+length inclusive, which is length+1
+			// This removes indices startIndex..startIndex+length-1 inclusive, which is length
 			// items when in range. The upper bound is clamped to the last index.
-			int maxIndex = startIndex + length;
+			int maxIndex = startIndex + length - 1;
 			if (maxIndex >= src.Count) {
 				maxIndex = src.Count - 1;
 			}
