@@ -228,7 +228,8 @@ public class SoundControl : MonoBehaviour
 				for (int i = 0; i < m_MusicAudioSource.Count;i++ )
 				{
 					m_PauseList[i] = false;
-					m_MusicAudioSource[i].Play();		
+					if (m_AudioCountTimeList[i] != -1)
+						m_MusicAudioSource[i].Play();		
 				}
 			}
 		}
