@@ -45,7 +45,7 @@ public class iG11_GameSetting : Serializable
 		string str = "\n===== GameSetting =====" +
 					 "\nm_freeGameTimes = " + m_freeGameTimes +
 					 "\nm_freeGameMultiplier = " + m_freeGameMultiplier +
-					 "\nm_betLevel = " + m_betLevel[5] + m_betLevel.Count;
+					 "\nm_betLevel = " + (m_betLevel.Count > 5 ? m_betLevel[5].ToString() : "") + m_betLevel.Count;
 
 		return str;
 	}
