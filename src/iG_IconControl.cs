@@ -10,7 +10,7 @@ public class iG_IconControl : MonoBehaviour
 	public int Icon_Sort;
 	public GameObject[] Icon_list;
 	
-	private static iG_IconControl m_Instance = new  iG_IconControl();
+	private static iG_IconControl m_Instance;
 	public static iG_IconControl Instance
 	{
 		get
@@ -30,6 +30,7 @@ public class iG_IconControl : MonoBehaviour
 
 	void Awake()
 	{
+		m_Instance = this;
 		
 	}
 	
