@@ -21,11 +21,12 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 	protected int m_iAtlasIndex;
 	
 	protected override void Awake () {
-		// The base Awake rebuilds before the default atlas is added, so that first build has to
-		// read a list set on the prefab.
+		// The base Awake rebuilds before the default atlas is added, so the list is rebuilt
+		// once the default atlas has been added.
 		base.Awake();
 		if (m_vecAtlas.Count == 0){
 			m_vecAtlas.Add(sprite.atlas);
+			RebuildSpriteList();
 		}
 	}
 	
