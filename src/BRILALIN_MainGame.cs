@@ -450,6 +450,10 @@ public class BRILALIN_MainGame : MonoBehaviour
         ClientNetwork.Instance.RegistGameClient(BRILALIN.BRILALIN_Client.Instance, 3810, "IG_MonkeyStoryPlus");
         m_bJoinRoom = false;
         m_rcBefRecvStu = RecvCmd.NONE;
+        m_stateWait.enabled = false;
+        m_stateBetting.enabled = false;
+        m_statePlay.enabled = false;
+        m_stateResult.enabled = false;
         m_iStu = 0;
     }
     public void onMoneyAdded(int money,int addMoney)
