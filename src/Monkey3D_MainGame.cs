@@ -413,6 +413,10 @@ public class Monkey3D_MainGame : MonoBehaviour
 		ClientNetwork.Instance.RegistGameClient( Monkey3D_Client.Instance, 3807, "IG_Monkey3D" );
 		m_bJoinRoom						= false;
 		m_rcBefRecvStu					= RecvCmd.NONE;
+		m_stateWait.enabled				= false;
+		m_stateBetting.enabled			= false;
+		m_statePlay.enabled				= false;
+		m_stateResult.enabled			= false;
 		m_iStu							= 0;
 	}
 	
