@@ -57,6 +57,7 @@ public class BRILALIN_CountDownHnd : MonoBehaviour {
 
         public void clear() {
             init();
+            m_bCDing = false;
             this.enabled = false;
         }
 
