@@ -59,7 +59,7 @@ public class LobbyRouletteBtn : MonoBehaviour {
         }
 
         // 下載完畢
-        if (m_lobbyDownloader.IsDownloadFinished())
+        if (m_bDownloadFile && m_lobbyDownloader.IsDownloadFinished())
         {
             m_iAllFileDownloadedDelayCount++;
 
