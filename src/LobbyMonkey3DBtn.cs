@@ -64,7 +64,7 @@ public class LobbyMonkey3DBtn : MonoBehaviour {
         }
 
         // 下載完畢
-        if (m_lobbyDownloader.IsDownloadFinished())
+        if (m_bDownloadFile && m_lobbyDownloader.IsDownloadFinished())
         {
             m_iAllFileDownloadedDelayCount++;
 

@@ -74,6 +74,11 @@ public class DownloadTests : IDisposable
 		GameObject button = RouletteButton();
 		Transform bar = button.transform.Find("LoadingBar");
 		Assert.False(bar.gameObject.activeSelf);
+		// Another game's button on the same downloader stays put when Roulette's download ends.
+		GameObject other = new GameObject("MonkeyBtn");
+		Node(other, "LoadingBarBg");
+		Node(other, "LoadingBar");
+		other.AddComponent<LobbyMonkey3DBtn>().m_gameObject = GameObject.Find("Downloader");
 
 		Assert.True(UIStandIn.Click(button));
 		Assert.True(bar.gameObject.activeSelf && button.transform.Find("LoadingBarBg").gameObject.activeSelf);
