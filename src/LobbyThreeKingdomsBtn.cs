@@ -62,9 +62,8 @@ public class LobbyThreeKingdomsBtn : MonoBehaviour {
             m_LoadingBar.transform.localScale = new Vector3(1f * m_fProgress, m_LoadingBar.transform.localScale.y, m_LoadingBar.transform.localScale.z);
         }
 
-        // This check runs every frame even if no download was started here, and it relies on the
-        // shared downloader's finished state.
-        if (m_lobbyDownloader.IsDownloadFinished())
+        // Checked every frame only while a download started by this button is running.
+        if (m_bDownloadFile && m_lobbyDownloader.IsDownloadFinished())
         {
             m_iAllFileDownloadedDelayCount++;
 
