@@ -66,8 +66,8 @@ public class LobbyAnimalBandBtn : MonoBehaviour
             m_LoadingBar.transform.localScale = new Vector3(1.0f * m_fProgress, m_LoadingBar.transform.localScale.y, m_LoadingBar.transform.localScale.z);
         }
 
-        // Checked every frame, even when no download was started from this button.
-        if (m_lobbyDownloader.IsDownloadFinished())
+        // Checked every frame only while a download started by this button is running.
+        if (m_bDownloadFile && m_lobbyDownloader.IsDownloadFinished())
         {
             m_iAllFileDownloadedDelayCount++;
             m_LoadingBar.transform.localScale = new Vector3(1.0f * m_fProgress, m_LoadingBar.transform.localScale.y, m_LoadingBar.transform.localScale.z);
