@@ -53,8 +53,12 @@ namespace DraraLio
 			
 			for(var i = 0; i < exeCount ; i++)
 			{
-				m_exeVec[i].Update(passTime);
+				if(m_cbVec.Contains(m_exeVec[i]))
+				{
+					m_exeVec[i].Update(passTime);
+				}
 			}
+			m_exeVec.Clear();
 			
 			// The loop runs backwards so RemoveAt doesn't shift indices it has not yet visited.
 			for(var i = m_cbVec.Count-1 ; i >= 0 ; i--)
@@ -69,7 +73,7 @@ namespace DraraLio
 		
 		private CallbackItem _GetItem()
 		{
-			if(m_recycle.Count > 0)
+			if(m_recycle.Count > 0 && !m_exeVec.Contains(m_recycle.Peek()))
 			{
 				return m_recycle.Pop();
 			}
