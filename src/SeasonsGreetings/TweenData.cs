@@ -120,8 +120,9 @@ namespace SeasonsGreetings
 				_SetValue(m_valueTo);
 				
 				// 完成回调
+				bool beFirstFinish = !m_beFinish;
 				m_beFinish = true;
-				if(m_finishCb != null)
+				if(m_finishCb != null && beFirstFinish)
 				{
 					m_finishCb();
 				}
