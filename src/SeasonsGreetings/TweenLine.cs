@@ -260,7 +260,7 @@ namespace SeasonsGreetings
 		
 		private void _Update(float deltaTime) {
 			// 无人管理，自行回收
-			if (m_beAutoRecycle && !isPlaying) {
+			if (m_beAutoRecycle && !isPlaying && m_repeatCounts != -1) {
 				Recycle(this);
 				
 				return ;
