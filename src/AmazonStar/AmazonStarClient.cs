@@ -97,7 +97,7 @@ namespace AmazonStar
             DebugConsole.Log("AnimalBandClient.OnLeft()");
             this.m_bJoined = false;
             // The leave reason is read before m_gameClient is set to null below.
-            LeaveGameReason leavereason = m_gameClient.leaveReason;
+            LeaveGameReason leavereason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
 
             if (m_dgExitThemeCB != null) m_dgExitThemeCB();
 			m_bSendFindThemes = false;
