@@ -98,7 +98,7 @@ namespace AnimalBand
             m_bJoined = false;
 
             // The leave reason has to be read before m_gameClient is set to null below.
-            LeaveGameReason reason = m_gameClient.leaveReason;
+            LeaveGameReason reason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
 
             //要先執行這個，才能保證啟動選擇初始連線界面
             if (m_dgExitThemeCB != null)
