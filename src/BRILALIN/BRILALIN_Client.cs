@@ -90,7 +90,7 @@ namespace BRILALIN
 			DebugConsole.Log("BRILALIN_Client.OnLeft()");
 			m_bJoined = false;
 			// The reason is read before the game client reference is cleared below.
-			LeaveGameReason reason = m_gameClient.leaveReason;
+			LeaveGameReason reason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
 			
 			if (m_dgExitThemeCB != null)
 			{
