@@ -100,7 +100,7 @@ namespace Dolphin
 			DebugConsole.Log ("DolphinClient.OnLeft()");
 			m_bJoined = false;
 
-			LeaveGameReason leaveGameReason = m_gameClient.leaveReason;
+			LeaveGameReason leaveGameReason = m_gameClient != null ? m_gameClient.leaveReason : default(LeaveGameReason);
 
 			isLeft1 = true;
 
@@ -184,6 +184,7 @@ namespace Dolphin
 				return;
 			}
 			m_bLeaveGameBySelf = true;
+			m_bJoined = false;
 			m_gameClient.Leave ();
 			if (m_dgExitThemeCB != null) {
 				m_dgExitThemeCB ();
