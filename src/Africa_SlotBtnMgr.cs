@@ -30,47 +30,45 @@ public class Africa_SlotBtnMgr{
 			return;	
 		}
 		
-		bool enablePosNegBtns					= true;
-		bool enableSpinBtn						= true;
+		bool disablePosNegBtns					= true;
+		bool disableSpinBtn						= true;
 		bool showSpinBtn						= true;
-		bool enableStartBtn						= true;
+		bool disableStartBtn						= true;
 		bool showStartBtn						= false;
 		bool showAutoSpinBtn					= false;
 		switch(state){
 			case DISABLE:
-				enablePosNegBtns				= true;
-				enableSpinBtn					= true;
+				disablePosNegBtns				= true;
+				disableSpinBtn					= true;
 				showSpinBtn						= true;
-				enableStartBtn					= true;
+				disableStartBtn					= true;
 				showStartBtn					= false;
 				showAutoSpinBtn					= isAutoSpin;
 			break;
 			case WAIT_TO_SPIN:
-				// While waiting to spin, the plus and minus buttons stay enabled only during auto
+				// While waiting to spin, the plus and minus buttons are disabled only during auto
 				// spin.
-				enablePosNegBtns				= isAutoSpin;
-				enableSpinBtn					= false;
+				disablePosNegBtns				= isAutoSpin;
+				disableSpinBtn					= false;
 				showSpinBtn						= true;
-				enableStartBtn					= true;
+				disableStartBtn					= true;
 				showStartBtn					= false;
 				showAutoSpinBtn					= isAutoSpin;
 			break;
 			case WAIT_TO_STOP:
-				enablePosNegBtns				= true;
-				enableSpinBtn					= false;
+				disablePosNegBtns				= true;
+				disableSpinBtn					= false;
 				showSpinBtn						= true;
-				enableStartBtn					= true;
+				disableStartBtn					= true;
 				showStartBtn					= false;
 				showAutoSpinBtn					= isAutoSpin;
 			break;
 		}
 		
-		// The values are passed as they are, so true here is the enable flag, despite the Disable
-		// names.
-		m_SlotBar.SetPositiveNegativeBtnsDisable(enablePosNegBtns);
-		m_SlotBar.SetSpinBtnDisable(enableSpinBtn);
+		m_SlotBar.SetPositiveNegativeBtnsDisable(disablePosNegBtns);
+		m_SlotBar.SetSpinBtnDisable(disableSpinBtn);
 		m_SlotBar.SetSpinBtnActive(showSpinBtn);
-		m_SlotBar.SetStartBtnDisable(enableStartBtn);
+		m_SlotBar.SetStartBtnDisable(disableStartBtn);
 		m_SlotBar.SetStartBtnActive(showStartBtn); 
 		m_SlotBar.SetAutoSpinBtnActive(showAutoSpinBtn);   
 	}
