@@ -491,7 +491,7 @@ public class IG_SlotBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name, bMoneyEnoughForBet is true when no level is affordable. Otherwise the
+    /// bMoneyShortForBet is true when no level is affordable. Otherwise the
     /// highest affordable level at or below the current one is chosen. With bIgnoreCheckBtn set,
     /// the selected level is kept and only the buttons are changed.
     /// </summary>
@@ -500,7 +500,7 @@ public class IG_SlotBar : MonoBehaviour
         bool bMoneyEnoughForSpin = false;
         if (m_BetLevelArray != null && m_BetLevelArray.Length > 0)
         {
-            bool bMoneyEnoughForBet = true;
+            bool bMoneyShortForBet = true;
             for (int i = m_iCurrentBetLevelIndex; i >= 0; i--)
             {
                 if (m_iMoney >= (m_BetLevelArray[i] * m_iLines))
@@ -510,18 +510,18 @@ public class IG_SlotBar : MonoBehaviour
                         m_iCurrentBetLevelIndex = i;
                         SetPlayLabelAndTotalPlayLabel(m_BetLevelArray[m_iCurrentBetLevelIndex]);
                     }
-                    bMoneyEnoughForBet = false;
+                    bMoneyShortForBet = false;
 
                     // During auto-spin the spin button is left as it is, so this check does not
                     // override auto mode.
                     if (m_bInAutoSpin == false && bIgnoreCheckBtn == false)
                     {
-                        SetSpinBtnDisable(bMoneyEnoughForBet);
+                        SetSpinBtnDisable(bMoneyShortForBet);
                     }
                     break;
                 }
             }
-            if (bMoneyEnoughForBet == true)
+            if (bMoneyShortForBet == true)
             {
                 if (bIgnoreCheckBtn == false)
                 {
@@ -530,8 +530,8 @@ public class IG_SlotBar : MonoBehaviour
                 }
                 else
                 {
-                    SetPositiveNegativeBtnsDisable(bMoneyEnoughForBet);
-                    SetSpinBtnDisable(bMoneyEnoughForBet);
+                    SetPositiveNegativeBtnsDisable(bMoneyShortForBet);
+                    SetSpinBtnDisable(bMoneyShortForBet);
                 }
                 // setup to disable
                 bMoneyEnoughForSpin = false;
