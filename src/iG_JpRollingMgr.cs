@@ -71,13 +71,13 @@ public class iG_JpRollingMgr
 
 		var dif = to-from;
 		var fabs_dif = System.Math.Abs( dif );
-		// True means rising toward to, despite the name.
-		var negative =( dif>=0 ) ?true:false;
+		// True means rising toward to.
+		var rising =( dif>=0 );
 
 		// Exception for index out of bounds.
 		try {
 			float thr, move, value;
-			if ( negative )
+			if ( rising )
 			{
 				// Length divided by Rank gives the row count, since each row holds two columns.
 				for ( int ii=0, mm=rule.Length/rule.Rank; ii<mm; ++ii )
