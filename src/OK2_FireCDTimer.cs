@@ -29,10 +29,10 @@ public class OK2_FireCDTimer : MonoBehaviour {
 
 		/// <summary>
 		/// 10000 ticks are 1 ms. Multiplying ticks by 1e-05 gives hundredths of a second, so
-		/// despite its name RATE_MS_TO_SEC converts to hundredths.
+		/// RATE_TICKS_TO_CENTISEC converts to hundredths.
 		/// </summary>
 		const long		DEF_SECTOR_TICK_TIME = 10000;
-		const double	RATE_MS_TO_SEC = 1e-05;
+		const double	RATE_TICKS_TO_CENTISEC = 1e-05;
 		const double	TIMER_INVALL_TIME = 1;
 
 		public bool isCDing {
@@ -175,10 +175,10 @@ public class OK2_FireCDTimer : MonoBehaviour {
 		private void _chkCD() {
 				long nowTick = System.DateTime.Now.Ticks;
 				// The display refreshes at most once per hundredth of a second.
-				if((nowTick - m_lBefTime) * RATE_MS_TO_SEC >= TIMER_INVALL_TIME) {
+				if((nowTick - m_lBefTime) * RATE_TICKS_TO_CENTISEC >= TIMER_INVALL_TIME) {
 						m_lBefTime = nowTick;
 
-						int cCDTime = m_iCDTime - (int)((nowTick - m_lStartTime) * RATE_MS_TO_SEC);
+						int cCDTime = m_iCDTime - (int)((nowTick - m_lStartTime) * RATE_TICKS_TO_CENTISEC);
 
 						int nowSec = 0;
 
