@@ -82,7 +82,7 @@ public class ClientNetwork : IUserClientCallbacks
         case AccessDenyReason.USER_NAME_IS_EMPTY:
         reason = GameErrorCode.instance.GetMsg((byte)m_userClient.accessDenyReason);
         break;
-    default: reason = GameErrorCode.instance.GetMsg(190u)
+    default: reason = GameErrorCode.instance.GetMsg(GameErrorCode.LOGINFAILED_LOGIN_FAILED)
             + "(" + m_userClient.accessDenyReason + ")";
         break;
 }
