@@ -226,8 +226,7 @@ public class TopViewModel : MonoBehaviour {
 	public float GetRealMoney()
 	{
 		// Money is stored in hundredths, e.g. 12345 gives 123.45.
-		float TheValue = ((float)(m_nowMoney)/100.0f);
-		return TheValue;
+		return m_nowMoney/100.0f;
 	}
 	
 	public uint GetMoney()
@@ -237,10 +236,9 @@ public class TopViewModel : MonoBehaviour {
 	
 	public string GetMoneyText()
 	{
-		int temp = 1;
 		// Shows how much currency one credit is worth, e.g. rate 100 gives "1 = <symbol>1".
 		float CurrencyValue = m_ChangeRate/100.0f;
-		string sMoney = temp.ToString () + " = " + GameSetting.instance.GetCurrentSymbol() + CurrencyValue.ToString();
+		string sMoney = "1 = " + GameSetting.instance.GetCurrentSymbol() + CurrencyValue.ToString();
 		return sMoney;
 	}
 	
