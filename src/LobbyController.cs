@@ -61,7 +61,7 @@ public class LobbyController : MonoBehaviour
 
         m_userClient = ClientNetwork.Instance.m_userClient;
         bool bOK = false;
-        // When the network check is turned off, the lobby shows without looking at the connection
+        // While a reconnect check is under way, the lobby shows without looking at the connection
         // at all.
         if (ClientNetwork.Instance.m_bCheckNetwork == false)
         {
