@@ -376,13 +376,13 @@ namespace DraraLio
         }
 
         /// <summary>
-        /// Despite its name, levelIndex holds the percent for the bet's level. totalCredit 50000 at
+        /// percent holds the percent for the bet's level, in hundredths. totalCredit 50000 at
         /// 300 gives 1500.
         /// </summary>
         int _GetCurWinJPCredit(int totalBet, int[] betLevel, int[] levelPercent, int totalCredit)
         {
-            int levelIndex = levelPercent[Utility.GetLevelIndex(totalBet, betLevel)];
-            return (int)((long)totalCredit * levelIndex / 10000);
+            int percent = levelPercent[Utility.GetLevelIndex(totalBet, betLevel)];
+            return (int)((long)totalCredit * percent / 10000);
         }
 
 
