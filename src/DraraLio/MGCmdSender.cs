@@ -568,8 +568,8 @@ namespace DraraLio
                 // Free spins start with 10 rounds, and the state switch blocks further main spins
                 // until they are used up.
                 m_state = (int)eGAME_DEFINE.GAME_PLAY_FREE;
-                ack.m_freeGameTimes = 10;
-                m_freeGameTimes = 10;
+                ack.m_freeGameTimes = Local.FREE_GAME_SPIN_TIMES;
+                m_freeGameTimes = Local.FREE_GAME_SPIN_TIMES;
             }
             else if (ack.m_result == (int)SynevelGameProtocol.STATE3_BONUS_DART)
             {
@@ -697,13 +697,13 @@ namespace DraraLio
             {
                 // A retrigger adds 10 rounds before this spin's own round is taken off.
                 ack.m_result = 2; // extra free games
-                m_freeGameTimes += 10;
+                m_freeGameTimes += Local.FREE_GAME_SPIN_TIMES;
             }
             m_freeGameTimes--;
             m_totalWin += elementWin;
             ack.m_win = m_totalWin;
             ack.m_freeGameRemainedTimes = (uint)m_freeGameTimes;
-            ack.m_freePlusTimes = ack.m_result == 2 ? (uint)10 : (uint)0;
+            ack.m_freePlusTimes = ack.m_result == 2 ? (uint)Local.FREE_GAME_SPIN_TIMES : (uint)0;
             // The main state comes back when the count reaches zero or goes below it.
             if (m_freeGameTimes <= 0)
             {
