@@ -203,11 +203,9 @@ namespace DraraLio
 		{
 			// The ready-stop callback runs on every stop path, before the reel is told to stop.
 			if ( m_onEachReelReadyStop != null ) m_onEachReelReadyStop( index );
-			object o = new object();
-			o = index;
 			m_slots[index].spinCtl.CallStop( new int[] { Utility.GetRandomSymbolId( new int[]{m_spinResult[index]} ), m_spinResult[index], Utility.GetRandomSymbolId( new int[]{m_spinResult[index]} ) }, () =>
 				{
-					this._OnSingleReelFinish((int)o);
+					this._OnSingleReelFinish(index);
 				});
         }
 
@@ -262,14 +260,12 @@ namespace DraraLio
 			if ( m_state != STATE_SPIN && m_state != STATE_STOPABLE && m_state != STATE_STOP )
 				return;
 			m_beTrigerHandup = true;
-			object o = new object();
-			o = index;
 			// extraTime also pushes back the next staggered column stop.
 			m_singleReelStopCountdownTime += extraTime;
 			m_slots[ index ].spinCtl.HandUp( extraTime, new int[] { Utility.GetRandomSymbolId( new int[]{m_spinResult[index]} ), m_spinResult[index], Utility.GetRandomSymbolId( new int[]{m_spinResult[index]} ) }, () =>
 				{
                     
-					this._OnSingleReelFinish((int)o);
+					this._OnSingleReelFinish(index);
 
 				} );
 
