@@ -255,19 +255,19 @@ public class Dolphin_BonusCtrl : MonoBehaviour {
 			int tlv = (Dolphin_GameData.m_nextStatus != 2) ? Dolphin_GameData.m_recoverData.m_bonusGameLevel : Dolphin_GameData.m_level;
 			m_stgAllHnd.goStage( tlv, Dolphin_GameData.m_gameSetting.m_vecBonusLevelOdds );
 			// For 背景音樂 //
-			int ontp, tant;
+			int musicToPlay, musicToStop;
 			if( tlv < 5 ){
-				ontp = 1;
-				tant = 2;
+				musicToPlay = 1;
+				musicToStop = 2;
 			} else {
-				ontp = 2;
-				tant = 1;
+				musicToPlay = 2;
+				musicToStop = 1;
 			}
-			if( m_sndMgr.getSound( tant ).isPlaying ){
-				m_sndMgr.Stop( tant );
+			if( m_sndMgr.getSound( musicToStop ).isPlaying ){
+				m_sndMgr.Stop( musicToStop );
 			}
-			if( ! m_sndMgr.getSound( ontp ).isPlaying ){
-				m_sndMgr.PlayMusic( ontp );
+			if( ! m_sndMgr.getSound( musicToPlay ).isPlaying ){
+				m_sndMgr.PlayMusic( musicToPlay );
 			}
 		} else {
 			m_stgAllHnd.goStage( 0, new List<int>{ 50, 100, 150, 200, 300, 400, 500, 600, 700, 1000, 0, 0, 0, 0, 0 } );
