@@ -260,7 +260,7 @@ namespace DraraLio
         {
             // Read before everything is hidden. If retry was showing, take shows next, so the two
             // alternate on each tick.
-            var nt = m_fontRetry[0].gameObject.activeSelf;
+            var retryShown = m_fontRetry[0].gameObject.activeSelf;
 
             foreach (var f in m_fontTake)
             {
@@ -272,7 +272,7 @@ namespace DraraLio
             }
 
             SoundPlayer.Play(Sound.instance.SD_27Move_01, false);
-            if (nt)
+            if (retryShown)
             {
                 m_fontTake[0].gameObject.SetActive(true);
             }
