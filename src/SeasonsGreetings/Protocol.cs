@@ -47,10 +47,9 @@ namespace SeasonsGreetings
 		public const int SG_U2G_BONUS_KITCHEN_SPIN_REQ		= 31;
 		public const int SG_U2G_BONUS_KITCHEN_SETTLE_REQ	= 32;
 		/// <summary>
-		/// Named with the G2U prefix but sent client-to-server, and it has the same value 41 as the
-		/// matching reply.
+		/// Sent client-to-server, and it has the same value 41 as the matching reply.
 		/// </summary>
-		public const int SG_G2U_BONUS_LION_START_INFO_REQ	= 41;
+		public const int SG_U2G_BONUS_LION_START_INFO_REQ	= 41;
 		public const int SG_U2G_BONUS_LION_SPIN_REQ			= 42;
 		public const int SG_U2G_BONUS_LION_SETTLE_REQ		= 43;
 		public const int SG_U2G_DEBUG_CHEAT_REQ				= 50;

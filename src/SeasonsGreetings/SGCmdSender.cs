@@ -210,7 +210,7 @@ namespace SeasonsGreetings
 				case Protocol.SG_U2G_BONUS_XMAS_SETTLE_REQ:
 					SendToClientCommand(_Settle(Protocol.SG_G2U_BONUS_XMAS_SETTLE_ACK));
 					break;
-				case Protocol.SG_G2U_BONUS_LION_START_INFO_REQ:
+				case Protocol.SG_U2G_BONUS_LION_START_INFO_REQ:
 					Command bonus2StartInfoAckCmd = Local.make_bonus_lion_start_ack_cmd(m_bonusLionItemPos, m_moveStepsCmd, m_lineBet * Local.LINE_COUNT);
 					SendToClientCommand(bonus2StartInfoAckCmd);
 					break;
