@@ -87,7 +87,7 @@ namespace SeasonsGreetings
                 panel2.AddItem("version 1.4", "version 1.4");
                 // This id is compared against the same conversion in _OnCheckBtnClick, so both
                 // sides must build the string the same way.
-                panel2.AddItem("S/H Log", Convert.ToString((int)0xffff));
+                panel2.AddItem("S/H Log", Convert.ToString(Define.SHOW_HIDE_LOG_WINDOW));
                 panel2.AddItem("On/Off AutoBonus", "ON_OFF_AUTO_BONUS");
                 // Any id not matched in _OnCheckBtnClick is parsed as an integer and sent to the
                 // server as the wanted outcome.
@@ -129,7 +129,7 @@ namespace SeasonsGreetings
         {
             // Local toggles are checked first. Every other id must parse as an integer, or
             // Convert.ToInt32 throws.
-            if (cheatId == Convert.ToString((int)0xffff))
+            if (cheatId == Convert.ToString(Define.SHOW_HIDE_LOG_WINDOW))
             {
                 DebugConsole.IsOpen = !DebugConsole.IsOpen;
             }
