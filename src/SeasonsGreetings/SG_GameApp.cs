@@ -91,17 +91,17 @@ namespace SeasonsGreetings
                 panel2.AddItem("On/Off AutoBonus", "ON_OFF_AUTO_BONUS");
                 // Any id not matched in _OnCheckBtnClick is parsed as an integer and sent to the
                 // server as the wanted outcome.
-                panel2.AddItem("Bonus1", Convert.ToString(14));
-                panel2.AddItem("Bonus2", Convert.ToString(15));
-                panel2.AddItem("Bonus3", Convert.ToString(0x10));
-                panel2.AddItem("Main Slot Win", Convert.ToString(0));
-                panel2.AddItem("Fever Lamp", Convert.ToString(7));
-                panel2.AddItem("Fever Love", Convert.ToString(8));
-                panel2.AddItem("Fever Mask", Convert.ToString(9));
-                panel2.AddItem("Fever Chicken", Convert.ToString(10));
-                panel2.AddItem("Fever Bull", Convert.ToString(11));
-                panel2.AddItem("Fever Xmas", Convert.ToString(12));
-                panel2.AddItem("Fever Lion", Convert.ToString(13));
+                panel2.AddItem("Bonus1", Convert.ToString(Define.CHEAT_BONUS_XMAS));
+                panel2.AddItem("Bonus2", Convert.ToString(Define.CHEAT_BONUS_LION));
+                panel2.AddItem("Bonus3", Convert.ToString(Define.CHEAT_BONUS_KITCHEN));
+                panel2.AddItem("Main Slot Win", Convert.ToString(Define.CHEAT_MAIN_SLOT_WIN));
+                panel2.AddItem("Fever Lamp", Convert.ToString(Define.CHEAT_FEVER_LAMP));
+                panel2.AddItem("Fever Love", Convert.ToString(Define.CHEAT_FEVER_LOVE));
+                panel2.AddItem("Fever Mask", Convert.ToString(Define.CHEAT_FEVER_MASK));
+                panel2.AddItem("Fever Chicken", Convert.ToString(Define.CHEAT_FEVER_CHICKEN));
+                panel2.AddItem("Fever Bull", Convert.ToString(Define.CHEAT_FEVER_BULL));
+                panel2.AddItem("Fever Xmas", Convert.ToString(Define.CHEAT_FEVER_XMAS));
+                panel2.AddItem("Fever Lion", Convert.ToString(Define.CHEAT_FEVER_LION));
                 panel2.SetCheatItemBtnClickedCB(new CheatItemBtnClickedCB(this._OnCheckBtnClick));
             }
         }
