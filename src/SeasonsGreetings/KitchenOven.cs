@@ -42,7 +42,7 @@ namespace SeasonsGreetings
             this.m_ovenLight = new GoAdaptor(this.m_ovenClose.transform.FindChild("light").gameObject);
             this.m_ovenLightTw = new TweenLine(false);
             this.m_itemWin = new GoAdaptor(GameObject.Find("Bonus3ItemWin"));
-            this.m_state = 1;
+            this.m_state = STATE_READY;
         }
 
         private void _PlayWinSound()
@@ -127,7 +127,7 @@ namespace SeasonsGreetings
             this.m_ovenLightTw.PushEnd();
             this.m_ovenLightTw.Start(null, 0);
             // Set only after the pulse starts, so PlayOpen cannot run before the light is set up.
-            this.m_state = 3;
+            this.m_state = STATE_PLAY_WORKING;
             Call.instance.Remove(new Action<ICallItem>(this._Update));
             Call.instance.AddUpdate(new Action<ICallItem>(this._Update), 0, null);
             yield return new waitTime(0x5dc);
@@ -159,9 +159,9 @@ namespace SeasonsGreetings
 
         public void PlayClose(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
-                this.m_state = 2;
+                this.m_state = STATE_PLAY_CLOSE;
                 this.m_closeCb = finishCb;
                 psJob.AddJob(this._PlayClose());
             }
@@ -169,10 +169,10 @@ namespace SeasonsGreetings
 
         public void PlayOpen(Action cb)
         {
-            if (this.m_state == 3)
+            if (this.m_state == STATE_PLAY_WORKING)
             {
                 this.m_openCb = cb;
-                this.m_state = 4;
+                this.m_state = STATE_PLAY_OPEN;
                 psJob.AddJob(this._PlayOpen());
             }
         }
@@ -244,7 +244,7 @@ namespace SeasonsGreetings
         /// </summary>
         public void ReadyWithOpen()
         {
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             this.m_ovenClose.SetActive(false);
             this.m_ovenOpen.SetActive(true);
             this.m_ovenResult.gameObject.SetActive(false);
