@@ -35,7 +35,7 @@ namespace SeasonsGreetings
             // Captured once so every arrow bounce restarts from the same height, even if a bounce
             // was cut off mid-tween.
             this.m_arrowOriginalY = this.m_arrow.y;
-            this.m_state = 1;
+            this.m_state = STATE_READY;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace SeasonsGreetings
         /// </summary>
         public void LidSelectedFlash(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 this.SetLidFocus(false);
                 this.SetDark(false);
@@ -55,7 +55,7 @@ namespace SeasonsGreetings
                 // about 16 toggles.
                 Call.instance.AddTimeUpdate(new Action<ICallItem>(this._OnFlashLid), 0, 50, null);
                 Call.instance.AddTimeUpdate(new Action<ICallItem>(this._OnFlashFinish), 1, 800, null);
-                this.m_state = 2;
+                this.m_state = STATE_FLASH;
                 SoundPlayer.Play(Sound.instance.SD_31Select, false);
             }
         }
@@ -71,14 +71,14 @@ namespace SeasonsGreetings
 
         private void _OnFlashFinish(ICallItem item)
         {
-            if (this.m_state == 2)
+            if (this.m_state == STATE_FLASH)
             {
                 // Forces the plain pot sprite so the flash never ends on the focus frame.
                 this.m_src.gameObject.GetComponent<UISprite>().spriteName = "Bonus3_Pot";
                 // The repeating timer must be removed here, or it would keep toggling the sprite
                 // after the flash.
                 Call.instance.Remove(new Action<ICallItem>(this._OnFlashLid));
-                this.m_state = 1;
+                this.m_state = STATE_READY;
                 if (this.m_flashCb != null)
                 {
                     this.m_flashCb();
@@ -88,7 +88,7 @@ namespace SeasonsGreetings
 
         private void _OnFlashLid(ICallItem item)
         {
-            if (this.m_state == 2)
+            if (this.m_state == STATE_FLASH)
             {
                 // The toggle reads the current sprite, so any sprite other than the pot switches
                 // to the pot first.
@@ -130,7 +130,7 @@ namespace SeasonsGreetings
         /// </summary>
         public void ResetViewLid()
         {
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             this.SetFood(0);
             this.m_src.scale = 1f;
             this.enableBtn = false;
@@ -139,7 +139,7 @@ namespace SeasonsGreetings
 
         public void SetDark(bool beDark)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 Color white = beDark ? new Color(0.3f, 0.3f, 0.3f) : Color.white;
                 this.m_src.gameObject.GetComponent<UISprite>().color = white;
@@ -149,7 +149,7 @@ namespace SeasonsGreetings
 
         public void SetFood(int id)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 // Id 0 is the covered lid. Ids must be valid indexes of the define table.
                 string spriteName = Define.BONUS3_ID_TO_SPRITE_NAME[id];
@@ -160,7 +160,7 @@ namespace SeasonsGreetings
 
         public void SetLidFocus(bool beFocus)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 this.SetFood(0);
             }
@@ -172,7 +172,7 @@ namespace SeasonsGreetings
             if (!beShow)
             {
                 this.m_beEnableBtn = false;
-                this.m_state = 1;
+                this.m_state = STATE_READY;
                 this.m_arrowTw.Reset();
             }
             // A hidden arrow must not keep a running tween.
