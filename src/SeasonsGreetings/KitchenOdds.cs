@@ -40,12 +40,12 @@ namespace SeasonsGreetings
                 GameObject obj3 = gameObject.transform.FindChild(string.Format("odds{0}", j + 1)).gameObject;
                 this.m_oddsIcon.Add(new GoAdaptor(obj3));
             }
-            this.m_state = 1;
+            this.m_state = STATE_READY;
         }
 
         private void _OnFlash(ICallItem item)
         {
-            if (this.m_state == 2)
+            if (this.m_state == STATE_PLAY)
             {
                 GameObject obj2 = this.m_oddsIcon[this.m_playIndex].gameObject;
                 GameObject gameObject = this.m_oddsNum[this.m_playIndex].gameObject;
@@ -65,13 +65,13 @@ namespace SeasonsGreetings
 
         private void _OnFlashFinish(ICallItem item)
         {
-            if (this.m_state == 2)
+            if (this.m_state == STATE_PLAY)
             {
                 Call.instance.Remove(new Action<ICallItem>(this._OnFlash));
                 // Leaves the chosen entry visible whatever phase the blink stopped in.
                 this.m_oddsIcon[this.m_playIndex].gameObject.SetActive(true);
                 this.m_oddsNum[this.m_playIndex].gameObject.SetActive(true);
-                this.m_state = 1;
+                this.m_state = STATE_READY;
                 if (this.m_flashCb != null)
                 {
                     this.m_flashCb();
@@ -81,10 +81,10 @@ namespace SeasonsGreetings
 
         public void Play(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 this.m_flashCb = finishCb;
-                this.m_state = 2;
+                this.m_state = STATE_PLAY;
                 // The server result is counted from 1. For example, result 3 flashes index 2.
                 // Results outside 1 to 6 would index out of range.
                 this.m_playIndex = SG_GameApp.instance.m_cmdBonusKitchenSpinAck.m_resultItem - 1;
@@ -96,7 +96,7 @@ namespace SeasonsGreetings
 
         public void ReBindingOdds()
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 // Loops over the server list length, so more than six odds would overrun the six
                 // labels.
@@ -117,7 +117,7 @@ namespace SeasonsGreetings
             {
                 label.gameObject.SetActive(true);
             }
-            this.m_state = 1;
+            this.m_state = STATE_READY;
         }
     }
 }
