@@ -32,7 +32,7 @@ namespace SeasonsGreetings
         private IEnumerator _Phase_HideMultipliseSelection(Action cb)
         {
             this.Show(true);
-            this.m_state = 2;
+            this.m_state = STATE_PLAY;
             this.m_bg.gameObject.SetActive(true);
             this.m_phaseMultiple.gameObject.SetActive(true);
             // A negative control value makes the hide ease overshoot; the matching show uses 0.2.
@@ -48,7 +48,7 @@ namespace SeasonsGreetings
             this.m_twBg.PushEnd();
             this.m_twBg.Start(null, 1);
             yield return new waitTime(500);
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             this.Show(false);
             if (cb != null)
             {
@@ -59,7 +59,7 @@ namespace SeasonsGreetings
         private IEnumerator _Phase_MultipliseSelection(Action cb)
         {
             this.Show(true);
-            this.m_state = 2;
+            this.m_state = STATE_PLAY;
             this.m_bg.gameObject.SetActive(true);
             this.m_phaseMultiple.gameObject.SetActive(true);
             this.m_phaseMultiple.alpha = 0f;
@@ -87,7 +87,7 @@ namespace SeasonsGreetings
             this.m_twBg.PushEnd();
             this.m_twBg.Start(null, 1);
             yield return new waitTime(0x3e8);
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             this.Show(false);
             if (cb != null)
             {
@@ -98,7 +98,7 @@ namespace SeasonsGreetings
         private IEnumerator _Phase_ShowMultipliseSelection(Action cb)
         {
             this.Show(true);
-            this.m_state = 2;
+            this.m_state = STATE_PLAY;
             this.m_bg.gameObject.SetActive(true);
             this.m_phaseMultiple.gameObject.SetActive(true);
             this.m_phaseMultiple.alpha = 0f;
@@ -115,7 +115,7 @@ namespace SeasonsGreetings
             this.m_twLogo.Start(null, 1);
             // Leaves the overlay up; it is cleared with the hide phase or Show(false).
             yield return new waitTime(500);
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             if (cb != null)
             {
                 cb();
@@ -124,7 +124,7 @@ namespace SeasonsGreetings
 
         public void PlayPhase_HideMultipliseSelection(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 psJob.AddJob(this._Phase_HideMultipliseSelection(finishCb));
             }
@@ -132,7 +132,7 @@ namespace SeasonsGreetings
 
         public void PlayPhase_MultipliseSelection(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 psJob.AddJob(this._Phase_MultipliseSelection(finishCb));
             }
@@ -140,7 +140,7 @@ namespace SeasonsGreetings
 
         public void PlayPhase_ShowMultipliseSelection(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 psJob.AddJob(this._Phase_ShowMultipliseSelection(finishCb));
             }
@@ -152,7 +152,7 @@ namespace SeasonsGreetings
         /// </summary>
         public void PlayPhase_ShowMultipliseSelectionDirect()
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 this.Show(true);
                 this.m_bg.gameObject.SetActive(true);
@@ -170,7 +170,7 @@ namespace SeasonsGreetings
             this.m_src.SetActive(beShow);
             if (!beShow)
             {
-                this.m_state = 1;
+                this.m_state = STATE_READY;
             }
         }
     }
