@@ -52,7 +52,7 @@ namespace SeasonsGreetings
 
         private void _FlashFocus(ICallItem item)
         {
-            if (this.m_state == 2)
+            if (this.m_state == STATE_PLAY)
             {
                 GoAdaptor adaptor = this.m_focus[this.m_curIndex];
                 adaptor.gameObject.SetActive(!adaptor.gameObject.activeSelf);
@@ -84,7 +84,7 @@ namespace SeasonsGreetings
 
         private IEnumerator _PlayHit(int prizeId, Action finishCb)
         {
-            this.m_state = 2;
+            this.m_state = STATE_PLAY;
             // Prize id 0 or 8 gives a bad index here.
             this.m_curIndex = this.ITEM_ID_TO_INDEX[prizeId];
             GoAdaptor go = this.m_focus[this.m_curIndex];
@@ -94,7 +94,7 @@ namespace SeasonsGreetings
             yield return new waitTime(0x7d0);
             Call.instance.Remove(new Action<ICallItem>(this._FlashFocus));
             go.gameObject.SetActive(false);
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             if (finishCb != null)
             {
                 finishCb();
@@ -104,7 +104,7 @@ namespace SeasonsGreetings
         private IEnumerator _PlayOddsMultiple(Action finishCb)
         {
             this.Reset();
-            this.m_state = 2;
+            this.m_state = STATE_PLAY;
             SoundPlayer.Play(Sound.instance.SD_96Magic, false);
             int i = 0;
             while (i < this.m_odds.Length)
@@ -124,7 +124,7 @@ namespace SeasonsGreetings
                 i++;
             }
             yield return new waitTime(800);
-            this.m_state = 1;
+            this.m_state = STATE_READY;
             if (finishCb != null)
             {
                 finishCb();
@@ -133,7 +133,7 @@ namespace SeasonsGreetings
 
         public void ApplyHitListView(int[] hitableItemList)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 foreach (GoAdaptor adaptor in this.m_odds)
                 {
@@ -159,7 +159,7 @@ namespace SeasonsGreetings
 
         public void PlayHit(int prizeId, Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 psJob.AddJob(this._PlayHit(prizeId, finishCb));
             }
@@ -167,7 +167,7 @@ namespace SeasonsGreetings
 
         public void PlayOddsMultiple(Action finishCb)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 psJob.AddJob(this._PlayOddsMultiple(finishCb));
             }
@@ -175,7 +175,7 @@ namespace SeasonsGreetings
 
         public void RebindingOdds(int multiple)
         {
-            if (this.m_state == 1)
+            if (this.m_state == STATE_READY)
             {
                 for (int i = 0; i < this.m_odds.Length; i++)
                 {
@@ -205,7 +205,7 @@ namespace SeasonsGreetings
                 adaptor3.gameObject.SetActive(true);
                 adaptor3.gameObject.GetComponent<UIWidget>().alpha = 1f;
             }
-            this.m_state = 1;
+            this.m_state = STATE_READY;
         }
     }
 }
