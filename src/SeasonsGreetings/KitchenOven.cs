@@ -83,8 +83,8 @@ namespace SeasonsGreetings
             float num2 = this.m_ovenResult.y;
             TweenLine line = TweenLine.Get(true);
             line.Reset();
-            line.PushTween(0, this.m_ovenResult, "x", (double) this.m_ovenResult.x, (double) (this.m_ovenResult.x + 60f), 0, 200, null, null);
-            line.PushTween(0, this.m_ovenResult, "y", (double) this.m_ovenResult.y, (double) (this.m_ovenResult.y + 25f), 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "x", (double) this.m_ovenResult.x, (double) (this.m_ovenResult.x + FOOD_OFFSET_X), 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "y", (double) this.m_ovenResult.y, (double) (this.m_ovenResult.y + FOOD_OFFSET_Y), 0, 200, null, null);
             line.PushTween(0, this.m_ovenResult, "alpha", 1.0, 0.0, 0, 200, null, null);
             line.PushEnd();
             line.Start(null, 1);
@@ -201,8 +201,8 @@ namespace SeasonsGreetings
             TweenLine line = TweenLine.Get(true);
             line.Reset();
             // Mirrors the close slide: from plus 60 and plus 25 back to the stored start.
-            line.PushTween(0, this.m_ovenResult, "x", (double) (this.m_ovenResult.x + 60f), (double) this.m_ovenResult.x, 0, 200, null, null);
-            line.PushTween(0, this.m_ovenResult, "y", (double) (this.m_ovenResult.y + 25f), (double) this.m_ovenResult.y, 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "x", (double) (this.m_ovenResult.x + FOOD_OFFSET_X), (double) this.m_ovenResult.x, 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "y", (double) (this.m_ovenResult.y + FOOD_OFFSET_Y), (double) this.m_ovenResult.y, 0, 200, null, null);
             line.PushTween(0, this.m_ovenResult, "alpha", 0.5, 1.0, 0, 200, null, null);
             line.PushEnd();
             line.Start(null, 1);
