@@ -83,8 +83,8 @@ namespace SeasonsGreetings
             float num2 = this.m_ovenResult.y;
             TweenLine line = TweenLine.Get(true);
             line.Reset();
-            line.PushTween(0, this.m_ovenResult, "x", (double) this.m_ovenResult.x, (double) (this.m_ovenResult.x + FOOD_OFFSET_X), 0, 200, null, null);
-            line.PushTween(0, this.m_ovenResult, "y", (double) this.m_ovenResult.y, (double) (this.m_ovenResult.y + FOOD_OFFSET_Y), 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "x", this.m_ovenResult.x, this.m_ovenResult.x + FOOD_OFFSET_X, 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "y", this.m_ovenResult.y, this.m_ovenResult.y + FOOD_OFFSET_Y, 0, 200, null, null);
             line.PushTween(0, this.m_ovenResult, "alpha", 1.0, 0.0, 0, 200, null, null);
             line.PushEnd();
             line.Start(null, 1);
@@ -201,8 +201,8 @@ namespace SeasonsGreetings
             TweenLine line = TweenLine.Get(true);
             line.Reset();
             // Mirrors the close slide: from plus 60 and plus 25 back to the stored start.
-            line.PushTween(0, this.m_ovenResult, "x", (double) (this.m_ovenResult.x + FOOD_OFFSET_X), (double) this.m_ovenResult.x, 0, 200, null, null);
-            line.PushTween(0, this.m_ovenResult, "y", (double) (this.m_ovenResult.y + FOOD_OFFSET_Y), (double) this.m_ovenResult.y, 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "x", this.m_ovenResult.x + FOOD_OFFSET_X, this.m_ovenResult.x, 0, 200, null, null);
+            line.PushTween(0, this.m_ovenResult, "y", this.m_ovenResult.y + FOOD_OFFSET_Y, this.m_ovenResult.y, 0, 200, null, null);
             line.PushTween(0, this.m_ovenResult, "alpha", 0.5, 1.0, 0, 200, null, null);
             line.PushEnd();
             line.Start(null, 1);
@@ -217,7 +217,7 @@ namespace SeasonsGreetings
             line.Reset();
             // Three control points passed as the easing shape for the win number rising 150 units.
             double[][] access = new double[][] { new double[] { 0.65, 0.6 }, new double[] { 0.8, 0.1 }, new double[] { 0.9, 0.15 } };
-            line.PushTween(0, this.m_itemWin, "y", (double) (this.m_itemWin.y - 150f), (double) this.m_itemWin.y, 0, 400, null, access);
+            line.PushTween(0, this.m_itemWin, "y", this.m_itemWin.y - 150f, this.m_itemWin.y, 0, 400, null, access);
             line.PushTween(0, this.m_itemWin, "alpha", 0.5, 1.0, 190, 400, null, null);
             line.PushEnd();
             line.Start(null, 1);
