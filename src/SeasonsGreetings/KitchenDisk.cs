@@ -112,8 +112,8 @@ namespace SeasonsGreetings
                 this.m_arrowTw.Reset();
                 // Bounce of 20 units: down over 0 to 250 ms, back up over 250 to 500 ms. The line
                 // was built looping.
-                this.m_arrowTw.PushTween(0, this.m_arrow, "y", (double) this.m_arrow.y, (double) (this.m_arrow.y - 20f), 0, 250, null, null);
-                this.m_arrowTw.PushTween(0, this.m_arrow, "y", (double) (this.m_arrow.y - 20f), (double) this.m_arrow.y, 250, 500, null, null);
+                this.m_arrowTw.PushTween(0, this.m_arrow, "y", this.m_arrow.y, this.m_arrow.y - 20f, 0, 250, null, null);
+                this.m_arrowTw.PushTween(0, this.m_arrow, "y", this.m_arrow.y - 20f, this.m_arrow.y, 250, 500, null, null);
                 this.m_arrowTw.PushEnd();
                 this.m_arrowTw.Start(null, 0);
             }
