@@ -44,7 +44,7 @@ namespace SeasonsGreetings
             this.m_twBg.Reset();
             this.m_twBg.PushTween(0, this.m_bg, "scaleY", 1.0, 0.0, 100, 400, null, access);
             // Fades from the current alpha, so hiding right after a direct show starts at 0.7.
-            this.m_twBg.PushTween(0, this.m_bg, "alpha", (double) this.m_bg.alpha, 0.0, 100, 400, null, access);
+            this.m_twBg.PushTween(0, this.m_bg, "alpha", this.m_bg.alpha, 0.0, 100, 400, null, access);
             this.m_twBg.PushEnd();
             this.m_twBg.Start(null, 1);
             yield return new waitTime(500);
@@ -83,7 +83,7 @@ namespace SeasonsGreetings
             this.m_twLogo.Start(null, 1);
             this.m_twBg.Reset();
             this.m_twBg.PushTween(0, this.m_bg, "scaleY", 1.0, 0.0, 100, 400, null, position);
-            this.m_twBg.PushTween(0, this.m_bg, "alpha", (double) this.m_bg.alpha, 0.0, 100, 400, null, position);
+            this.m_twBg.PushTween(0, this.m_bg, "alpha", this.m_bg.alpha, 0.0, 100, 400, null, position);
             this.m_twBg.PushEnd();
             this.m_twBg.Start(null, 1);
             yield return new waitTime(0x3e8);
