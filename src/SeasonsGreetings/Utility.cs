@@ -125,7 +125,7 @@ namespace SeasonsGreetings
 			for (int i = 0; i < Define.LINE_DEF[line.m_lineNo - 1].Length; i++) {
 				// The first symbol on the line that is not SLOT_SCATTER_WILD decides the result. A
 				// line made up entirely of that tile returns -1.
-				if (reelFace[Define.LINE_DEF[line.m_lineNo - 1][i]] != (int)(int)TileType.SLOT_SCATTER_WILD) {
+				if (reelFace[Define.LINE_DEF[line.m_lineNo - 1][i]] != (int)TileType.SLOT_SCATTER_WILD) {
 					return reelFace[Define.LINE_DEF[line.m_lineNo - 1][i]];
 				}
             }
