@@ -284,15 +284,12 @@ namespace SeasonsGreetings
             {
                 m_onEachReelReadyStop(index);
             }
-            // Boxes a copy of the index for the finish closure.
-            object refIndex = new object();
-            refIndex = index;
             m_slots[index].spinCtl.CallStop(
                 new int[]{
                 Utility.GetRandomSymbolId(m_spinResult[index]),
                 m_spinResult[index],
                 Utility.GetRandomSymbolId(m_spinResult[index]) },
-                () => _OnSingleReelFinish((int)refIndex));
+                () => _OnSingleReelFinish(index));
         }
 
         public void StopSingleReel(int index)
@@ -360,15 +357,13 @@ namespace SeasonsGreetings
             }
             m_beTrigerHandup = true;
 
-            object refIndex = new object();
-            refIndex = index;
             m_slots[index].spinCtl.HandUp(
                 extraTime,
                 new int[]{
                 Utility.GetRandomSymbolId(m_spinResult[index]),
                 m_spinResult[index],
                 Utility.GetRandomSymbolId(m_spinResult[index]) },
-                () => _OnSingleReelFinish((int)refIndex));
+                () => _OnSingleReelFinish(index));
         }
 
         public void SetDirectStopMode(int index)
