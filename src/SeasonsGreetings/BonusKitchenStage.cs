@@ -83,11 +83,10 @@ namespace SeasonsGreetings
             this.m_bonus3Disk = new List<KitchenDisk>();
             for (int i = 0; i < diskUIs.Length; ++i)
             {
-                // The boxed index is a fresh local for each iteration, so every disk's click
+                // The index is a fresh local for each iteration, so every disk's click
                 // handler captures its own value of i rather than the shared loop variable.
-                object index = new object();
-                index = i;
-                this.m_bonus3Disk.Add(new KitchenDisk(diskUIs[i], () => this._OnDiskClick((int)index)));
+                int index = i;
+                this.m_bonus3Disk.Add(new KitchenDisk(diskUIs[i], () => this._OnDiskClick(index)));
             }
             m_changeDiskTw = new TweenLine(false);
             //------獎盤面UI
