@@ -813,10 +813,8 @@ namespace DraraLio
         public IEnumerator PlayYouWin(int win, bool beForceShowYouWin)
         {
             m_btnBarCtl.SetSlotBarWinMoney(win, true);
-            // The flag is boxed in an object so the callback can change it and the loop can see
-            // the change.
-            object beYouWinPlayFinish = new object();
-            beYouWinPlayFinish = false;
+            // The callback changes the flag and the loop sees the change.
+            bool beYouWinPlayFinish = false;
             m_youWin.gameObject.SetActive(true);
             m_youWin.Ready();
             // The ratio is the win as a multiple of the total bet. For example, 450 on 90 gives 5.
@@ -824,7 +822,7 @@ namespace DraraLio
             m_youWin.Play((float)win / (float)totalBet, win, () => {
                 beYouWinPlayFinish = true;
             }, beForceShowYouWin);
-            while (!(bool)beYouWinPlayFinish) {
+            while (!beYouWinPlayFinish) {
                 yield return 0;
             }
         } // end PlayYouWin()
