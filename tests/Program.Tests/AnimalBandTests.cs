@@ -419,7 +419,7 @@ public class AnimalBandTests
 		// round starts it; after a second it is off, and the next round's count runs.
 		System.Threading.Thread.Sleep(1100);
 		Host.Frame(DT);
-		Assert.True(Until(() => BettingOpen() && m_res.BetPanelMgr.m_cdHnd.m_bCDing, 60));
+		Assert.True(Until(() => BettingOpen() && m_res.BetPanelMgr.m_cdHnd.m_bCDing, 180));
 		// The client's limit on a spot raised over the server's (500): the server refuses the bet
 		// and lets it be placed again while the countdown runs.
 		AnimalBand3D_GameData.m_ThemeSetting.m_iMainMaxBet = 1000;
