@@ -236,6 +236,15 @@ public class AnimalBandTests
 		return Host.RunUntil(cond, (int)(seconds / DT), DT);
 	}
 
+	/// <summary>In the first betting round, asks the local server for a cheat draw and confirms a bet on every spot.</summary>
+	void BetEverySpotUnderCheat(sbyte cheatKey)
+	{
+		Assert.True(Until(BettingOpen, 5));
+		AnimalBand3D_Join_Send.Instance.Send_Cheat(cheatKey);
+		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
+		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+	}
+
 	bool BettingOpen()
 	{
 		return m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_BET && m_spots[0].status == AB3D_BetBtnHnd.Status.CAN_CLICK;
@@ -303,10 +312,7 @@ public class AnimalBandTests
 	public void ATwelveLightRoundIsPaidAfterItsShowAndTheNextRoundTakesBets()
 	{
 		Open();
-		Assert.True(Until(BettingOpen, 5));
-		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_FREE_RUN_12);
-		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
-		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		BetEverySpotUnderCheat(AnimalBand3D_CheatKeyHnd.CHEAT_FREE_RUN_12);
 		uint round = AnimalBand3D_GameData.m_uiRoundNo;
 		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_RESULT, 30));
 
@@ -340,10 +346,7 @@ public class AnimalBandTests
 		// Seed 2 draws a five-stage wheel of 2, 20, LevelUp, 1, LevelUp.
 		UnityEngine.Random.seed = 2;
 		Open();
-		Assert.True(Until(BettingOpen, 5));
-		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_BONUS_LEVEL5);
-		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
-		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		BetEverySpotUnderCheat(AnimalBand3D_CheatKeyHnd.CHEAT_BONUS_LEVEL5);
 		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_SETTLE, 300));
 		iG08_PrizeInfo prize = AnimalBand3D_GameData.m_prizeInfo;
 		Assert.Equal(new sbyte[] { 1, 4, 5, 0, 5 }, prize.m_specialPrizeInfo.m_bonusPrizeItem.Select(b => b.m_bonusPrizeType));
@@ -363,10 +366,7 @@ public class AnimalBandTests
 		Open();
 		// The animal show's lightning prefab holds its three strikes.
 		Kids((GameObject)Resources.Load("LightningAll"), "Ligh1_Fall1", "Ligh1_Fall2", "Ligh1_Fall3");
-		Assert.True(Until(BettingOpen, 5));
-		AnimalBand3D_Join_Send.Instance.Send_Cheat(AnimalBand3D_CheatKeyHnd.CHEAT_ANIMAL);
-		for (int i = 0; i < 12; i++) Assert.True(UIStandIn.Click(m_spots[i]));
-		Assert.True(UIStandIn.Click(m_bar.m_btnConfirm));
+		BetEverySpotUnderCheat(AnimalBand3D_CheatKeyHnd.CHEAT_ANIMAL);
 		Assert.True(Until(() => m_main.stu == igaming.CEnumType.EM_GAME_STATE.GAME_STATE_SETTLE, 80));
 		iG08_PrizeInfo prize = AnimalBand3D_GameData.m_prizeInfo;
 		Assert.Equal(3, prize.m_prizeType);
