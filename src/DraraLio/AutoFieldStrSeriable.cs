@@ -99,9 +99,8 @@ namespace DraraLio
                 }
                 else if (type == typeof(char))
                 {
-                    // A char travels as one signed byte, so only values from 0 to 127 come back
-                    // unchanged. A negative byte makes Convert.ToChar throw.
-                    return Convert.ToChar(src.ReadInt8());
+                    // A char travels as one byte, so values from 0 to 255 come back unchanged.
+                    return (char)(byte)src.ReadInt8();
                 }
                 else if (type == typeof(bool))
                 {

@@ -90,10 +90,9 @@ namespace SeasonsGreetings{
 				}
 				else if(type == typeof(System.Char))
 				{
-					// A char travels as one signed byte. On write, unchecked keeps only the low
-					// byte, so 0x4E2D goes out as 0x2D. On read, a negative byte makes
-					// Convert.ToChar throw.
-					return Convert.ToChar( src.ReadInt8() );
+					// A char travels as one byte. On write, unchecked keeps only the low byte, so
+					// 0x4E2D goes out as 0x2D. On read, the byte comes back as a char from 0 to 255.
+					return (System.Char)(System.Byte)src.ReadInt8();
 				}
 				else if(type == typeof(System.Boolean))
 				{

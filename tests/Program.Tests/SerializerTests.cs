@@ -33,13 +33,14 @@ public class SerializerTests
 		}
 	}
 
-	// The C struct { char flag; int money; short level; char kind; char name[6]; }.
+	// The C struct { char flag; int money; short level; char kind; short rank; char name[6]; }.
 	public class GtPlayer : GtSerializable
 	{
 		public byte m_flag;
 		public int m_iMoney;
 		public short m_sLevel;
 		public byte m_kind;
+		public short m_sRank;
 		public string m_sName = string.Empty;
 		public void GetObjectData(SerializationInfo info)
 		{
@@ -47,9 +48,14 @@ public class SerializerTests
 			info.AddValue(() => m_iMoney);
 			info.AddValue(() => m_sLevel);
 			info.AddValue(() => m_kind);
+			info.AddValue(() => m_sRank);
 			info.AddValue(() => m_sName, StringType.CHAR_ARRAY, 6);
 		}
 	}
+
+	// Commands of the two games whose fields travel in declaration order.
+	public class DraraLioMark : DraraLio.AutoFieldStrSeriable { public char m_cMark; public int m_iSeat; }
+	public class SeasonsMark : SeasonsGreetings.AutoFieldStrSeriable { public char m_cMark; public int m_iSeat; }
 
 	public class Profile : Jsonlizable
 	{
@@ -169,16 +175,46 @@ public class SerializerTests
 	public void GtStructuresAreLaidOutLikeCStructs()
 	{
 		MemoryStream ms = new MemoryStream();
-		Serializer.Serialize(ms, (GtSerializable)new GtPlayer { m_flag = 1, m_iMoney = 0x01020304, m_sLevel = 0x0506, m_kind = 7, m_sName = "Bo" });
+		Serializer.Serialize(ms, (GtSerializable)new GtPlayer { m_flag = 1, m_iMoney = 0x01020304, m_sLevel = 0x0506, m_kind = 7, m_sRank = 0x0809, m_sName = "Bo" });
 
-		// flag at 0, money aligned to 4, level at 8, kind at 10, name[6] from 11, zero-padded.
-		Assert.Equal(new byte[] { 1, 0, 0, 0, 4, 3, 2, 1, 6, 5, 7, (byte)'B', (byte)'o', 0, 0, 0, 0 }, ms.ToArray());
+		// flag at 0, money aligned to 4, level at 8, kind at 10, rank aligned to 12, name[6] from
+		// 14, zero-padded.
+		Assert.Equal(new byte[] { 1, 0, 0, 0, 4, 3, 2, 1, 6, 5, 7, 0, 9, 8, (byte)'B', (byte)'o', 0, 0, 0, 0 }, ms.ToArray());
 
 		ms.Position = 0;
 		GtSerializable value = new GtPlayer();
 		Serializer.Deserialize(ms, ref value);
 		GtPlayer back = (GtPlayer)value;
-		Assert.Equal((1, 0x01020304, 0x0506, 7, "Bo"), (back.m_flag, back.m_iMoney, back.m_sLevel, back.m_kind, back.m_sName));
+		Assert.Equal((1, 0x01020304, 0x0506, 7, 0x0809, "Bo"), (back.m_flag, back.m_iMoney, back.m_sLevel, back.m_kind, back.m_sRank, back.m_sName));
+
+		// A fixed-length field takes its length in encoded bytes, the two-byte characters too.
+		ms.SetLength(0);
+		Serializer.Serialize(ms, "好", StringType.WIDE, 4);
+		Serializer.Serialize(ms, "玩家", StringType.WIDE, 6);
+		Serializer.Serialize(ms, 77);
+		ms.Position = 0;
+		string one = "", two = "";
+		int end = 0;
+		Serializer.Deserialize(ms, ref one, StringType.WIDE, 4);
+		Serializer.Deserialize(ms, ref two, StringType.WIDE, 6);
+		Serializer.Deserialize(ms, ref end);
+		Assert.Equal(("好", "玩家", 77), (one, two, end));
+	}
+
+	[Fact]
+	public void TheGamesCommandsCarryACharAboveAsciiInOneByte()
+	{
+		Command sent = new Command(1);
+		new DraraLioMark { m_cMark = 'é', m_iSeat = 3 }.Serialize(sent);
+		DraraLioMark drara = new DraraLioMark();
+		drara.Unserialize(new Command(sent.type, sent.content));
+		Assert.Equal(5, sent.content.Length);
+
+		sent = new Command(1);
+		new SeasonsMark { m_cMark = 'é', m_iSeat = 4 }.Serialize(sent);
+		SeasonsMark seasons = new SeasonsMark();
+		seasons.Unserialize(new Command(sent.type, sent.content));
+		Assert.Equal(('é', 3, 'é', 4), (drara.m_cMark, drara.m_iSeat, seasons.m_cMark, seasons.m_iSeat));
 	}
 
 	[Fact]

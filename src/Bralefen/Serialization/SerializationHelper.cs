@@ -284,10 +284,11 @@ namespace Bralefen.Serialization
 
             SerializeString(stream, value, stringType);
 
-            //Padding for fixed length string
-            if (length > value.Length)
+            //Padding for fixed length string, counted in the encoded bytes the reader takes
+            var size = EncodeString(value, stringType).Length;
+            if (length > size)
             {
-                var gap = (short)(length - value.Length);
+                var gap = (short)(length - size);
                 byte[] padding = new byte[gap];
                 stream.Write(padding, 0, gap);
             }
@@ -1075,7 +1076,7 @@ namespace Bralefen.Serialization
                     break;
 
                 m *= 2;
-                s = m - mod;
+                s = (m - mod % m) % m;
             }
             // The stream must be seekable. On write this advances Position without writing
             // anything, so the stream supplies the gap bytes.
