@@ -102,6 +102,7 @@ public class WebConfigTests
 			config.LoadFile(WebEnvironmentProductionType.TESTING);
 			Assert.Equal(WebConfigDownloadStatus.LOADING, config.status);
 			Assert.True(config.waitLoadSucess);
+			Assert.Equal(WebConfigDownloadStatus.LOADED, config.status);
 
 			Assert.Equal(new[] { "http://content.test-site.example/Common/Config/iplist.xml" }, proxy.Urls);
 			Assert.Equal(WebEnvironmentProductionType.TESTING, config.webEnvironmentType);

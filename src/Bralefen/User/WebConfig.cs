@@ -524,6 +524,7 @@ namespace Bralefen.User
 						this.m_xmlFile.Load(tr);
 
 						this.LoadXmlToStructure(this.m_xmlFile);
+						this.m_status = WebConfigDownloadStatus.LOADED;
 						this.m_isLoaded = true;
 					}
 					catch (Exception e)

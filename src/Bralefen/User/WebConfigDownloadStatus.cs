@@ -9,6 +9,7 @@ namespace Bralefen.User
 		LOADING,
 		LOADED_BY_DEFAULT,
 		TIMEOUT,
-		FAILED
+		FAILED,
+		LOADED
 	}
 }
