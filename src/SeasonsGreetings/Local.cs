@@ -201,8 +201,8 @@ namespace SeasonsGreetings
 
 		/// <summary>
 		/// Takes the bet of the request (9 lines of one of the bet levels, covered by the balance;
-		/// else the charge result says why and nothing is taken), draws the face (or the one the
-		/// cheat key asks for) and pays its lines. A fever line (5 of a symbol on a fever pattern)
+		/// else the charge result says why, nothing is taken and the face's cells are left unset),
+		/// draws the face (or the one the cheat key asks for) and pays its lines. A fever line (5 of a symbol on a fever pattern)
 		/// opens the fever, which pays instead; three bonus symbols open a bonus (the one the key
 		/// names, or one drawn). win is what the settle pays.
 		/// </summary>
@@ -217,6 +217,7 @@ namespace SeasonsGreetings
 				ack.m_chargeResult = Define.CODE_MONEY_NOT_ENOUGH_BET;
 			}
 			if (ack.m_chargeResult != Define.CODE_SUCCESS) {
+				ack.m_mainReelFace.AddRange(new byte[REEL_CELLS]);
 				return _Make(Protocol.SG_G2U_MAIN_SPIN_ACK, ack);
 			}
 			user.SetMoney(user.money - totalBet, SGGameClient.Instance);

@@ -418,8 +418,9 @@ namespace SeasonsGreetings
 			SG_GameApp.instance.m_cmdMainSpinAck = ack;
 			
 			m_totalWin = ack.m_totalWin;
-			// Any nonzero charge result shows a warning and restarts the chain at DO_WAIT_SPIN;
-			// values 1 and 2 show the bet error and the rest show the spin-data error.
+			// Any nonzero charge result shows a warning, whose confirm stops the reels and restarts
+			// the chain at DO_WAIT_SPIN; values 1 and 2 show the bet error and the rest show the
+			// spin-data error.
 			if (ack.m_chargeResult != 0) {
 				if (ack.m_chargeResult == 1 || ack.m_chargeResult == 2) {
 					TopViewModel.Instance().ShowMessageUI(TopViewModel.MessageUI_Priority.Warning
@@ -436,8 +437,6 @@ namespace SeasonsGreetings
 				}
 				
 				
-				m_state.Reset();
-				m_state.Start();
 				SGGameLog.Warning("main spin charge failed!");
 				return;
 			}

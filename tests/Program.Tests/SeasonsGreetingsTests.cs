@@ -347,6 +347,15 @@ public class SeasonsGreetingsTests
 		Tap(infoBtn);
 		Assert.True(Until(() => !info.activeSelf, 5));
 
+		// A balance that fell to 12 since the bar last saw it passes the gate, but the server
+		// refuses to charge the bet of 18: confirming its message stops the reels on a fixed face.
+		Account.SetMoney(12, null);
+		Tap(m_spin);
+		Assert.True(Until(() => AppWorld.Message == GameErrorCode.instance.GetMsg(GameErrorCode.BET_ERROR), 30));
+		AppWorld.Press(AppWorld.Top.MessageUIConfirmButton);
+		Assert.True(Until(() => MainState == "DO_WAIT_SPIN" && Enabled(m_spin) && Face().SequenceEqual(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 3, 2, 1, 4, 5, 5, 6 }), 240), MainState);
+		Assert.Equal(12, Account.money);
+
 		// Under the theme's minimum gate of 10 the spin is refused with a message.
 		Account.SetMoney(9, null);
 		Assert.True(Until(() => m_total.text == "9" && Enabled(m_spin), 5));
