@@ -80,6 +80,7 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 	{
 		if (mSprite == null) mSprite = GetComponent<UISprite>();
 		mSpriteNames.Clear();
+		td.Clear();
 		if (mSprite != null && mSprite.atlas != null)
 		{
 			for (int j = 0, jmax = m_vecAtlas.Count; j < jmax; ++j){
@@ -94,6 +95,7 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 						f.m_atlas = m_vecAtlas[j];
 						f.m_szSpriteName = sprite.name;
 						mSpriteNames.Add(f);
+						td.Add(f.m_szSpriteName);
 						
 					}
 				}
@@ -105,6 +107,9 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 					return x.m_szSpriteName.CompareTo(y.m_szSpriteName);
 				}
 				);
+			// The base class counts frames and ranges on td, so it holds the same names in the
+			// same order.
+			td.Sort();
 		}
 	}
 	

@@ -135,4 +135,34 @@ public class ResultDisplayTests
 		Assert.Equal(new[] { "sym3_0", "sym3_1", "sym3_2", "sym3_3", "sym3" }, shown);
 		Assert.True(m_symbols[3].gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AnAnimationAcrossAtlasesPlaysTheRangeAskedFor()
+	{
+		UIAtlas[] atlases = new UIAtlas[2];
+		for (int a = 0; a < 2; a++)
+		{
+			atlases[a] = new GameObject("Atlas" + a).AddComponent<UIAtlas>();
+			for (int f = 0; f < 3; f++) atlases[a].spriteList.Add(new UISpriteData { name = "fx" + (a * 3 + f) });
+		}
+		GameObject go = new GameObject("Effect");
+		go.SetActive(false);
+		UISprite sprite = go.AddComponent<UISprite>();
+		sprite.atlas = atlases[0];
+		iG_UISpriteAnimationMultiAtlas ani = go.AddComponent<iG_UISpriteAnimationMultiAtlas>();
+		ani.m_vecAtlas = new List<UIAtlas>(atlases);
+		go.SetActive(true);
+		Host.Frame();
+
+		bool ended = false;
+		ani.PlayFromTo(2, 4, false, () => ended = true);
+		List<string> shown = new List<string>();
+		for (int i = 0; i < 10 && !ended; i++)
+		{
+			Host.Frame();
+			if (!ended) shown.Add(sprite.spriteName);
+		}
+		Assert.Equal(new[] { "fx3", "fx4" }, shown);
+		Assert.Same(atlases[1], sprite.atlas);
+	}
 }
