@@ -13,8 +13,8 @@ using UnityEngine;
 public class CSVData
 {
 	/// <summary>
-	/// Shared by every CSVData instance; each load replaces it, so a row returned by the indexer
-	/// follows the last table loaded and the last row looked up.
+	/// Shared by every CSVData instance; each load replaces it, and a row returned by the indexer
+	/// follows the last row looked up.
 	/// </summary>
 	public static CSVSingleUnit currentUnit;
 	public Dictionary <string, ArrayList> _Data;	
@@ -102,6 +102,7 @@ public class CSVData
 			{
 				// The same unit object is reused on every lookup, so a row obtained earlier
 				// changes to point at the newly requested row.
+				currentUnit.parentRef = this;
 				currentUnit._Data = findResult;
 				return currentUnit;
 			}
