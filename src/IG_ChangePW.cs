@@ -238,7 +238,14 @@ public class IG_ChangePW : MonoBehaviour
             yield break;
         }
 
-        checkChpwResult(System.Text.Encoding.UTF8.GetString(ChpwRequest.bytes));
+        try
+        {
+            checkChpwResult(System.Text.Encoding.UTF8.GetString(ChpwRequest.bytes));
+        }
+        catch (System.Exception)
+        {
+            onRecvChangePWResult(false, "ChpwResultXml Can't be load!");
+        }
 
         yield break;
     }
@@ -261,7 +268,8 @@ public class IG_ChangePW : MonoBehaviour
         XmlDocument xmlDoc = new XmlDocument();
         // A null resolver stops external entities and DTDs in the response from being fetched.
         xmlDoc.XmlResolver = null;
-        // LoadXml throws on malformed text before the null check below is reached.
+        // LoadXml throws on malformed text before the null check below is reached; the caller
+        // then reports the failure.
         xmlDoc.LoadXml(resultXml);
 
         if (resultXml != null)
@@ -275,7 +283,8 @@ public class IG_ChangePW : MonoBehaviour
             XmlNode ChpwResultPath = xmlDoc.SelectSingleNode("//chpw:ChangePlayerPasswordFor7PKResult", xmlNamespace);
             XmlNode ChpwDisPath = xmlDoc.SelectSingleNode("//chpw:sMsgContent", xmlNamespace);
 
-            // A result of 0 means success. A missing node or non-numeric text throws here.
+            // A result of 0 means success. A missing node or non-numeric text throws here, and the
+            // caller reports the failure.
             if (int.Parse(ChpwResultPath.InnerText) == 0)
             {
                 onRecvChangePWResult(true, ChpwDisPath.InnerText);

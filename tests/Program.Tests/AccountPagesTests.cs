@@ -130,6 +130,11 @@ public class AccountPagesTests
 		Assert.Equal("[b]Wrong password (2)", Shown);
 		Assert.True(m_dialog.CloseBtn.isEnabled && m_dialog.SubmitBtn.isEnabled && !m_dialog.SuccessView.activeSelf);
 
+		// A reply that is no SOAP result fails the same way.
+		TestWeb.OnPost(body => "Service Unavailable");
+		Press(m_dialog.SubmitBtn);
+		Assert.True(Until(() => Shown == "[b]ChpwResultXml Can't be load!" && m_dialog.SubmitBtn.isEnabled, 60));
+
 		m_dialog.PWInput_NewConfirm.value = "abce";
 		Press(m_dialog.SubmitBtn);
 		Assert.Equal("[b]New password doesn't match the confirm password.", Shown);
