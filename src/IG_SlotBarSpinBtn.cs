@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells a tap apart from a hold. State 1 means the button is pressed, and 2 means the hold has
-/// already fired.
+/// Tells a tap apart from a hold. State 1 means the button is pressed, 2 means the hold has
+/// already fired, and 3 means it was let go before the hold and waits for NGUI's click.
 /// </summary>
 public class IG_SlotBarSpinBtn : MonoBehaviour 
 {
@@ -37,7 +37,7 @@ public class IG_SlotBarSpinBtn : MonoBehaviour
     {
         // A release within one second reports a tap. The NGUI click after a hold finds state 2
         // already reset to 0 and reports nothing.
-        if (m_iPressState == 1)
+        if (m_iPressState == 1 || m_iPressState == 3)
         {
             IG_SlotBar.m_bSpinBtnClicked = true;
         }
@@ -54,6 +54,12 @@ public class IG_SlotBarSpinBtn : MonoBehaviour
         if (bpress)
         {
             m_iPressState = 1;
+        }
+        else if (m_iPressState == 1)
+        {
+            // Let go, the hold no longer counts; a release off the button brings no click.
+            m_iPressState = 3;
+            m_dPressTime = 0;
         }
     }
 }

@@ -130,6 +130,13 @@ public class SlotBarTests
 		Assert.Equal(new[] { 45 }, m_spins);
 		m_bar.SetSpinState(IG_SlotBar.SpinState.State_SpinFinish);
 
+		// Let go off the button, with no click, spin neither spins nor opens the panel later.
+		Assert.True(UIStandIn.Press(m_spin, true));
+		UIStandIn.Press(m_spin, false);
+		Host.Frames(45);
+		Assert.False(m_panel.activeSelf);
+		Assert.Single(m_spins);
+
 		// Held down for a second, spin opens the auto-spin panel instead of spinning.
 		Assert.True(UIStandIn.Press(m_spin, true));
 		Host.Frames(25);
