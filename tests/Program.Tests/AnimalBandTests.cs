@@ -414,6 +414,8 @@ public class AnimalBandTests
 	public void ABetTheServerRefusesWhileTimeRemainsCanBePlacedAgain()
 	{
 		Open();
+		// Draws with no jackpot round, whose lightning prefabs this scene leaves out.
+		UnityEngine.Random.seed = 1;
 		Assert.True(Until(BettingOpen, 5));
 		// The count-down counts wall-clock seconds and is still on its idle tick when the first
 		// round starts it; after a second it is off, and the next round's count runs.
