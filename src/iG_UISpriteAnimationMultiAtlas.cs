@@ -95,7 +95,6 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 						f.m_atlas = m_vecAtlas[j];
 						f.m_szSpriteName = sprite.name;
 						mSpriteNames.Add(f);
-						td.Add(f.m_szSpriteName);
 						
 					}
 				}
@@ -109,7 +108,7 @@ public class iG_UISpriteAnimationMultiAtlas : iG_UISpriteAnimation {
 				);
 			// The base class counts frames and ranges on td, so it holds the same names in the
 			// same order.
-			td.Sort();
+			foreach (FrameInfo f in mSpriteNames) td.Add(f.m_szSpriteName);
 		}
 	}
 	

@@ -202,9 +202,9 @@ namespace SeasonsGreetings
 		/// <summary>
 		/// Takes the bet of the request (9 lines of one of the bet levels, covered by the balance;
 		/// else the charge result says why, nothing is taken and the face's cells are left unset),
-		/// draws the face (or the one the cheat key asks for) and pays its lines. A fever line (5 of a symbol on a fever pattern)
-		/// opens the fever, which pays instead; three bonus symbols open a bonus (the one the key
-		/// names, or one drawn). win is what the settle pays.
+		/// draws the face (or the one the cheat key asks for) and pays its lines. A fever line (5 of
+		/// a symbol on a fever pattern) opens the fever, which pays instead; three bonus symbols
+		/// open a bonus (the one the key names, or one drawn). win is what the settle pays.
 		/// </summary>
 		public static Command make_main_spin_ack_cmd(CMD_MainSpinReq req, LocalUserClient user, int cheatKey, out int win)
 		{
