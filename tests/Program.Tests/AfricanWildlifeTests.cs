@@ -223,7 +223,8 @@ public class AfricanWildlifeTests
 	{
 		Open();
 		Spin(17);
-		Host.Frames(3);
+		// The reels turn and wait for their stop, which can come a frame or two after the reply.
+		Assert.True(Host.RunUntil(() => m_res.m_WheelMgr.m_bCanStop, 10));
 		Assert.False(m_res.m_WheelMgr.checkAllReelStop());
 		Assert.True(UIStandIn.Tap(m_spin));
 		Assert.True(Host.RunUntil(() => m_res.m_WheelMgr.checkAllReelStop(), 15));
